@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using Jalrovo.ScannPriceXamarin.Mobile.ViewModels;
+using Jalrovo.ScannPriceXamarin.Model;
+using Rg.Plugins.Popup.Pages;
+using Xamarin.Forms;
+
+namespace Jalrovo.ScannPriceXamarin.Mobile.View
+{
+    public partial class AddItensRecipe : PopupPage
+    {
+        AddItensRecipeViewModel _vm;
+
+        /// <summary>
+        /// Code-behind for the popup; the picker's items, the selected list id and the save and
+        /// cancel commands all live in the view model passed as BindingContext.
+        /// </summary>
+        public AddItensRecipe(List<ListShopping> listShooping, RecipeDetailViewModel recipe)
+        {
+            InitializeComponent();
+            _vm = new AddItensRecipeViewModel(listShooping, recipe, this);
+            BindingContext = _vm;
+        }
+
+        void OnSelectdIndexChanged(object sender, System.EventArgs e)
+        {
+            // The cast throws if SelectedItem is null or isn't a ListShopping.
+            var value = (ListShopping)pickerList.SelectedItem;
+            _vm.IdPickerSelected = value.IDListShopping;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Jalrovo.ScannPriceXamarin.Mobile.View;
+
+namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
+{
+    public class Memento
+    {
+        private readonly ListShopping _state;
+
+        public Memento(ListShopping state)
+        {
+            _state = state;
+        }
+
+        public ListShopping State
+        {
+            get { return _state; }
+        }
+    }
+}

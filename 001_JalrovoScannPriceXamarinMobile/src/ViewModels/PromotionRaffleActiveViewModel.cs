@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using System.ComponentModel;
+using Octane.Xam.VideoPlayer.Annotations;
+using System.Runtime.CompilerServices;
+using FFImageLoading.Forms;
+using Xamarin.Forms;
+using Jalrovo.ScannPriceXamarin.Mobile.Resx;
+using Jalrovo.ScannPriceXamarin.Mobile.View;
+using Jalrovo.ScannPriceXamarin.Model;
+using Jalrovo.ScannPriceXamarin.Service;
+using Jalrovo.ScannPriceXamarin.Service.WebAPI.Promotions;
+using Jalrovo.ScannPriceXamarin.Service.WebAPI.Zoos;
+using Plugin.Connectivity;
+using Plugin.Share;
+using Plugin.Share.Abstractions;
+using Plugin.Toasts;
+
+namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
+{
+    /// <summary>
+    /// View model listing a shopper's active coupons for one prize-draw promotion.
+    /// </summary>
+    public class PromotionRaffleActiveViewModel : INotifyPropertyChanged
+    {
+        private PromotionRaflfe _promotionRaffled;
+        private readonly IToastNotificator _notificator;
+        private readonly Service.WebAPI.PromotionRaflfe.IPromotionRaflfeApi _promotionRaflfeApi;
+        private IEnumerable<PromotionCoupon> _promotionCoupomList;
+        private ObservableCollection<PromotionCoupon> _promotionCoupomCollection;
+
+        public PromotionRaffleActiveViewModel()
+        {
+            _promotionRaflfeApi = DependencyService.Get<Service.WebAPI.PromotionRaflfe.IPromotionRaflfeApi>();
+            _notificator = DependencyService.Get<IToastNotificator>();
+        }
+
+        /// <summary>
+        /// Raises PropertyChanged on every set, even when the same instance is assigned again.
+        /// </summary>
+        public ObservableCollection<PromotionCoupon> PromotionCouponActiveCollection
+        {
+            get { return _promotionCoupomCollection; }
+            set
+            {
+                _promotionCoupomCollection = value;
+                OnPropertyChanged();
+            }
+        }
+
+        /// <summary>
+        /// With no stored user nothing is loaded and the collection stays as it was. Any failure,
+        /// including a null promotion, shows the error toast.
+        /// </summary>
+        public async Task LoadAsync(PromotionRaflfe promotionRaffled)
+        {
+            try
+            {
+                var user = App.DatabaseUser.GetItems().FirstOrDefault();
+                if (user != null)
+                {
+                    _promotionCoupomList = await _promotionRaflfeApi.GetActiveCoupons(App.CurrentConfiguration.WebApiAddress, user.IDClient, promotionRaffled.IDPromocao);
+
+                    // Newest coupon first, ordered by DataCupom.
+                    PromotionCouponActiveCollection = new ObservableCollection<PromotionCoupon>(_promotionCoupomList.OrderByDescending(x => x.DataCupom));
+                }
+            }
+            catch (Exception)
+            {
+                await _notificator.Notify(ToastNotificationType.Error,
+                    ":(", AppResources.an_error_has_occurred_trylater,
+                    TimeSpan.FromSeconds(3));
+
+            }
+        }
+
+
+
+        // INotifyPropertyChanged implementation
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        [NotifyPropertyChangedInvocator]
+        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}

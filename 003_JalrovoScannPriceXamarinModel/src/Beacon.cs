@@ -1,0 +1,19 @@
+using SQLite.Net.Attributes;
+
+namespace Jalrovo.ScannPriceXamarin.Model
+{
+    /// <summary>
+    /// Holds a detected beacon. Distance is stored as text.
+    /// </summary>
+    public class Beacon:IModel
+    {
+        public int ID { get; set; }
+        /// <summary>
+        /// The Column attribute maps IDBeacon onto the storage column named "ID".
+        /// </summary>
+        [Column("ID")]
+        public string IDBeacon { get; set; }
+        public string Distance { get; set; }
+        public string CaminhoImagem { get; set; }
+    }
+}

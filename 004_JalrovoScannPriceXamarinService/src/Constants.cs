@@ -1,0 +1,11 @@
+using Jalrovo.ScannPriceXamarin.Model;
+
+namespace Jalrovo.ScannPriceXamarin.Service
+{
+    public class Constants
+    {
+        public Constants()
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Jalrovo.ScannPriceXamarin.Model;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.ProductList
+{
+    public interface IProductListApi
+    {
+        Task<IEnumerable<Model.ProductList>> GetProductLists(string url, int idSector);
+        /// <summary>
+        /// Posts a statistic for a sector's product list; the member name is used as spelled.
+        /// </summary>
+        Task<bool> SendProductSectortatistic(string url, string qrCode, Model.statisticmodel.StatListShopping listShoppingSector);
+    }
+}

@@ -1,0 +1,30 @@
+using Jalrovo.ScannPriceXamarin.Model;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaflfe
+{
+    /// <summary>
+    /// Raffle promotions: QR-code checks, coupon limits, coupon generation and winners.
+    /// </summary>
+    public interface IPromotionRaflfeApi
+    {
+
+        Task<IEnumerable<Model.PromotionRaflfe>> GetAllRaffledPromotions(string url, int IDClient);
+        Task<bool> SecurityQrCode(string url, string qrCode);
+        /// <summary>
+        /// Maximum coupons allowed for the promotion identified by qrCode.
+        /// </summary>
+        Task<int> GetMaxCoupoms(string url, string qrCode);
+        Task<Model.PromotionRaflfe> GetPromotion(string url, int IDClient, int idCoupom);
+        Task<Model.PromotionRaflfe> GetPromotionWinner(string url, int IDPromcao);
+        Task<IEnumerable<PromotionCoupon>> GetActiveCoupons(string url, int IDClient, int IDPromcao);
+        Task<bool> SecurityPromotionStatus(string url, string qrCode);
+        Task<bool> SecurityQrCodeCoupomClient(string url, string qrCode, int IDClient);
+        /// <summary>
+        /// Returns an int for the coupon generated for the client.
+        /// </summary>
+        Task<int> GenerateCoupom(string url, string qrCode, int IDClient);
+        
+    }
+}

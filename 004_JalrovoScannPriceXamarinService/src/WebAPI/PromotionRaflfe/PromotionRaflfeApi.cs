@@ -1,0 +1,249 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Threading.Tasks;
+using Jalrovo.ScannPriceXamarin.Model;
+using Newtonsoft.Json;
+
+namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaflfe
+{
+    public class PromotionRaflfeApi : IPromotionRaflfeApi
+    {
+
+        private HttpClient _client;
+
+        public PromotionRaflfeApi()
+        {
+            _client = new HttpClient { MaxResponseContentBufferSize = 10000000 };
+            _client.DefaultRequestHeaders.Accept.Clear();
+            _client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
+        }
+
+        public async Task<IEnumerable<Model.PromotionRaflfe>> GetAllRaffledPromotions(string url, int IDClient)
+        {
+            List<Model.PromotionRaflfe> result = new List<Model.PromotionRaflfe>();
+
+
+            try
+            {
+                var actionUrl = "promotionraffled/" + IDClient;
+                var uri = new Uri(url + actionUrl);
+
+                var response = await _client.GetAsync(uri);
+                if (response.IsSuccessStatusCode)
+                {
+                    result = new List<Model.PromotionRaflfe>();
+                    var responseTxt = await response.Content.ReadAsStringAsync();
+                    result = JsonConvert.DeserializeObject<List<Model.PromotionRaflfe>>(responseTxt);
+                }
+
+                return result;
+            }
+            catch (Exception)
+            {
+                return result;
+            }
+        }
+
+        public async Task<IEnumerable<PromotionCoupon>> GetActiveCoupons(string url, int IDClient,int IDPromcao)
+        {
+            List<PromotionCoupon> result = new List<PromotionCoupon>();
+
+            try
+            {
+                var actionUrl = string.Format("promotionraffled/couponsactive/{0}/{1}", IDClient, IDPromcao);
+                var uri = new Uri(url + actionUrl);
+
+                var response = await _client.GetAsync(uri);
+                if (response.IsSuccessStatusCode)
+                {
+                    result = new List<PromotionCoupon>();
+                    var responseTxt = await response.Content.ReadAsStringAsync();
+                    result = JsonConvert.DeserializeObject<List<PromotionCoupon>>(responseTxt);
+                }
+
+                return result;
+            }
+            catch (Exception)
+            {
+                return result;
+            }
+        }
+
+        public async Task<bool> SecurityQrCode(string url, string qrCode)
+        {
+            var result = false;
+            try
+            {
+                var urlParam = url + "promotionraffledexist/" + qrCode;
+
+                var uri = new Uri(urlParam);
+                var response = await _client.GetAsync(uri);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    result = Convert.ToBoolean(await response.Content.ReadAsStringAsync());
+                }
+
+                return result;
+            }
+            catch (Exception)
+            {
+                return result;
+            }
+        }
+
+        public async Task<bool> SecurityPromotionStatus(string url, string qrCode)
+        {
+            var result = false;
+            try
+            {
+                var urlParam = url + "promotionraffledstatus/" + qrCode;
+
+                var uri = new Uri(urlParam);
+                var response = await _client.GetAsync(uri);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    result = Convert.ToBoolean(await response.Content.ReadAsStringAsync());
+                }
+
+                return result;
+            }
+            catch (Exception)
+            {
+                return result;
+            }
+        }
+
+        public async Task<int> GetMaxCoupoms(string url, string qrCode)
+        {
+            int result = 0;
+
+            try
+            {
+                var url_string = url + "promotioncoupomcount/" + qrCode;
+                var uri = new Uri(url_string );
+
+                var response = await _client.GetAsync(uri);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    result = Convert.ToInt32(await response.Content.ReadAsStringAsync());
+                }
+
+                return result;
+            }
+            catch (Exception)
+            {
+                return result;
+            }
+        }
+
+        public async Task<Model.PromotionRaflfe> GetPromotion(string url, int IDClient, int idCoupom)
+        {
+
+            Model.PromotionRaflfe result = null;
+
+            try
+            {
+                var url_param = (url + string.Format("getpromotion/{0}/{1}", IDClient, idCoupom));
+
+                var uri = new Uri(url_param);
+                var response = await _client.GetAsync(uri);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    result = JsonConvert.DeserializeObject<Model.PromotionRaflfe>(await response.Content.ReadAsStringAsync());
+                }
+
+                return result;
+            }
+            catch (Exception)
+            {
+                return result;
+            }
+
+        }
+
+        public async Task<Model.PromotionRaflfe> GetPromotionWinner(string url,  int IDPromcao)
+        {
+
+            Model.PromotionRaflfe result = null;
+
+            try
+            {
+                var url_param = (url + string.Format("getpromotionwinner/{0}", IDPromcao));
+
+                var uri = new Uri(url_param);
+                var response = await _client.GetAsync(uri);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    result = JsonConvert.DeserializeObject<Model.PromotionRaflfe>(await response.Content.ReadAsStringAsync());
+                }
+
+                return result;
+            }
+            catch (Exception)
+            {
+                return result;
+            }
+
+        }
+
+        public async Task<bool> SecurityQrCodeCoupomClient(string url, string qrCode, int IDClient)
+        {
+
+            var result = false;
+
+            try
+            {
+                var url_string = url + string.Format("promotioncoupomsecurity/{0}/{1}", qrCode, IDClient);
+
+                var uri = new Uri(url_string);
+                var response = await _client.GetAsync(uri);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    result = Convert.ToBoolean(await response.Content.ReadAsStringAsync());
+                }
+
+                return result;
+            }
+            catch (Exception)
+            {
+                return result;
+            }
+
+        }
+
+        public async Task<int> GenerateCoupom(string url, string qrCode, int IDClient)
+        {
+            var result = 0;
+
+            try
+            {
+                var url_string = url + string.Format("promotioncoupom/{0}/{1}", qrCode, IDClient);
+
+                var uri = new Uri(url_string);
+                var response = await _client.GetAsync(uri);
+
+                if (response.IsSuccessStatusCode)
+                {
+                    result = Convert.ToInt32(await response.Content.ReadAsStringAsync());
+
+                }
+
+                return result;
+            }
+            catch (Exception)
+            {
+                return result;
+            }
+
+        }
+
+    }
+}
