@@ -1,5 +1,4 @@
-using SQLite.Net;
-using SQLite.Net.Attributes;
+using SQLite;
 
 namespace Jalrovo.ScannPriceXamarin.Model
 {

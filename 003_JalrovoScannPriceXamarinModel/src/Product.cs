@@ -191,12 +191,12 @@ namespace Jalrovo.ScannPriceXamarin.Model
 
         public string PhraseSaveMoneyKG
         {
-            get { return $"Economize R$ {SaveMoneyAmount:###0.00} por {UnitReference}"; }
+            get { return $"Economize R$ {SaveMoneyKG:###0.00} por {UnitReference}"; }
         }
 
         public string PhraseSaveMoneyAmount
         {
-            get { return $" ou R$ {SaveMoneyKG:###0.00} na quantidade"; }
+            get { return $" ou R$ {SaveMoneyAmount:###0.00} na quantidade"; }
         }
 
         /// <summary>

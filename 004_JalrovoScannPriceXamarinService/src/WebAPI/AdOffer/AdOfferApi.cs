@@ -66,5 +66,27 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.AdOffer
                 return false;
             }
         }
+
+        // Only GetAll and the statistics reach the network; the other IWebAPI members return fixed
+        // values without any request, as AdFooterApi does.
+        public Task<Model.AdOffer> Get(string url, int id)
+        {
+            return Task.FromResult<Model.AdOffer>(null);
+        }
+
+        public Task<int> Insert(string url, Model.AdOffer t)
+        {
+            return Task.FromResult(0);
+        }
+
+        public Task<bool> Update(string url, Model.AdOffer t)
+        {
+            return Task.FromResult(false);
+        }
+
+        public Task<bool> Delete(string url, int id)
+        {
+            return Task.FromResult(false);
+        }
     }
 }

@@ -180,5 +180,27 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.CatalogPrice
                 return false;
             }
         }
+
+        // Only GetAll and the statistics reach the network; the other IWebAPI members return fixed
+        // values without any request, as AdFooterApi does.
+        public Task<Model.CatalogPrice> Get(string url, int id)
+        {
+            return Task.FromResult<Model.CatalogPrice>(null);
+        }
+
+        public Task<int> Insert(string url, Model.CatalogPrice t)
+        {
+            return Task.FromResult(0);
+        }
+
+        public Task<bool> Update(string url, Model.CatalogPrice t)
+        {
+            return Task.FromResult(false);
+        }
+
+        public Task<bool> Delete(string url, int id)
+        {
+            return Task.FromResult(false);
+        }
     }
 }

@@ -1,0 +1,9 @@
+namespace Jalrovo.ScannPriceXamarin.Model.statisticmodel
+{
+    /// <summary>
+    /// One beacon advert shown.
+    /// </summary>
+    public class StatBeacon
+    {
+    }
+}
