@@ -22,7 +22,6 @@ using Jalrovo.ScannPriceXamarin.Service.WebAPI.RecipeDetails;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.AdOffer;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.AdPopup;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.AdFooter;
-using Jalrovo.ScannPriceXamarin.Service.WebAPI.Messages;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.Beacon;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaflfe;
 
@@ -40,6 +39,8 @@ using Jalrovo.ScannPriceXamarin.Mobile.DB;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Service.AppVersion;
 using MenuItem = Jalrovo.ScannPriceXamarin.Mobile.Pages.MenuItem;
+
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 
 namespace Jalrovo.ScannPriceXamarin.Mobile
 {
@@ -292,7 +293,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
             if(storedUser != null)
             {
                 ActionParametersList actionList = new ActionParametersList();
-                MyPoints myPoints = new MyPoints();
+                Model.MyPoints myPoints = new Model.MyPoints();
                 string action = actionList.actionList.ElementAt(0);
                 Task.Run(async () =>
                 {
@@ -502,7 +503,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
         {
             if (args.IsConnected)
             {
-                bool test = await CrossConnectivity.Current.IsRemoteReachable(urlToPing: "www.store01.example", port: 80, msTimeout: 5000);
+                bool test = await CrossConnectivity.Current.IsRemoteReachable("www.store01.example", 80, 5000);
                 if (test)
                 {
                     if (_noConnectionPage != null)

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 
 namespace Jalrovo.ScannPriceXamarin.Mobile.Pages

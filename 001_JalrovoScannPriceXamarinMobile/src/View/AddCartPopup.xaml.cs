@@ -6,7 +6,6 @@ using Plugin.Toasts;
 
 namespace Jalrovo.ScannPriceXamarin.Mobile.View
 {
-    [XamlFilePath("View\\AddCartPopup.xaml")]
     public partial class AddCartPopup : PopupPage
     {
         /// <summary>

@@ -14,7 +14,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
         /// <summary>
         /// The passed view model is only kept in a field; this class never reads it.
         /// </summary>
-        public AddItensPopup(ProductList productList, ListShoppingItensByGroupViewModel vm, ListShopping listShopping)
+        public AddItensPopup(ProductList productList, ListShoppingItensByGroupViewModel vm, Model.ListShopping listShopping)
         {
             InitializeComponent();
 

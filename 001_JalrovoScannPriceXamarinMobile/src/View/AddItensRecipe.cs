@@ -14,7 +14,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
         /// Code-behind for the popup; the picker's items, the selected list id and the save and
         /// cancel commands all live in the view model passed as BindingContext.
         /// </summary>
-        public AddItensRecipe(List<ListShopping> listShooping, RecipeDetailViewModel recipe)
+        public AddItensRecipe(List<Model.ListShopping> listShooping, RecipeDetailViewModel recipe)
         {
             InitializeComponent();
             _vm = new AddItensRecipeViewModel(listShooping, recipe, this);
@@ -24,7 +24,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
         void OnSelectdIndexChanged(object sender, System.EventArgs e)
         {
             // The cast throws if SelectedItem is null or isn't a ListShopping.
-            var value = (ListShopping)pickerList.SelectedItem;
+            var value = (Model.ListShopping)pickerList.SelectedItem;
             _vm.IdPickerSelected = value.IDListShopping;
         }
     }

@@ -1,6 +1,4 @@
-using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
-using Jalrovo.ScannPriceXamarin.Mobile.Mock;
 using Jalrovo.ScannPriceXamarin.Mobile.ViewModels;
 using Jalrovo.ScannPriceXamarin.Mobile.Resx;
 using Jalrovo.ScannPriceXamarin.Mobile.View;

@@ -12,7 +12,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
         /// <summary>
         /// Each popup instance gets its own view model.
         /// </summary>
-        public GetUserIDSharedListPopup(ListShopping listShopping)
+        public GetUserIDSharedListPopup(Model.ListShopping listShopping)
         {
             InitializeComponent();
             // The view model is built after InitializeComponent, so the XAML bindings resolve

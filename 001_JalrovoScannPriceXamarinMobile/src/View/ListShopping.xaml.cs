@@ -1,5 +1,4 @@
 using System;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Plugin.Toasts;
@@ -142,18 +141,18 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 
         #endregion Public Methods
 
-        private void Mark(BindableObject sender, EventArgs args)
+        private void Mark(object sender, EventArgs args)
         {
             // The tap comes from an image inside the item template, so its BindingContext is that
             // row's product.
-            if (!(sender.BindingContext is ListShoppingProduct item))
+            if (!(((BindableObject)sender).BindingContext is ListShoppingProduct item))
                 return;
             _vm.MarkItem(item);
         }
 
-        private void Delete(BindableObject sender, EventArgs args)
+        private void Delete(object sender, EventArgs args)
         {
-            if (!(sender.BindingContext is ListShoppingProduct item))
+            if (!(((BindableObject)sender).BindingContext is ListShoppingProduct item))
                 return;
             _vm.Delete(item);
         }

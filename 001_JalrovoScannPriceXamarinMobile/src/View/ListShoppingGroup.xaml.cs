@@ -10,10 +10,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ListShoppingGroup : BaseLayout
     {
-        private readonly ListShopping _listShopping;
+        private readonly Model.ListShopping _listShopping;
         private ListShoppingGroupViewModel _vm;
 
-        public ListShoppingGroup(ListShopping listShopping)
+        public ListShoppingGroup(Model.ListShopping listShopping)
         {
             _listShopping = listShopping;
             InitializeComponent();

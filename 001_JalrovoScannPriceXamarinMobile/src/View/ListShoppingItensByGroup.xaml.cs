@@ -11,11 +11,11 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ListShoppingItensByGroup : BaseLayout
     {
-        private readonly ListShopping _listShopping;
+        private readonly Model.ListShopping _listShopping;
         private ListShoppingItensByGroupViewModel _vm;
         private IToastNotificator _notificator = null;
 
-        public ListShoppingItensByGroup(ListSector listSector, ListShopping listShopping)
+        public ListShoppingItensByGroup(ListSector listSector, Model.ListShopping listShopping)
         {
             _listShopping = listShopping;
             InitializeComponent();

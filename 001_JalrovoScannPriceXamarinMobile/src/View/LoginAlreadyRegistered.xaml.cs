@@ -4,13 +4,11 @@ using Xamarin.Forms;
 
 using System.Linq;
 using Xamarin.Forms.Xaml;
-using Jalrovo.ScannPriceXamarin.Mobile.Model;
 using Jalrovo.ScannPriceXamarin.Service;
 using Jalrovo.ScannPriceXamarin.Mobile.Controls;
 
 namespace Jalrovo.ScannPriceXamarin.Mobile.View
 {
-    [XamlFilePath("View\\LoginAlreadyRegistered.xaml")]
     public partial class LoginAlreadyRegistered : BaseLayout
     {
         private LoginAlreadyRegisteredViewModel _vm;

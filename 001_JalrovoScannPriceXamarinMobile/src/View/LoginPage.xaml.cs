@@ -1,5 +1,4 @@
 using System;
-using Jalrovo.ScannPriceXamarin.Mobile.Behavior;
 using Jalrovo.ScannPriceXamarin.Mobile.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -24,9 +23,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
         protected override async void OnAppearing()
         {
             // async void override: an exception thrown by VerifyAppVersion is not observed by a
-            // caller. The check reruns every time the page appears, and the result is not used
-            // here.
-            var appVersionCorrect = await this._viewModel.VerifyAppVersion();
+            // caller. The check reruns every time the page appears.
+            await this._viewModel.VerifyAppVersion();
         }
     }
 }

@@ -73,7 +73,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
             }           
         }
 
-        private void CarouselZoos_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private void CarouselZoos_OnItemSelected(object sender, PositionChangedEventArgs e)
         {
             SetVisibilityArrows();
         }

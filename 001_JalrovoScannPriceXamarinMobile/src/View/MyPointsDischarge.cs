@@ -6,7 +6,6 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View {
     using Jalrovo.ScannPriceXamarin.Service;
     using Jalrovo.ScannPriceXamarin.Model;
     using Plugin.Connectivity;
-    using Jalrovo.ScannPriceXamarin.Mobile.Service;
     using Jalrovo.ScannPriceXamarin.Mobile.ViewModels;
     using Jalrovo.ScannPriceXamarin.Mobile.Resx;
     using Jalrovo.ScannPriceXamarin.Mobile.Controls;
@@ -23,7 +22,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View {
             _vm = new MyPointsDischargeViewModel(this);
             BindingContext = _vm;
         }
-        public async Task OnItemSelected(Object sender, ItemTappedEventArgs args) {
+        public async void OnItemSelected(Object sender, ItemTappedEventArgs args) {
             var item = args.Item as ParametersRecuePoints;
             // Clearing the selection lets the same option be tapped again and keeps no row
             // highlighted on return. This runs before the enabled check, so disabled options also

@@ -1,4 +1,3 @@
-using Rg.Plugins.Popup.Extensions;
 using Jalrovo.ScannPriceXamarin.Mobile;
 using Jalrovo.ScannPriceXamarin.Mobile.Resx;
 using Jalrovo.ScannPriceXamarin.Mobile.ViewModels;
@@ -9,7 +8,6 @@ using Xamarin.Forms.Xaml ;
 
 namespace Jalrovo.ScannPriceXamarin.Mobile.View
 {	
-    [XamlFilePath("View\\MyPointsDischargeDetails.xaml")]
 	public partial class MyPointsDischargeDetails
 	{	
         private MyPointsDischargeDetailsViewModel _vm;

@@ -92,7 +92,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
             list.SelectedItem = null;
         }
 
-        private async Task StartScannAsync() {
+        private async void StartScannAsync(object sender, EventArgs e) {
             _scanner.Init();
             ResultScanner = null;
             var timer = new Stopwatch();

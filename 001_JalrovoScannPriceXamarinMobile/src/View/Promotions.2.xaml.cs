@@ -9,6 +9,14 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 {
     public partial class Promotions : BaseLayout
     {
+        private Page MainPage;
+        private SearchBar searchBarPromotions;
+        private ListView filterList;
+        private ListView list;
+        private CarouselView CarouselZoos;
+        private Image ArrowLeft;
+        private Image ArrowRight;
+
         /// <summary>
         /// Builds the page in code; MainPage must be set first so carousel bindings can use it as
         /// source.
@@ -75,22 +83,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
             filterList.ItemTapped += OnItemSelected;
             filterList.SetBinding(ListView.ItemsSourceProperty, new Binding("CatalogPricesFiltered", BindingMode.TwoWay));
             filterList.SeparatorColor = Color.Transparent;
-            filterList.ItemTemplate = new DataTemplate(() =>
-            {
-                var layoutFilterList = new StackLayout();
-
-                Image imageItemFilter = new Image { BackgroundColor = Color.Transparent, Source = "Transparent.png" };
-                imageItemFilter.Opacity = 0.87;
-                imageItemFilter.SetBinding(Image.SourceProperty, new Binding("SourceImageProduct"));
-
-
-                layoutFilterList.Orientation = StackOrientation.Horizontal;
-                layoutFilterList.Children.Add(imageItemFilter);
-                layoutFilterList.SetBinding(StackLayout.BackgroundColorProperty, new Binding("BackgroundColorItemFaq"));
-                layoutFilterList.SetBinding(StackLayout.MarginProperty, new Binding("Margin"));
-
-                return new ViewCell { View = layoutFilterList };
-            });
+            filterList.ItemTemplate = LoadDataTemplate;
 
             list = new ListView();
             list.GroupDisplayBinding = new Binding("Key");
@@ -156,20 +149,11 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
             CarouselZoos.SetBinding(CarouselView.IsEnabledProperty, new Binding("BindingContext.CanShowCarouselAdOffer", source: MainPage));
 
 
-            CarouselZoos.ItemSelected += CarouselZoos_OnItemSelected;
+            CarouselZoos.PositionChanged += CarouselZoos_OnItemSelected;
 
             CarouselZoos.SetBinding(CarouselView.ItemsSourceProperty, new Binding("BindingContext.OffersList", source: MainPage, mode: BindingMode.TwoWay));
 
-            CarouselZoos.ItemTemplate = new DataTemplate(() =>
-            {
-                var layoutcarousel = new StackLayout();
-                Image offer = new Image { BackgroundColor = Color.Transparent, Source = "logo_company.png" };
-                offer.SetBinding(Image.SourceProperty, new Binding("SourceImageOffer"));
-
-                layoutcarousel.Children.Add(offer);
-
-                return layoutcarousel;
-            });
+            CarouselZoos.ItemTemplate = CreateCampaignImageTemplate();
             gridList.Children.Add(CarouselZoos);
 
             var new_left_buttonCarousel = new Image();
@@ -212,77 +196,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 
             list.Header = layout1;
 
-            list.GroupHeaderTemplate = new DataTemplate(() =>
-            {
-                StackLayout layoutGroupHeaderText = new StackLayout();
-                layoutGroupHeaderText.BackgroundColor = (Color)App.Current.Resources["WindowBackgroundTable"];
-                Label groupHeaderText = new Label();
-                groupHeaderText.TextColor = (Color)App.Current.Resources["TextFilter"];
-
-                groupHeaderText.FontSize = 20;
-                groupHeaderText.SetBinding(Label.TextProperty, new Binding("Key"));
-
-                layoutGroupHeaderText.Children.Add(groupHeaderText);
-
-                return new ViewCell { View = layoutGroupHeaderText };
-            });
+            list.GroupHeaderTemplate = CreateGroupHeaderTemplate();
 
 
-            list.ItemTemplate = new DataTemplate(() =>
-            {
-                var layoutList = new StackLayout();
-
-                layoutList.BackgroundColor = (Color)App.Current.Resources["WindowBackgroundTable"];
-                layoutList.Margin = 2;
-
-                Image imageItem = new Image { BackgroundColor = Color.Transparent, Source = "Transparent.png" };
-                imageItem.Opacity = 0.87;
-
-                StackLayout layoutList1 = new StackLayout();
-                Label descriptionLabel = new Label();
-                descriptionLabel.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
-                descriptionLabel.TextColor = (Color)App.Current.Resources["WindowBackgroundTextView"];
-                layoutList1.Children.Add(descriptionLabel);
-
-                StackLayout layoutList2 = new StackLayout();
-                Label infoComplementaryLabel = new Label();
-                infoComplementaryLabel.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
-                infoComplementaryLabel.TextColor = ((Color)App.Current.Resources["WindowBackgroundTextView"]);
-                layoutList2.Children.Add(infoComplementaryLabel);
-
-                var stackValue = new StackLayout() { Spacing = 0, VerticalOptions = LayoutOptions.Center, HorizontalOptions = LayoutOptions.EndAndExpand, Orientation = StackOrientation.Horizontal };
-                var priceLabel = new Label() { TextColor = ((Color)App.Current.Resources["WindowBackgroundTextView"]), FontAttributes = FontAttributes.Bold, FontSize = 20 };
-                layoutList.Orientation = StackOrientation.Horizontal;
-                layoutList.Spacing = 2;
-                layoutList1.Padding = 10;
-                layoutList1.Spacing = 4;
-                layoutList2.Padding = 10;
-                layoutList2.Spacing = 4;
-                stackValue.Padding = 10;
-                stackValue.Spacing = 4;
-
-                imageItem.SetBinding(Image.SourceProperty, new Binding("SourceImageOffer"));
-                priceLabel.SetBinding(Label.TextProperty, new Binding("Value", stringFormat: "{0:F2}"));
-                descriptionLabel.SetBinding(Label.TextProperty, new Binding("DescriptionOffer"));
-                infoComplementaryLabel.SetBinding(Label.TextProperty, new Binding("InfoComplementary"));
-
-
-                layoutList2.SetBinding(StackLayout.IsVisibleProperty, new Binding("CanShowInfoComplementaryOffer"));
-
-                layoutList1.SetBinding(StackLayout.IsVisibleProperty, new Binding("CanShowDescriptionOffer"));
-                layoutList.SetBinding(StackLayout.BackgroundColorProperty, new Binding("BackgroundColorItemOffer"));
-                layoutList.SetBinding(StackLayout.MarginProperty, new Binding("Margin"));
-                layoutList.Children.Add(imageItem);
-                layoutList.Children.Add(layoutList1);
-                stackValue.Children.Add(priceLabel);
-                layoutList2.Children.Add(stackValue);
-
-                layoutList.Children.Add(layoutList2);
-                infoComplementaryLabel.SetBinding(Label.IsVisibleProperty, new Binding("CanShowInfoComplementaryPrice"));
-
-
-                return new ViewCell { View = layoutList };
-            });
+            list.ItemTemplate = LoadDataTemplate;
 
             gridListPrincipal.Children.Add(searchBarPromotions);
             gridListPrincipal.Children.Add(activityIndicator);

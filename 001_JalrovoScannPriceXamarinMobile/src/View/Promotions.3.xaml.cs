@@ -64,9 +64,9 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 		private TapGestureRecognizer CreateHeaderTapGesture ()
 		{
 			TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer ();
-			// The command comes from the view model of the element named MainPage, not from the
-			// header row, while the parameter is the header row's own binding context.
-			tapGestureRecognizer.SetBinding (TapGestureRecognizer.CommandProperty, new Binding ("BindingContext.HearderSelectedCommand", source: this.FindByName<object> ("MainPage")));
+			// The command comes from the view model of the page (MainPage), not from the header
+			// row, while the parameter is the header row's own binding context.
+			tapGestureRecognizer.SetBinding (TapGestureRecognizer.CommandProperty, new Binding ("BindingContext.HearderSelectedCommand", source: MainPage));
 			tapGestureRecognizer.SetBinding (TapGestureRecognizer.CommandParameterProperty, ".");
 			return tapGestureRecognizer;
 		}

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Jalrovo.ScannPriceXamarin.Mobile.View
 {
-    [XamlFilePath("View\\Promotions.xaml")]
     public partial class Promotions : BaseLayout
     {
         private DataTemplate LoadDataTemplate 
@@ -171,7 +170,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 					};
 					// Dynamic resources let a change to CardPadding or CardSpacing reach cards
 					// that already exist.
-					layout.SetDynamicResource(Layout.PaddingProperty, "CardPadding");
+					layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CardPadding");
 					layout.SetDynamicResource(StackLayout.SpacingProperty, "CardSpacing");
 
 					var cellLayout = new ViewCell

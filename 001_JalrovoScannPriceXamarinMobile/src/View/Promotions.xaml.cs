@@ -351,15 +351,15 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
             }
         }
 
-        private void CarouselZoos_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        private void CarouselZoos_OnItemSelected(object sender, PositionChangedEventArgs e)
         {
             SetVisibilityArrows();
         }
 
-        void SeeAll(BindableObject sender, EventArgs args)
+        void SeeAll(object sender, EventArgs args)
         {
 
-            var catalogPriceSelected = sender.BindingContext as CatalogPrice;
+            var catalogPriceSelected = ((BindableObject)sender).BindingContext as CatalogPrice;
             if (catalogPriceSelected == null)
                 return;
             _promotionvm.SeeAllCommand(catalogPriceSelected);

@@ -14,7 +14,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Jalrovo.ScannPriceXamarin.Mobile.View
 {
-	[XamlFilePath("View\\SearchProduct.xaml")]
 	public partial class SearchProduct : BaseLayout
 	{
 		private readonly SearchProductViewModel _vm;

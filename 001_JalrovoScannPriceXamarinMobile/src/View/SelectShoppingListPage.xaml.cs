@@ -1,4 +1,3 @@
-using Jalrovo.ScannPriceXamarin.Mobile.Exception.Handle;
 using Jalrovo.ScannPriceXamarin.Mobile.ViewModels;
 
 using System;

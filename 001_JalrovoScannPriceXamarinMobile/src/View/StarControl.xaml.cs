@@ -1,4 +1,5 @@
 using Jalrovo.ScannPriceXamarin.Mobile.Converts;
+using Jalrovo.ScannPriceXamarin.Mobile.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -7,6 +8,60 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
     public partial class StarControl : BaseLayout
     {
         private static readonly Color FrameColor = Color.FromHex("#B7B7B7");
+
+        private Image start_1;
+        private Image start_2;
+        private Image start_3;
+        private Image start_4;
+        private Image start_5;
+        private Image start_6;
+        private Image start_7;
+        private Image start_8;
+        private Image start_9;
+        private Image start_10;
+        private Image start_11;
+        private Image start_12;
+        private Image start_13;
+        private Image start_14;
+        private Image start_15;
+        private Image start_16;
+        private Image start_17;
+        private Image start_18;
+        private Image start_19;
+        private Image start_20;
+        private Image start_21;
+        private Image start_22;
+        private Image start_23;
+        private Image start_24;
+        private Image start_25;
+        private Image start_26;
+        private Image start_27;
+        private Image start_28;
+        private Image start_29;
+        private Image start_30;
+        private Switch switch_OnToggled;
+        private StackLayout targetStack;
+        private Editor txbComments;
+        private Button btnConfirm;
+        private ScrollView Scroolx;
+
+        private readonly StarControlViewModel _vm;
+
+        public StarControl()
+        {
+            InitializeComponent();
+            _vm = new StarControlViewModel();
+            BindingContext = _vm;
+        }
+
+        /// <summary>
+        /// The switch stands between "Sim" and "Não": on means something was not found, which
+        /// opens the box for what was missing.
+        /// </summary>
+        private void Switch_OnToggled(object sender, ToggledEventArgs e)
+        {
+            _vm.ButtonCommand.Execute(e.Value ? "Nao" : "Sim");
+        }
 
         #region Layout
 

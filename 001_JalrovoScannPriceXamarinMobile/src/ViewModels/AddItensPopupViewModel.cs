@@ -13,6 +13,7 @@ using Jalrovo.ScannPriceXamarin.Model.statisticmodel;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping;
 using Jalrovo.ScannPriceXamarin.Mobile.ViewModels.Services;
 using Jalrovo.ScannPriceXamarin.Mobile.Resx;
+using ListShopping = Jalrovo.ScannPriceXamarin.Model.ListShopping;
 
 
 namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
@@ -173,7 +174,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 if (user != null)
                 {
                     var by = new ActionParametersList();
-                    var o = new MyPoints();
+                    var o = new Model.MyPoints();
                     // Uses the entry at index 1 of actionList; the list order decides which action
                     // earns the points.
                     var actionPonto = by.actionList.ElementAt(1);

@@ -4,13 +4,14 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using Octane.Xam.VideoPlayer.Annotations;
+using Jalrovo.ScannPriceXamarin.Mobile.Annotations;
 using Plugin.Toasts;
 using Rg.Plugins.Popup.Services;
 using Jalrovo.ScannPriceXamarin.Model;
 using Xamarin.Forms;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Mobile.Resx;
+using ListShopping = Jalrovo.ScannPriceXamarin.Model.ListShopping;
 
 namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 {

@@ -1,7 +1,6 @@
 using Plugin.Toasts;
 using Rg.Plugins.Popup.Services;
 using Jalrovo.ScannPriceXamarin.Mobile.Annotations;
-using Jalrovo.ScannPriceXamarin.Mobile.Views.Popup;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping;
 using System;
 using System.ComponentModel;

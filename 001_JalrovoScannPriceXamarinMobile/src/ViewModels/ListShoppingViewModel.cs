@@ -10,7 +10,6 @@ using Plugin.Toasts;
 using Rg.Plugins.Popup.Services;
 using Jalrovo.ScannPriceXamarin.Mobile.Annotations;
 using Jalrovo.ScannPriceXamarin.Mobile.Helper;
-using Jalrovo.ScannPriceXamarin.Mobile.Model.Constants;
 using Jalrovo.ScannPriceXamarin.Mobile.Resx;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Mobile.ViewModels.Services;

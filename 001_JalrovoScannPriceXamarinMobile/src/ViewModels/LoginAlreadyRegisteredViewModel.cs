@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Octane.Xam.VideoPlayer.Annotations;
+using Jalrovo.ScannPriceXamarin.Mobile.Annotations;
 using Plugin.Toasts;
 using Jalrovo.ScannPriceXamarin.Mobile.Helper;
 using Jalrovo.ScannPriceXamarin.Mobile.Resx;
@@ -80,7 +80,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
                 if (_typeLogin)
                 {
-                    await _page.Navigation.PushAsync(new CreateUser(Email, Senha));
+                    await _page.Navigation.PushAsync(new CreateUser(Email, Senha, false));
                     return;
                 }
 

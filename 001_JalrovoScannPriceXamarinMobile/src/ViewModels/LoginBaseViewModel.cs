@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using Octane.Xam.VideoPlayer.Annotations;
+using Jalrovo.ScannPriceXamarin.Mobile.Annotations;
 using Jalrovo.ScannPriceXamarin.Mobile.Resx;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Mobile.ViewModels.Services;

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using Octane.Xam.VideoPlayer.Annotations;
+using Jalrovo.ScannPriceXamarin.Mobile.Annotations;
 using Plugin.Toasts;
 using Jalrovo.ScannPriceXamarin.Mobile.Resx;
 using Jalrovo.ScannPriceXamarin.Mobile.View;

@@ -2,7 +2,7 @@ using Jalrovo.ScannPriceXamarin.Mobile.View;
 
 namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 {
-    public class Memento
+    public partial class Memento
     {
         private readonly ListShopping _state;
 

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using Octane.Xam.VideoPlayer.Annotations;
+using Jalrovo.ScannPriceXamarin.Mobile.Annotations;
 using Plugin.Toasts;
 using Jalrovo.ScannPriceXamarin.Model;
 using Jalrovo.ScannPriceXamarin.Mobile.Resx;

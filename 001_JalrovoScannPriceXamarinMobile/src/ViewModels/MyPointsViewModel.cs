@@ -5,15 +5,15 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Octane.Xam.VideoPlayer.Annotations;
+using Jalrovo.ScannPriceXamarin.Mobile.Annotations;
 using Plugin.Toasts;
 using Rg.Plugins.Popup.Services;
 using Jalrovo.ScannPriceXamarin.Model;
 using Jalrovo.ScannPriceXamarin.Mobile.Resx;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.MyPoints;
-using Jalrovo.ScannPriceXamarin.Service.WebAPI.Store;
 using Xamarin.Forms;
+using MyPoints = Jalrovo.ScannPriceXamarin.Mobile.View.MyPoints;
 
 namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 {

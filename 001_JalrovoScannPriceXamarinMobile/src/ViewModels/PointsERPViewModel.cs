@@ -4,22 +4,20 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using System.ComponentModel;
-using Octane.Xam.VideoPlayer.Annotations;
+using Jalrovo.ScannPriceXamarin.Mobile.Annotations;
 using System.Runtime.CompilerServices;
-using FFImageLoading.Forms;
 using Xamarin.Forms;
 using Jalrovo.ScannPriceXamarin.Mobile.Resx;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Model;
 using Jalrovo.ScannPriceXamarin.Service;
-using Jalrovo.ScannPriceXamarin.Service.WebAPI.Promotions;
-using Jalrovo.ScannPriceXamarin.Service.WebAPI.Zoos;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.MyPoints;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.PointsERP;
 using Plugin.Connectivity;
 using Plugin.Share;
 using Plugin.Share.Abstractions;
 using Plugin.Toasts;
+using PointsERP = Jalrovo.ScannPriceXamarin.Mobile.View.PointsERP;
 
 namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 {

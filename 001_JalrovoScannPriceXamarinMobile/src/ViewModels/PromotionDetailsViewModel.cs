@@ -142,7 +142,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 if (user != null)
                 {
                     var listActions = new ActionParametersList();
-                    MyPoints myPoints = new MyPoints();
+                    Model.MyPoints myPoints = new Model.MyPoints();
                     string action = listActions.actionList.ElementAt(6);
                     await  myPoints.GeneratePoints(App.CurrentConfiguration.WebApiAddress, action, user.IDClient);
                 }

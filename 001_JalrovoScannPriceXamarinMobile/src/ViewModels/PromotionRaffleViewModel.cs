@@ -5,13 +5,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using System.ComponentModel;
-using Octane.Xam.VideoPlayer.Annotations;
+using Jalrovo.ScannPriceXamarin.Mobile.Annotations;
 using System.Runtime.CompilerServices;
 using Jalrovo.ScannPriceXamarin.Mobile.Resx;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Model;
 using Jalrovo.ScannPriceXamarin.Service;
-using Jalrovo.ScannPriceXamarin.Service.WebAPI.Promotions;
 using Plugin.Toasts;
 using Xamarin.Forms;
 

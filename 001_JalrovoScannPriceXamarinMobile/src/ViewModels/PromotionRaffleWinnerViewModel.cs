@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using System.ComponentModel;
-using Octane.Xam.VideoPlayer.Annotations;
+using Jalrovo.ScannPriceXamarin.Mobile.Annotations;
 using System.Runtime.CompilerServices;
 using Jalrovo.ScannPriceXamarin.Mobile.Resx;
 using Jalrovo.ScannPriceXamarin.Model;

@@ -22,6 +22,7 @@ using Jalrovo.ScannPriceXamarin.Mobile.Helper;
 using Jalrovo.ScannPriceXamarin.Mobile.NativeCallsInterfaces;
 using Octane.Xam.VideoPlayer;
 using Jalrovo.ScannPriceXamarin.Mobile.Resx;
+using ListShopping = Jalrovo.ScannPriceXamarin.Model.ListShopping;
 
 namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 {
@@ -327,7 +328,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 if (user != null)
                 {
                     var ActionParametersList = new ActionParametersList();
-                    var points = new MyPoints();
+                    var points = new Model.MyPoints();
 
                     // Points are only generated for a stored user; the sixth entry of actionList
                     // is the action credited for this post.

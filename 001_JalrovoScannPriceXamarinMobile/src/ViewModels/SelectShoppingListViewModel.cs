@@ -15,6 +15,7 @@ using Jalrovo.ScannPriceXamarin.Model;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping;
 using Xamarin.Forms;
 using Color = Xamarin.Forms.Color;
+using ListShopping = Jalrovo.ScannPriceXamarin.Model.ListShopping;
 
 namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 {

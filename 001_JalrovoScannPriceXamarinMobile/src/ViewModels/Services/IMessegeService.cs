@@ -1,0 +1,13 @@
+using System.Threading.Tasks;
+
+namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels.Services
+{
+    /// <summary>
+    /// Alerts and action sheets shown on the current page.
+    /// </summary>
+    public interface IMessegeService
+    {
+        Task ShowAsync(string title, string message, string ok);
+        Task DisplayActionSheet(string title, string cancel, string destruction, params string[] options);
+    }
+}
