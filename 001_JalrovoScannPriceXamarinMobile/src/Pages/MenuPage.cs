@@ -26,7 +26,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Pages
                     Item(AppResources.shopping_list, typeof(SelectShoppingListPage)),
                     Item(AppResources.recipes, typeof(Recipe)),
                     Item(AppResources.my_points, typeof(MyPoints)),
-                    Item(AppResources.msg_points_erp, typeof(PointsERP)),
+                    Item(AppResources.my_points, typeof(PointsERP)),
                     Item(AppResources.promotion_raffle, typeof(PromotionRaffle)),
                     Item(AppResources.store_evaluation, typeof(StarControl)),
                     Item(AppResources.contact, typeof(ContactMarket)),
