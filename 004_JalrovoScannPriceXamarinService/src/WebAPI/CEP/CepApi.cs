@@ -11,6 +11,12 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.CEP
     {
         private readonly HttpClient _client;
 
+        /// <summary>
+        /// Where GetAddress asks for addresses: the public ViaCEP service unless set to another
+        /// one, e.g. the store server's replacement on this machine.
+        /// </summary>
+        public static string BaseAddress { get; set; } = "https://viacep.com.br/ws/";
+
         public CepApi()
         {
             // Each instance holds its own HttpClient; responses are limited to 10,000,000 bytes.
@@ -34,7 +40,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.CEP
             {
                 // The cep is put into the path unformatted, so callers should pass digits only;
                 // otherwise the service returns a non-success status.
-                string requestUri = string.Format("https://viacep.com.br/ws/{0}/json/", cep);
+                string requestUri = string.Format("{0}{1}/json/", BaseAddress, cep);
 
                 var uri = new Uri(requestUri);
 
