@@ -1,6 +1,5 @@
 using Jalrovo.ScannPriceXamarin.Mobile.DB;
-using SQLite.Net;
-using SQLite.Net.Platform.XamarinAndroid;
+using SQLite;
 using System;
 using System.IO;
 
@@ -12,12 +11,12 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.DB
         /// Each call opens a new connection to the same file in the personal folder. The caller
         /// owns it and must dispose it.
         /// </summary>
-        public SQLite.Net.SQLiteConnection GetConnection()
+        public SQLiteConnection GetConnection()
         {
             var dbname = "scannprice.db3";
             var personalFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             var dbpath = Path.Combine(personalFolder, dbname);
-            return new SQLite.Net.SQLiteConnection(new SQLitePlatformAndroidN(), dbpath);
+            return new SQLiteConnection(dbpath);
         }
 
         /// <summary>

@@ -155,10 +155,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.NativeCallsImpl
         public bool IsConnectedInTargetSsid(out string ssid)
         {
             ssid = this.GetSSIDName();
-            // The SSID is compared with the configured DataBaseMatrix value rather than
-            // TargetSSID, so the two settings must hold the same name for a connect to count as
-            // successful.
-            return ssid == App.CurrentConfiguration.DataBaseMatrix;
+            // The phone is on the store's network when its SSID is the configured TargetSSID.
+            return ssid == App.CurrentConfiguration.TargetSSID;
         }
     }
 }

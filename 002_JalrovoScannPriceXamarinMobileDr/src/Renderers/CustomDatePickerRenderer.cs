@@ -7,6 +7,7 @@ using Android.Content;
 using Android.Text;
 using Jalrovo.ScannPriceXamarin.Mobile.Controls;
 
+[assembly: ExportRenderer(typeof(CustomDatePicker), typeof(Jalrovo.ScannPriceXamarin.Mobile.Droid.Renderers.CustomDatePickerRenderer))]
 namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.Renderers
 {
     public class CustomDatePickerRenderer : DatePickerRenderer

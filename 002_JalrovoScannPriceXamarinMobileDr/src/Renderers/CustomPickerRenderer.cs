@@ -1,10 +1,10 @@
 using Jalrovo.ScannPriceXamarin.Mobile.Controls;
-using Jalrovo.ScannPriceXamarin.Mobile.Droid.Effects;
 using Android.Graphics;
 using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(CustomPicker), typeof(Jalrovo.ScannPriceXamarin.Mobile.Droid.Renderers.CustomPickerRenderer))]
 namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.Renderers
 {
     public class CustomPickerRenderer : PickerRenderer

@@ -23,7 +23,7 @@ using Android.Telephony;
 using Android.Database;
 using Android.Provider;
 
-[assembly: Xamarin.Forms.Dependency(typeof(LoginFacebookRender))]
+[assembly: ExportRenderer(typeof(LoginFacebook), typeof(LoginFacebookRender))]
 namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.Renderers
 {
     /// <summary>
