@@ -2,7 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Xamarin.Forms;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
+using Jalrovo.ScannPriceXamarin.Model;
+using Jalrovo.ScannPriceXamarin.Service.WebAPI.User;
+using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
 using ScannPriceLauncher;
 using StandIn;
 using Xunit;
@@ -31,7 +36,15 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Phone.Ssid = StoreSsid;
             Program.Start(Server.BaseAddress);
             Assert.True(Phone.WaitUntil(() => Screen.Page is Promotions, Timeout));
+
+            // Once per start, the home page shows one popup; the user closes it by tapping it.
+            Assert.True(Phone.WaitUntil(() => PopupNavigation.PopupStack.Count == 1, Timeout), "the start's popup never came");
+            StartPopup = Phone.Run(() => PopupNavigation.PopupStack.Single());
+            Ui.Tap(StartPopup.FindByName<Image>("popupImage"));
         }
+
+        /// <summary>The popup the home page showed at the start.</summary>
+        public PopupPage StartPopup { get; }
 
         public ScannPriceServer.Store Store => Server.Store;
 
@@ -47,6 +60,56 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         {
             Assert.True(Phone.WaitUntil(() => ScannPriceLauncher.ScreenText.Read().Any(line => line.Contains(text)), Timeout), "the screen never showed: " + text);
             return ScreenText();
+        }
+
+        /// <summary>
+        /// A new client of the store, registered on the server, and the app's user as a login
+        /// leaves it (stored locally, registered and logged in); any earlier user goes first.
+        /// </summary>
+        public User SignIn(string cpf = null)
+        {
+            SignOut();
+            var email = Guid.NewGuid().ToString("N") + "@example.com";
+            var user = new User { Name = "Cliente Teste", Email = email, Senha = "segredo1", CellPhone = "11999990000", CPF = cpf, Sex = "F", BirthDate = new DateTime(1990, 5, 1) };
+            user.IDClient = new UserApi().Insert(Server.BaseAddress, user).Result;
+            Assert.True(user.IDClient > 0);
+            Phone.Run(() =>
+            {
+                Mobile.App.DatabaseUser.SaveItem(user);
+                Mobile.App.Current.Properties["IsRegistered"] = true;
+                Mobile.App.Current.Properties["IsLoggedIn"] = true;
+            });
+            return user;
+        }
+
+        /// <summary>No user on the phone: the app's local user is gone, as after a logout.</summary>
+        public void SignOut()
+        {
+            Phone.Run(() =>
+            {
+                foreach (var user in Mobile.App.DatabaseUser.GetItems())
+                {
+                    Mobile.App.DatabaseUser.DeleteItem(user.ID);
+                }
+                Mobile.App.Current.Properties["IsRegistered"] = false;
+                Mobile.App.Current.Properties["IsLoggedIn"] = false;
+            });
+        }
+
+        /// <summary>
+        /// Puts the phone in the store's Wi-Fi, or at home on mobile data, and opens the home page
+        /// from the menu, which finds out where the phone is (the app keeps the store it found
+        /// until it starts again, so that is forgotten first).
+        /// </summary>
+        public void AtHome(bool inStore = true)
+        {
+            Phone.Ssid = inStore ? StoreSsid : null;
+            Phone.MobileData = !inStore;
+            Phone.Run(() => Mobile.App.Current.Properties.Remove("Qrcode"));
+            Ui.OpenMenu("Ofertas");
+            Ui.WaitForPage<Promotions>();
+            Assert.True(Phone.WaitUntil(() => Mobile.App.Current.Properties.ContainsKey("Qrcode") && (Mobile.App.Current.Properties["Qrcode"]?.ToString() ?? "") != "" == inStore, Timeout));
+            Phone.WaitIdle(Timeout);
         }
 
         public void Dispose() => Server.Dispose();
