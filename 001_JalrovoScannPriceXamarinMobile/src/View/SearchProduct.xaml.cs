@@ -248,9 +248,9 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 
 				});
 
-				// ResultScanner is null when no scan stored a value, since OnStartScann clears it
-				// before starting.
-				if (ResultScanner == null)
+				// ResultScanner is null or empty when no scan stored a value: OnStartScann clears it,
+				// it starts empty and a cancelled scan gives an empty string.
+				if (string.IsNullOrEmpty(ResultScanner))
 				{
 					timer.Stop();
 
