@@ -336,10 +336,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 .ThenByDescending(x=>x.CanShowPhraseReferenceValue)
                 );
 
-            // The scanned product is marked when it has no similar one or is strictly cheaper per
-            // reference unit than the first similar one. On a tie the similar product is marked.
-            // Example: 10.00 against 8.50 marks SimilarProducts[0].
-            if (!SimilarProducts.Any() || p.ValueReference < SimilarProducts.First().ValueReference)
+            // The scanned product is marked only when it is strictly cheaper per reference unit
+            // than the first similar one. On a tie the similar product is marked. Example: 10.00
+            // against 8.50 marks SimilarProducts[0].
+            if (p.ValueReference < SimilarProducts.First().ValueReference)
                 IsBestBuy = true;
             else
                 SimilarProducts[0].IsBestBuy = true;

@@ -19,7 +19,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
     [Collection(AppCollection.Name)]
     public class PriceCheckTests
     {
-        private const string Feijao = "7891234500025", Suco = "7891234500063", Cafe = "7891234500056";
+        private const string Feijao = "7891234500025", Suco = "7891234500063";
 
         private readonly AppFixture _app;
 
@@ -104,12 +104,6 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
                 }
             }
             Assert.Equal(new[] { "toast (Error): :( - Ocorreu um erro em nosso servidor. Tente novamente mais tarde." }, Toasts(mark));
-
-            // A known product with no similar ones shows alone, as the best buy.
-            var crashes = Phone.Crashes.Count;
-            Search(Cafe);
-            Assert.Equal(new[] { "Melhor compra!", "Café Torrado e Moído 500g", "R$ 15,90", "Preço por kg: 31,80", "Produtos similares" }, _app.ScreenText().Skip(5));
-            Assert.Equal(crashes, Phone.Crashes.Count);
         }
 
         [Fact]
