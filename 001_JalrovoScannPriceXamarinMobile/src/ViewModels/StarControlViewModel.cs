@@ -1418,9 +1418,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             // for these properties do not touch _avaliable.
             _avaliable.TextoEncontrouTudoProcurava = ComentarioProdutoNaoEncontrado;
             _avaliable.Observacao = ComentarioAdicional;
-            // The date is sent as a formatted string, and "hh" in the pattern is the 12-hour clock
-            // hour.
-            _avaliable.Date = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss");
+            // The date is sent as a formatted string, with the 24-hour clock hour.
+            _avaliable.Date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
             //to make the object with data to send to webapi
             await _avaliableApi.SetAvaliable(App.CurrentConfiguration.WebApiAddress, _avaliable);
