@@ -46,11 +46,12 @@ namespace Rg.Plugins.Popup.Services
 
         /// <summary>
         /// Shows the popup above the current page: it joins the application (so its resources and
-        /// Application.Current work) and appears.
+        /// Application.Current work), is on the platform (so its alerts show) and appears.
         /// </summary>
         public static Task PushAsync(PopupPage page, bool animate = true)
         {
             page.Parent = Application.Current;
+            ((IVisualElementController)page).IsPlatformEnabled = true;
             stack.Add(page);
             ((IPageController)page).SendAppearing();
             return Task.CompletedTask;

@@ -51,8 +51,11 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     return;
                 _accumulatedPointsList = value;
                 OnPropertyChanged();
+                OnPropertyChanged(nameof(CanShowListView));
             }
         }
+
+        public bool CanShowListView => AccumulatedPointsList != null && AccumulatedPointsList.Any();
 
 
         /// <summary>

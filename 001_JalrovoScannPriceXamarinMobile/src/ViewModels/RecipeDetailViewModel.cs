@@ -250,7 +250,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     return;
                 }
 
-                await CrossShare.Current.ShareLink(string.Format("Fonte: {0}", Source), _recipes.Image, "ScannPrice");
+                await CrossShare.Current.ShareLink(_recipes.Image, string.Format("Fonte: {0}", Source), "ScannPrice");
             }
             catch (Exception)
             {
