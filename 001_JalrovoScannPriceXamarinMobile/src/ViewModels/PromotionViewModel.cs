@@ -241,15 +241,15 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         });
 
         /// <summary>
-        /// An empty filter while the search bar is open closes the search and shows the grouped
-        /// list again. Any other state shows the filtered list.
+        /// An empty filter (also the one closing the search bar sets) closes the search and shows
+        /// the grouped list again. Any other state shows the filtered list.
         /// </summary>
         private async Task FilterPromotionsAsync()
         {
             await Task.Run(() =>
             {
                 IsBusy = true;
-                if (string.IsNullOrEmpty(Filter) && IsVisibleSearchBar)
+                if (string.IsNullOrEmpty(Filter))
                 {
                     CanShowListView = true;
                     CanShowFilterListView = false;
@@ -302,10 +302,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         /// </summary>
         long doublePressInterval_ms = 3000;
         /// <summary>
-        /// Static, so the timing is shared by every instance. It starts at type initialisation, so
-        /// a back-press within 3 s of that moment exits without the toast.
+        /// Static, so the timing is shared by every instance. It starts long past, so the first
+        /// back-press always shows the toast.
         /// </summary>
-        static DateTime lastPressTime = DateTime.Now;
+        static DateTime lastPressTime = DateTime.MinValue;
 
         /// <summary>
         /// Returns true when the app may exit. A press outside the window shows the toast, restarts

@@ -298,8 +298,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         /// <summary>
         /// Rebuilds CatalogPricesFiltered from CatalogPrices with a case-insensitive "contains"
-        /// match on ProductName. An empty filter while the search bar is open closes the bar and
-        /// returns to the grouped list. Any other state shows the filtered list.
+        /// match on ProductName. An empty filter (also the one closing the search bar sets)
+        /// closes the bar and returns to the grouped list. Any other state shows the filtered list.
         /// </summary>
         private async Task FilterPromotionsAsync()
         {
@@ -307,7 +307,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             {
                 IsBusy = true;
 
-                if (string.IsNullOrEmpty(Filter) && IsVisibleSearchBar)
+                if (string.IsNullOrEmpty(Filter))
                 {
                     CanShowListView = true;
                     CanShowFilterListView = false;
