@@ -53,6 +53,12 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
 
         public const string urlApi = "http://store01.example/api/";
 
+        /// <summary>
+        /// The host (and port) whose answer tells that the network is back; the store's unless set
+        /// to another one, e.g. the store server's replacement on this machine.
+        /// </summary>
+        public static Uri ReachableHost { get; set; } = new Uri("http://www.store01.example/");
+
         
 
         // Interface auxiliar para obter o valor da SSID atual do aparelho
@@ -250,6 +256,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
             MainPage = new RootPage();
 
             Current.MainPage = MainPage;
+
+            CrossConnectivity.Current.ConnectivityChanged += Current_ConnectivityChanged;
 
             if (!CrossConnectivity.Current.IsConnected)
             {
@@ -503,7 +511,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
         {
             if (args.IsConnected)
             {
-                bool test = await CrossConnectivity.Current.IsRemoteReachable("www.store01.example", 80, 5000);
+                bool test = await CrossConnectivity.Current.IsRemoteReachable(ReachableHost.Host, ReachableHost.Port, 5000);
                 if (test)
                 {
                     if (_noConnectionPage != null)
@@ -520,14 +528,11 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
 
                             Properties["Qrcode"] = qrcode;
 
+                            await Current.MainPage.Navigation.PopModalAsync();
                             if (String.IsNullOrEmpty(qrcode))
                             {
                                 Current.Properties["selectedPageBeforeUserRegistration"] = this.GetType();
                                 ShowMainPage();
-                            }
-                            else
-                            {
-                                await Current.MainPage.Navigation.PopModalAsync();
                             }
                         }
                         catch (Exception ex)
@@ -599,7 +604,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
         protected override void OnSleep()
         {
             // Handle when your app sleeps
-            MessagingCenter.Send(this, MessageOnResume);
+            MessagingCenter.Send(this, MessageOnSleep);
         }
 
         protected override void OnResume()

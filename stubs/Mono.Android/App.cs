@@ -165,6 +165,12 @@ namespace Android.App
     {
         static readonly Application context = new Application();
 
+        static Application()
+        {
+            // Android gives the app its own files folder, where SpecialFolder.Personal points.
+            Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);
+        }
+
         public static Context Context => context;
     }
 

@@ -1,7 +1,8 @@
 // Stand-in for the phone's launcher: it starts the stand-in Android application, launches the
 // app's SplashActivity (its MainLauncher) and keeps running, printing what the screen shows, until
 // it is ended (Ctrl+C) or the app exits. Its settings are the phone's, given as arguments:
-//     --server http://127.0.0.1:5080/api/   the store server, stored as the app's configuration
+//     --server http://127.0.0.1:5080/api/   the store server, stored as the app's configuration; its
+//                                           host also answers CepApi and the app's reachability checks
 //     --wifi SSID | --mobile-data | --offline   the network the phone is on (default: mobile data)
 //     --scan CODE                           what the camera reads
 //     --answer accept|cancel|BUTTON         which button answers alerts and dialogs
@@ -14,6 +15,7 @@ using Jalrovo.ScannPriceXamarin.Mobile.DB;
 using Jalrovo.ScannPriceXamarin.Mobile.Droid;
 using Jalrovo.ScannPriceXamarin.Mobile.Droid.DB;
 using Jalrovo.ScannPriceXamarin.Mobile.Pages;
+using Jalrovo.ScannPriceXamarin.Mobile.ViewModels;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.CEP;
 using Plugin.Connectivity;
 using StandIn;
@@ -81,6 +83,7 @@ namespace ScannPriceLauncher
                 configuration.WebApiAddress = server;
                 App.DataBaseConfigurations.Update(configuration);
                 CepApi.BaseAddress = new Uri(new Uri(server), "/ws/").ToString();
+                App.ReachableHost = NoConnectionViewModel.ReachableHost = new Uri(new Uri(server), "/");
             }
 
             Phone.Launch(typeof(SplashActivity).Assembly);

@@ -4,7 +4,9 @@
 // 004_JalrovoScannPriceXamarinService call, and /ws/{cep}/json/ for CepApi, from seed.json and from
 // what the app writes, kept in memory (Store.cs). It listens on 127.0.0.1:
 //     dotnet run --project stubs/ScannPriceServer -- 5080
-// then point the app at http://127.0.0.1:5080/api/ and CepApi.BaseAddress at http://127.0.0.1:5080/ws/.
+// then point the app at http://127.0.0.1:5080/api/, CepApi.BaseAddress at http://127.0.0.1:5080/ws/
+// and the reachability checks (App.ReachableHost, NoConnectionViewModel.ReachableHost) at
+// http://127.0.0.1:5080/, as the launcher does.
 // Tests start it in-process with Server.Start(0), which picks a free port.
 using System;
 using System.Collections.Generic;

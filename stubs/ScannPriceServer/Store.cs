@@ -88,6 +88,8 @@ namespace ScannPriceServer
         public Dictionary<int, int> Logins { get; } = new Dictionary<int, int>();
         /// <summary>The ids sent by UserApi.Delete on logout: the app's local row ids (S-3), kept, not used.</summary>
         public List<int> Logouts { get; } = new List<int>();
+        /// <summary>The status the app-version call answers with (500/503: the server is down).</summary>
+        public int AppVersionStatus { get; set; } = 200;
 
         public int Count(string statisticKind) => Statistics.Count(s => s.Kind == statisticKind);
 
@@ -213,6 +215,7 @@ namespace ScannPriceServer
             On("GET", "lastappversioninfo/{}", (a, b) =>
             {
                 Need(Find("Stores", "Matrix", a[0]));
+                Check(AppVersionStatus == 200, AppVersionStatus);
                 return Seed["AppVersion"];
             });
             On("GET", "evaluations/companyname/{}", (a, b) => new JObject { ["NomeFantasia"] = Need(Find("Stores", "QRCode", a[0]))["NomeFantasia"] });

@@ -116,6 +116,11 @@ namespace StandIn
 
         static void OnChanged(object sender, PropertyChangedEventArgs e)
         {
+            // A new main page takes the whole screen, the modal pages above the old one gone.
+            while (sender == application && e.PropertyName == "MainPage" && application.NavigationProxy.ModalStack.Count > 0)
+            {
+                application.NavigationProxy.PopModalAsync(false);
+            }
             if (new[] { "MainPage", "CurrentPage", "Detail", "Flyout", "Master" }.Contains(e.PropertyName))
             {
                 Refresh();

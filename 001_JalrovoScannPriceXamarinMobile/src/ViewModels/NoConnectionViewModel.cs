@@ -21,6 +21,12 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     /// </summary>
     public class NoConnectionViewModel : INotifyPropertyChanged
     {
+        /// <summary>
+        /// The host (and port) Reload waits for; the code's own unless set to another one, e.g. the
+        /// store server's replacement on this machine.
+        /// </summary>
+        public static Uri ReachableHost { get; set; } = new Uri("http://www.scanner-host.example/");
+
         public NoConnectionViewModel()
         {
             _isBusy = false;
@@ -40,7 +46,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 IsBusy = true;
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    if (await CrossConnectivity.Current.IsRemoteReachable("www.scanner-host.example", 80, 5000))
+                    if (await CrossConnectivity.Current.IsRemoteReachable(ReachableHost.Host, ReachableHost.Port, 5000))
                     {
                         await Application.Current.MainPage.Navigation.PopModalAsync();
                         return;

@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Jalrovo.ScannPriceXamarin.Mobile.View;
+using StandIn;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Jalrovo.ScannPriceXamarin.Tests.App
+{
+    /// <summary>
+    /// The client's account: register, log in, forgotten password, edit my data, Facebook login,
+    /// settings and logout (LoginBase, LoginAlreadyRegistered, CreateUser, LoginForgot,
+    /// LoginFacebook, PropertiesPage).
+    /// </summary>
+    [Collection(AppCollection.Name)]
+    public class AccountTests
+    {
+        private readonly AppFixture _app;
+
+        public AccountTests(AppFixture app)
+        {
+            _app = app;
+        }
+
+        [Fact]
+        public void RegisteringANewClientStoresItOnTheServerAndOnThePhoneWithItsPushToken()
+        {
+            _app.SignOut();
+            var token = "token-" + Guid.NewGuid().ToString("N");
+            Push.RefreshToken(token);
+            var email = NewEmail();
+
+            OpenLogin("Fazer cadastro", email, "segredo1");
+            Ui.WaitForPage<CreateUser>();
+            Ui.Type("txbName", "Maria Nova");
+            Keys("txbCPF", "52998224725");
+            Keys("txbPhone", "1133334444");
+            Keys("txbCep", "01001000");
+            Ui.Type("txbNumber", "12");
+            Assert.Contains("<Praça da Sé>", _app.ScreenText());
+            Ui.Tap("Confirmar");
+            Ui.WaitForPage<Promotions>();
+
+            var client = _app.Store.Clients.Single(c => c.Email == email);
+            Assert.Equal(("Maria Nova", "529.982.247-25", "(11) 3333-4444", "01001-000", "São Paulo", "Praça da Sé", "segredo1", token),
+                (client.Name, client.CPF, client.CellPhone, client.CEP, client.City, client.Street, client.Senha, client.NotificationToken));
+            var stored = Phone.Run(() => Mobile.App.DatabaseUser.GetItems().Single());
+            Assert.Equal((client.IDClient, email, token), (stored.IDClient, stored.Email, stored.NotificationToken));
+        }
+
+        [Fact]
+        public void LoggingInWithEmailAndPasswordOnAFreshPhoneLoadsTheClient()
+        {
+            var user = _app.SignIn();
+            _app.SignOut();
+
+            OpenLogin("Já sou cadastrado", user.Email, user.Senha);
+            Ui.WaitForPage<Promotions>();
+
+            var stored = Phone.Run(() => Mobile.App.DatabaseUser.GetItems().Single());
+            Assert.Equal((user.IDClient, "Cliente Teste"), (stored.IDClient, stored.Name));
+            Assert.True(Phone.Run(() => (bool)Mobile.App.Current.Properties["IsLoggedIn"]));
+        }
+
+        [Fact]
+        public void AForgottenPasswordIsSentByEmail()
+        {
+            var user = _app.SignIn();
+            _app.SignOut();
+
+            OpenLogin("Já sou cadastrado", user.Email, null);
+            Ui.Tap("Esqueceu sua senha?");
+            Ui.WaitForPage<LoginForgot>();
+            Ui.Tap("Enviar");
+            Ui.WaitForPage<LoginAlreadyRegistered>();
+
+            var sent = _app.Store.Emails.Last();
+            Assert.Equal((user.Email, "Olá! Sua senha do ScannPrice é: segredo1"), (sent.email, sent.message));
+        }
+
+        [Fact]
+        public void EditingMyDataReachesTheServer()
+        {
+            var user = _app.SignIn();
+            var email = NewEmail();
+
+            OpenLogin("Atualizar cadastro", email, user.Senha);
+            Ui.WaitForPage<CreateUser>();
+            Assert.Contains("<Cliente Teste>", _app.ScreenText());
+            Ui.Type("txbName", "Cliente Mudado");
+            Ui.Tap("Confirmar");
+            Ui.WaitForPage<Promotions>();
+
+            var client = _app.Store.Clients.Single(c => c.IDClient == user.IDClient);
+            Assert.Equal(("Cliente Mudado", email), (client.Name, client.Email));
+            Assert.Equal("Cliente Mudado", Phone.Run(() => Mobile.App.DatabaseUser.GetItems().Single().Name));
+        }
+
+        [Fact]
+        public void FacebookLoginSavesTheUserAndBackingOutReturnsHome()
+        {
+            _app.SignOut();
+            var (token, profile) = (Phone.FacebookAccessToken, Phone.FacebookProfile);
+            try
+            {
+                Phone.FacebookAccessToken = null;
+                Ui.OpenMenu("Entrar");
+                Ui.Tap("Entrar com o Facebook");
+                Ui.WaitForPage<Promotions>();
+                Assert.Empty(Phone.Run(() => Mobile.App.DatabaseUser.GetItems().ToList()));
+
+                var email = NewEmail();
+                Phone.FacebookAccessToken = "fb-token";
+                Phone.FacebookProfile = "{\"id\":\"4242\",\"email\":\"" + email + "\",\"first_name\":\"Ana\",\"last_name\":\"Face\",\"gender\":\"female\",\"birthday\":\"05/04/1991\",\"link\":\"https://facebook.example/ana\"}";
+                Ui.OpenMenu("Entrar");
+                Ui.Tap("Entrar com o Facebook");
+                Ui.WaitForPage<Promotions>();
+
+                var client = _app.Store.Clients.Single(c => c.Email == email);
+                Assert.Equal(("Ana Face", 4242L, "F", new DateTime(1991, 5, 4)), (client.Name, client.FacebookID, client.Sex, client.BirthDate));
+                var stored = Phone.Run(() => Mobile.App.DatabaseUser.GetItems().Single());
+                Assert.Equal((client.IDClient, "fb-token"), (stored.IDClient, stored.AccessToken));
+            }
+            finally
+            {
+                (Phone.FacebookAccessToken, Phone.FacebookProfile) = (token, profile);
+            }
+        }
+
+        [Fact]
+        public void SettingsAreSavedAndLogoutForgetsTheUser()
+        {
+            _app.SignIn();
+            var logouts = _app.Store.Logouts.Count;
+            var from = Phone.Lines.Count;
+            try
+            {
+                Ui.OpenMenu("Configurações");
+                Ui.WaitForPage<PropertiesPage>();
+                Ui.Tap("Salvar");
+                Assert.Contains("toast (Info): ScannPrice - As configurações já estão salvas.", Since(from));
+
+                TypeUnder("Senha da rede Wi-Fi", "wifi-senha");
+                Ui.Tap("Salvar");
+                Ui.WaitForPage<Promotions>();
+                Assert.Contains("toast (Info): ScannPrice - Configurações salvas!", Since(from));
+                Assert.Equal("wifi-senha", Phone.Run(() => Mobile.App.DataBaseConfigurations.GetItems().Single().PasswordSSID));
+                Assert.Equal("wifi-senha", Mobile.App.CurrentConfiguration.PasswordSSID);
+
+                Ui.OpenMenu("Configurações");
+                Ui.Tap("Sair da conta");
+                Ui.WaitForPage<LoginModalPage>();
+                Assert.Empty(Phone.Run(() => Mobile.App.DatabaseUser.GetItems().ToList()));
+                Assert.Equal(logouts + 1, _app.Store.Logouts.Count);
+            }
+            finally
+            {
+                Phone.Run(() =>
+                {
+                    var configuration = Mobile.App.CurrentConfiguration;
+                    configuration.PasswordSSID = "";
+                    Mobile.App.DataBaseConfigurations.Update(configuration);
+                    Mobile.App.Current.ShowMainPage();
+                });
+                Ui.WaitForPage<Promotions>();
+            }
+        }
+
+        [Fact]
+        public void TheLoginPageRefusesABadEmailAShortOrWrongPasswordAndAForgottenPasswordWithoutEmail()
+        {
+            var user = _app.SignIn();
+            _app.SignOut();
+            var from = Phone.Lines.Count;
+
+            OpenLogin("Já sou cadastrado", "maria@exemplo", "segredo1");
+            Ui.Type("txbEmail", user.Email);
+            Ui.Type("txbSenha", "12345");
+            Ui.Tap("Confirmar");
+            Ui.Type("txbSenha", "errada1");
+            Ui.Tap("Confirmar");
+            Assert.Equal(new[]
+            {
+                "toast (Error): ScannPrice - Por favor, informe um email válido.",
+                "toast (Error): ScannPrice - Por favor, sua senha deve conter entre de 6 e 25 caracteres.",
+                "toast (Error): ScannPrice - Conta não foi encontrada. Por favor, verifique login e senha.",
+            }, Since(from).Where(line => line.StartsWith("toast")));
+            Assert.Empty(Phone.Run(() => Mobile.App.DatabaseUser.GetItems().ToList()));
+
+            Ui.Type("txbEmail", "");
+            Ui.Tap("Esqueceu sua senha?");
+            Ui.Tap("Voltar");
+            Ui.WaitForPage<LoginAlreadyRegistered>();
+            Assert.Equal("toast (Info): ScannPrice - Insira seu email.", Since(from).Last(line => line.StartsWith("toast")));
+        }
+
+        [Fact]
+        public void AnEmailAlreadyKnownIsNotRegisteredAgain()
+        {
+            var user = _app.SignIn();
+            _app.SignOut();
+            var clients = _app.Store.Clients.Count;
+            var from = Phone.Lines.Count;
+
+            OpenLogin("Fazer cadastro", user.Email, "outra-senha");
+            Ui.WaitForPage<CreateUser>();
+            Ui.Type("txbName", "Outra Pessoa");
+            Ui.Tap("Confirmar");
+
+            Assert.Contains("toast (Success): ScannPrice - Este e-mail já está cadastrado.", Since(from));
+            Assert.IsType<CreateUser>(Ui.Top);
+            Assert.Equal(clients, _app.Store.Clients.Count);
+            Assert.Empty(Phone.Run(() => Mobile.App.DatabaseUser.GetItems().ToList()));
+        }
+
+        /// <summary>
+        /// Opens "Entrar" from the menu, taps the button, and on the e-mail and password page that
+        /// follows types what is given (null keeps the field) and confirms.
+        /// </summary>
+        private static void OpenLogin(string button, string email, string password)
+        {
+            Ui.OpenMenu("Entrar");
+            Ui.WaitForPage<LoginBase>();
+            Ui.Tap(button);
+            Ui.WaitForPage<LoginAlreadyRegistered>();
+            if (email != null)
+            {
+                Ui.Type("txbEmail", email);
+            }
+            if (password != null)
+            {
+                Ui.Type("txbSenha", password);
+                Ui.Tap("Confirmar");
+            }
+        }
+
+        /// <summary>Types into a masked field one key at a time, as the user does.</summary>
+        private static void Keys(string name, string text)
+        {
+            foreach (var key in text)
+            {
+                Phone.Run(() =>
+                {
+                    var field = Screen.Page.FindByName<InputView>(name);
+                    field.Text += key;
+                });
+            }
+            Phone.WaitIdle(AppFixture.Timeout);
+        }
+
+        /// <summary>Types into the field under the label that reads the text.</summary>
+        private static void TypeUnder(string label, string text)
+        {
+            Phone.Run(() =>
+            {
+                var views = Ui.Views(Screen.Page);
+                var below = views.Skip(views.FindIndex(v => (v as Label)?.Text == label));
+                below.OfType<Entry>().First().Text = text;
+            });
+            Phone.WaitIdle(AppFixture.Timeout);
+        }
+
+        private static string NewEmail() => Guid.NewGuid().ToString("N") + "@example.com";
+
+        private static List<string> Since(int from)
+        {
+            Phone.WaitIdle(AppFixture.Timeout);
+            lock (Phone.Lines)
+            {
+                return Phone.Lines.Skip(from).ToList();
+            }
+        }
+    }
+}
