@@ -155,9 +155,9 @@ namespace ScannPriceServer
             return item;
         }
 
-        private int ForOwnItems(int client, Action<ListShoppingProduct> change)
+        private int ForOwnItems(int client, Action<ListShoppingProduct> change, int? list = null)
         {
-            var items = ListItems.Where(i => Lists.Any(l => l.IDListShopping == i.IDListShopping && l.IDClient == client)).ToList();
+            var items = ListItems.Where(i => Lists.Any(l => l.IDListShopping == i.IDListShopping && l.IDClient == client && l.IDListShopping == (list ?? i.IDListShopping))).ToList();
             items.ForEach(change);
             return items.Count;
         }
@@ -400,9 +400,9 @@ namespace ScannPriceServer
                 item.MarkBuy = bool.Parse(a[3]);
                 return item;
             });
-            // The client sends no list id here (S-7): every list the client owns is changed.
+            // Deselect-all sends no list id (S-7): every list the client owns is changed.
             On("PUT", "listshoppings/deselectall", (a, b) => ForOwnItems(Id((string)b["IDClient"]), i => i.MarkBuy = false));
-            On("PUT", "listshoppings/zeroamounts", (a, b) => ForOwnItems(Id((string)b["IDClient"]), i => i.Amount = 0));
+            On("PUT", "listshoppings/zeroamounts", (a, b) => ForOwnItems(Id((string)b["IDClient"]), i => i.Amount = 0, (int?)b["IDListShopping"]));
             On("DELETE", "listshoppings/{}/{}", (a, b) =>
             {
                 var list = ListFor(I(a[0]), a[1]);

@@ -125,8 +125,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 // this call to Delete(Model.ListShoppingProduct), the single-item removal, and not
                 // to Delete(object), which asks to delete the whole list. The per-item Delete is
                 // async void, so this loop does not wait for any removal to finish.
-                foreach (var items in ListShoppingProductGrouped)
-                    foreach (var listShoppingProduct in items)
+                foreach (var items in ListShoppingProductGrouped.ToList())
+                    foreach (var listShoppingProduct in items.ToList())
                         Delete(listShoppingProduct);
 
                 await _notificator.Notify(ToastNotificationType.Success, AppResources.apptitle_message,
@@ -296,6 +296,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
                     //Determinando que  é a primeira página da aplicação
                     App.Current.Properties["selectedPageBeforeUserRegistration"] = typeof(SelectShoppingListPage);
+                    App.Current.Properties["firtRegistrationAction"] = true;
                     // mudo a MasterPage
                     App.Current.ShowMainPage();
                 }

@@ -102,12 +102,11 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping {
         }
 
         /// <summary>
-        /// Like deselect-all: the status is ignored and only an exception yields false;
-        /// idListShopping is not sent.
+        /// Like deselect-all: the status is ignored and only an exception yields false.
         /// </summary>
         public async Task<bool> PutListShoppingZeroAmounts(string url, int idClient, int idListShopping) {
             try {
-                var param = new { IDClient = idClient };
+                var param = new { IDClient = idClient, IDListShopping = idListShopping };
                 var json = JsonConvert.SerializeObject(param);
                 using (var stringContent = new StringContent(json, Encoding.UTF8, "application/json"))
                 {

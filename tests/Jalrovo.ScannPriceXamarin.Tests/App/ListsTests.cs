@@ -1,0 +1,289 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Jalrovo.ScannPriceXamarin.Mobile.View;
+using Jalrovo.ScannPriceXamarin.Model;
+using Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping;
+using Jalrovo.ScannPriceXamarin.Service.WebAPI.User;
+using Rg.Plugins.Popup.Services;
+using StandIn;
+using Xunit;
+using ListPage = Jalrovo.ScannPriceXamarin.Mobile.View.ListShopping;
+using ShoppingList = Jalrovo.ScannPriceXamarin.Model.ListShopping;
+
+namespace Jalrovo.ScannPriceXamarin.Tests.App
+{
+    /// <summary>
+    /// Shopping lists: the client's lists, one list's items, adding products by sector, sharing.
+    /// </summary>
+    [Collection(AppCollection.Name)]
+    public class ListsTests
+    {
+        private readonly AppFixture _app;
+        private readonly ListShoppingApi _api = new ListShoppingApi();
+
+        public ListsTests(AppFixture app)
+        {
+            _app = app;
+        }
+
+        [Fact]
+        public void AListIsCreatedAndGetsAProductFromASector()
+        {
+            var user = _app.SignIn();
+            OpenLists();
+            Ui.Tap("Meu ID");
+            Assert.Contains(user.IDClient.ToString(), _app.ScreenText());
+            Ui.Tap("Ok");
+
+            Ui.Tap("Nova lista");
+            Ui.Type("txbListName", "Feira do sábado");
+            Ui.Tap("Confirmar");
+            Open("Feira do sábado");
+            Ui.Tap("Adicionar produtos");
+            Ui.WaitForPage<ListShoppingGroup>();
+            Ui.TapRow(s => ((ListSector)s).Sector == "Mercearia");
+            Ui.WaitForPage<ListShoppingItensByGroup>();
+            _app.WaitForText("Feijão");
+            Ui.TapRow(p => ((ProductList)p).Description == "Feijão");
+            Ui.TapImage("plus_icon.png");
+            Ui.Tap("Confirmar");
+            Ui.Back();
+            Ui.Back();
+
+            Ui.WaitForPage<ListPage>();
+            Assert.Equal(new[] { "Mercearia", "Feijão", "2" }, _app.ScreenText().SkipWhile(line => line != "Mercearia").Take(3));
+            var list = ListsOf(user.IDClient).Single();
+            var item = Items(user.IDClient, list).Single();
+            Assert.Equal(("Feira do sábado", 2, 2), (list.ListName, item.IDProductList, item.Amount));
+            lock (_app.Store)
+            {
+                Assert.Contains(_app.Store.Points, p => p.IDCliente == user.IDClient && p.Acao == "Incluir produto na lista de compras");
+            }
+        }
+
+        [Fact]
+        public void ItemsAreTickedUntickedRecountedDeletedAndClearedOnTheServerAndTheOtherUsersAreTold()
+        {
+            var user = _app.SignIn();
+            var list = NewList(user.IDClient, "Semana");
+            _api.PostListShoppings(_app.Server.BaseAddress, user.IDClient, 5, 1, list.IDListShopping).Wait();
+            _api.PostListShoppings(_app.Server.BaseAddress, user.IDClient, 1, 2, list.IDListShopping).Wait();
+            var guest = Share(list, NewClient("Convidada"));
+            OpenLists();
+            Open("Semana");
+
+            // Hortifruti's tomato comes first.
+            Ui.TapImage("list_shopping_page_uncheck_box.png");
+            Assert.True(Item(user.IDClient, list, "Tomate").MarkBuy);
+            Ui.TapImage("list_shopping_page_checked_box.png");
+            Assert.False(Item(user.IDClient, list, "Tomate").MarkBuy);
+
+            // The quantity never goes below 1.
+            Ui.TapRow(p => ((ListShoppingProduct)p).Product == "Tomate");
+            Ui.TapImage("fewer_icon.png");
+            Ui.TapImage("plus_icon.png");
+            Ui.TapImage("plus_icon.png");
+            Ui.Tap("Confirmar");
+            Assert.Equal(3, Item(user.IDClient, list, "Tomate").Amount);
+            Assert.Equal(new[] { "Tomate", "3" }, _app.ScreenText().SkipWhile(line => line != "Tomate").Take(2));
+
+            Ui.TapImage("list_shopping_item_delete.png");
+            Assert.Equal("Arroz", Items(user.IDClient, list).Single().Product);
+            Assert.DoesNotContain("Tomate", _app.ScreenText());
+
+            Assert.Equal(new[] { "Lista de compras limpa." }, Toasts(() => Ui.Tap("Limpar")));
+            Assert.Empty(Items(user.IDClient, list));
+            Assert.DoesNotContain("Arroz", _app.ScreenText());
+            lock (_app.Store)
+            {
+                // One for each change, and Limpar's own.
+                Assert.Equal(6, _app.Store.Notifications.Count(n => n.Kind == "change" && n.IDClient == guest.IDClient && n.IDListShopping == list.IDListShopping));
+            }
+        }
+
+        [Fact]
+        public void DeselectingAllAndZeroingAmountsChangeOnlyTheOpenList()
+        {
+            var user = _app.SignIn();
+            var list = NewList(user.IDClient, "Hoje");
+            var other = NewList(user.IDClient, "Amanhã");
+            foreach (var each in new[] { list, other })
+            {
+                _api.PostListShoppings(_app.Server.BaseAddress, user.IDClient, 1, 2, each.IDListShopping).Wait();
+                _api.PutListShoppingChange(_app.Server.BaseAddress, user.IDClient, 1, 2, true, each.IDListShopping).Wait();
+            }
+            OpenLists();
+            Open("Hoje");
+            Ui.Tap("Desmarcar todos");
+            Ui.Tap("Zerar quantidades");
+            Assert.Equal((false, 0), (Item(user.IDClient, list, "Arroz").MarkBuy, Item(user.IDClient, list, "Arroz").Amount));
+            Assert.Equal(new[] { "Arroz", "0" }, _app.ScreenText().SkipWhile(line => line != "Arroz").Take(2));
+            Assert.Equal((true, 2), (Item(user.IDClient, other, "Arroz").MarkBuy, Item(user.IDClient, other, "Arroz").Amount));
+        }
+
+        [Fact]
+        public void TheOwnerSharesAListByTheGuestsIdButNotWithAnUnknownIdNorTwice()
+        {
+            var user = _app.SignIn();
+            var guest = NewClient("Convidado");
+            var list = NewList(user.IDClient, "Churrasco");
+            OpenLists();
+            Open("Churrasco");
+
+            Ui.Tap("Compartilhar");
+            Ui.Type("txbUserID", guest.IDClient.ToString());
+            Ui.Tap("Confirmar");
+            Assert.Empty(Phone.Run(() => PopupNavigation.PopupStack.ToList()));
+            lock (_app.Store)
+            {
+                Assert.Single(_app.Store.Notifications, n => n.Kind == "invitation" && n.IDClient == guest.IDClient && n.IDListShopping == list.IDListShopping);
+            }
+
+            var toasts = Toasts(() =>
+            {
+                Ui.Tap("Compartilhar");
+                Ui.Type("txbUserID", guest.IDClient.ToString());
+                Ui.Tap("Confirmar");
+                Ui.Type("txbUserID", "999999");
+                Ui.Tap("Confirmar");
+                Ui.Tap("Cancelar");
+            });
+            Assert.Equal(new[] { "O Convite ja foi enviado.", "O identificador de usuário não pode ser encontrado, por favor verifique novamente." }, toasts);
+            lock (_app.Store)
+            {
+                Assert.Single(_app.Store.Invitations, i => i.IDListShopping == list.IDListShopping);
+            }
+        }
+
+        [Fact]
+        public void TheOwnerDeletesASharedListAndAGuestLeavesOneBackToTheLists()
+        {
+            var owner = _app.SignIn();
+            var list = NewList(owner.IDClient, "Mercado");
+            var guest = Share(list, NewClient("Convidado"));
+            OpenLists();
+            Open("Mercado");
+            Ui.Tap("Deletar");
+            Ui.WaitForPage<SelectShoppingListPage>();
+            Assert.Empty(ListsOf(owner.IDClient));
+            lock (_app.Store)
+            {
+                Assert.Single(_app.Store.Notifications, n => n.Kind == "delete" && n.IDClient == guest.IDClient && n.IDListShopping == list.IDListShopping);
+            }
+
+            var me = _app.SignIn();
+            var shared = NewList(NewClient("Dona").IDClient, "Padaria");
+            Share(shared, me);
+            // Having gone back from the lists once, leaving a list still returns to the lists.
+            OpenLists();
+            Ui.Back();
+            OpenLists();
+            Open("Padaria");
+            Ui.Tap("sair da lista");
+            Ui.WaitForPage<SelectShoppingListPage>();
+            Assert.Empty(ListsOf(me.IDClient));
+            Assert.DoesNotContain("Padaria", _app.ScreenText());
+        }
+
+        [Fact]
+        public void ListsNeedARegisteredUserAndANewNameThatIsNotEmpty()
+        {
+            _app.SignOut();
+            var page = Phone.Run(() => Screen.Page);
+            Phone.Answers.Enqueue("cancel");
+            var lines = Printed(() => Ui.OpenMenu("Listas de compras"));
+            Assert.Contains("alert: Usuário não Cadastrado - Para utilizar esse recurso é necessário se cadastrar. Cadastrar-se agora? [Sim | Não]", lines);
+            Assert.Same(page, Phone.Run(() => Screen.Page));
+
+            var user = _app.SignIn();
+            NewList(user.IDClient, "Feira");
+            OpenLists();
+            var toasts = Toasts(() =>
+            {
+                Ui.Tap("Nova lista");
+                Ui.Tap("Confirmar");
+                Ui.Type("txbListName", "Feira");
+                Ui.Tap("Confirmar");
+                Assert.IsType<CreateNewListShopping>(Ui.Top);
+                Ui.Tap("Cancelar");
+            });
+            Assert.Equal(new[] { "Por favor, preencha o nome da lista de compras.", "Essa lista de compras já existe!" }, toasts);
+            Assert.Single(ListsOf(user.IDClient));
+        }
+
+        [Fact]
+        public void TheToolbarActionsOnAnEmptyListOnlySayItIsEmpty()
+        {
+            var user = _app.SignIn();
+            NewList(user.IDClient, "Vazia");
+            OpenLists();
+            Open("Vazia");
+            var toasts = Toasts(() =>
+            {
+                Ui.Tap("Desmarcar todos");
+                Ui.Tap("Zerar quantidades");
+                Ui.Tap("Limpar");
+            });
+            Assert.Equal(Enumerable.Repeat("A lista está vazia.", 3), toasts);
+        }
+
+        private static void OpenLists()
+        {
+            Ui.OpenMenu("Listas de compras");
+            Ui.WaitForPage<SelectShoppingListPage>();
+        }
+
+        private static void Open(string listName)
+        {
+            Ui.TapRow(l => ((ShoppingList)l).ListName == listName);
+            Ui.WaitForPage<ListPage>();
+        }
+
+        /// <summary>The lines the screen shows while the action runs.</summary>
+        private static List<string> Printed(Action action)
+        {
+            int start;
+            lock (Phone.Lines)
+            {
+                start = Phone.Lines.Count;
+            }
+            action();
+            lock (Phone.Lines)
+            {
+                return Phone.Lines.Skip(start).ToList();
+            }
+        }
+
+        /// <summary>The texts of the toasts shown while the action runs.</summary>
+        private static List<string> Toasts(Action action) => Printed(action).Where(line => line.StartsWith("toast")).Select(line => line.Substring(line.IndexOf(" - ") + 3)).ToList();
+
+        private User NewClient(string name)
+        {
+            var client = new User { Name = name, Email = Guid.NewGuid().ToString("N") + "@example.com", Senha = "segredo2" };
+            client.IDClient = new UserApi().Insert(_app.Server.BaseAddress, client).Result;
+            return client;
+        }
+
+        private ShoppingList NewList(int client, string name) => _api.CreateNewListShopping(_app.Server.BaseAddress, client, name).Result.Result;
+
+        /// <summary>The list's owner invites the guest, who accepts.</summary>
+        private User Share(ShoppingList list, User guest)
+        {
+            _api.PostNewInviatation(_app.Server.BaseAddress, list.IDClient, guest.IDClient, list.IDListShopping).Wait();
+            int invitation;
+            lock (_app.Store)
+            {
+                invitation = _app.Store.Invitations.Last(i => i.IDListShopping == list.IDListShopping && i.IDGuest == guest.IDClient).ID;
+            }
+            Assert.True(_api.PostAnswerSharedlist(_app.Server.BaseAddress, invitation, true).Result);
+            return guest;
+        }
+
+        private List<ShoppingList> ListsOf(int client) => _api.GetAllListShoppings(_app.Server.BaseAddress, client).Result;
+
+        private ListShoppingProduct Item(int client, ShoppingList list, string product) => Items(client, list).Single(i => i.Product == product);
+
+        private List<ListShoppingProduct> Items(int client, ShoppingList list) => _api.GetAllListShoppingProducts(_app.Server.BaseAddress, client, list.IDListShopping).Result.ToList();
+    }
+}
