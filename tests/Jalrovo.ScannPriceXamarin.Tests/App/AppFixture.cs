@@ -39,9 +39,14 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
 
             // Once per start, the home page shows one popup; the user closes it by tapping it.
             Assert.True(Phone.WaitUntil(() => PopupNavigation.PopupStack.Count == 1, Timeout), "the start's popup never came");
+            StartScreen = ScreenText();
+            Assert.Empty(Phone.Crashes);
             StartPopup = Phone.Run(() => PopupNavigation.PopupStack.Single());
             Ui.Tap(StartPopup.FindByName<Image>("popupImage"));
         }
+
+        /// <summary>What the screen showed at the start, the popup above the home page.</summary>
+        public List<string> StartScreen { get; }
 
         /// <summary>The popup the home page showed at the start.</summary>
         public PopupPage StartPopup { get; }
@@ -82,6 +87,14 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             return user;
         }
 
+        /// <summary>Another client of the store, on the server only (a guest to share with).</summary>
+        public User NewClient(string name)
+        {
+            var client = new User { Name = name, Email = Guid.NewGuid().ToString("N") + "@example.com", Senha = "segredo2" };
+            client.IDClient = new UserApi().Insert(Server.BaseAddress, client).Result;
+            return client;
+        }
+
         /// <summary>No user on the phone: the app's local user is gone, as after a logout.</summary>
         public void SignOut()
         {
@@ -112,7 +125,11 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Phone.WaitIdle(Timeout);
         }
 
-        public void Dispose() => Server.Dispose();
+        public void Dispose()
+        {
+            Server.Dispose();
+            Directory.Delete(Environment.GetEnvironmentVariable("HOME"), true);
+        }
     }
 
     /// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Model;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping;
-using Jalrovo.ScannPriceXamarin.Service.WebAPI.User;
 using Rg.Plugins.Popup.Services;
 using StandIn;
 using Xunit;
@@ -69,7 +68,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             var list = NewList(user.IDClient, "Semana");
             _api.PostListShoppings(_app.Server.BaseAddress, user.IDClient, 5, 1, list.IDListShopping).Wait();
             _api.PostListShoppings(_app.Server.BaseAddress, user.IDClient, 1, 2, list.IDListShopping).Wait();
-            var guest = Share(list, NewClient("Convidada"));
+            var guest = Share(list, _app.NewClient("Convidada"));
             OpenLists();
             Open("Semana");
 
@@ -126,7 +125,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         public void TheOwnerSharesAListByTheGuestsIdButNotWithAnUnknownIdNorTwice()
         {
             var user = _app.SignIn();
-            var guest = NewClient("Convidado");
+            var guest = _app.NewClient("Convidado");
             var list = NewList(user.IDClient, "Churrasco");
             OpenLists();
             Open("Churrasco");
@@ -161,7 +160,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         {
             var owner = _app.SignIn();
             var list = NewList(owner.IDClient, "Mercado");
-            var guest = Share(list, NewClient("Convidado"));
+            var guest = Share(list, _app.NewClient("Convidado"));
             OpenLists();
             Open("Mercado");
             Ui.Tap("Deletar");
@@ -173,7 +172,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             }
 
             var me = _app.SignIn();
-            var shared = NewList(NewClient("Dona").IDClient, "Padaria");
+            var shared = NewList(_app.NewClient("Dona").IDClient, "Padaria");
             Share(shared, me);
             // Having gone back from the lists once, leaving a list still returns to the lists.
             OpenLists();
@@ -257,13 +256,6 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
 
         /// <summary>The texts of the toasts shown while the action runs.</summary>
         private static List<string> Toasts(Action action) => Printed(action).Where(line => line.StartsWith("toast")).Select(line => line.Substring(line.IndexOf(" - ") + 3)).ToList();
-
-        private User NewClient(string name)
-        {
-            var client = new User { Name = name, Email = Guid.NewGuid().ToString("N") + "@example.com", Senha = "segredo2" };
-            client.IDClient = new UserApi().Insert(_app.Server.BaseAddress, client).Result;
-            return client;
-        }
 
         private ShoppingList NewList(int client, string name) => _api.CreateNewListShopping(_app.Server.BaseAddress, client, name).Result.Result;
 

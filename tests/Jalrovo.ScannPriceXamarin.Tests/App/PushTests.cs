@@ -7,7 +7,6 @@ using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Model;
 using Jalrovo.ScannPriceXamarin.Model.statisticmodel;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping;
-using Jalrovo.ScannPriceXamarin.Service.WebAPI.User;
 using Rg.Plugins.Popup.Services;
 using StandIn;
 using Xamarin.Forms;
@@ -38,7 +37,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             var guest = _app.SignIn();
             // The guest has a list already (with none, the page's one retry asks twice).
             NewList(guest.IDClient, "Minha lista");
-            var owner = NewClient("Dona Lúcia");
+            var owner = _app.NewClient("Dona Lúcia");
             var list = NewList(owner.IDClient, "Churrasco");
             _api.PostNewInviatation(_app.Server.BaseAddress, owner.IDClient, guest.IDClient, list.IDListShopping).Wait();
             ScannPriceServer.Notification invitation;
@@ -187,13 +186,6 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         {
             Assert.True(Phone.WaitUntil(() => Phone.Notifications.Any(n => n.Title == title), AppFixture.Timeout), "no notification: " + title);
             return Phone.Notifications.Last(n => n.Title == title);
-        }
-
-        private User NewClient(string name)
-        {
-            var client = new User { Name = name, Email = Guid.NewGuid().ToString("N") + "@example.com", Senha = "segredo2" };
-            client.IDClient = new UserApi().Insert(_app.Server.BaseAddress, client).Result;
-            return client;
         }
 
         private ShoppingList NewList(int client, string name) => _api.CreateNewListShopping(_app.Server.BaseAddress, client, name).Result.Result;

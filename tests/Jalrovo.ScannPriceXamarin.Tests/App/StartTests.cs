@@ -24,12 +24,11 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             var menu = Phone.Run(() => Screen.Pages.OfType<MenuPage>().Single().Menu.ItemsSource.Cast<MenuItem>().Select(item => item.Title).ToList());
             Assert.Equal(new[] { "Ofertas", "Consulta de preço", "Carrinho", "Listas de compras" }, menu.Take(4));
 
-            var screen = _app.WaitForText("OFERTAS DO DIA");
+            var screen = _app.StartScreen;
             Assert.Equal("== Ofertas", screen[0]);
             // The seed's sectors with offers in force, the day's offers first.
             var shown = screen.Where(line => line == line.ToUpperInvariant() && line.Any(char.IsLetter) && !line.StartsWith("R$")).ToList();
             Assert.Equal(new[] { "OFERTAS DO DIA", "BEBIDAS", "MERCEARIA" }, shown);
-            Assert.Empty(Phone.Crashes);
         }
     }
 }
