@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Jalrovo.ScannPriceXamarin.Model.Annotations;
+using Jalrovo.ScannPriceXamarin.Mobile.Annotations;
 using Xamarin.Forms;
 using Jalrovo.ScannPriceXamarin.Model;
 using Jalrovo.ScannPriceXamarin.Model.statisticmodel;
