@@ -91,7 +91,12 @@ namespace Java.Net
             this.spec = new Uri(spec).AbsoluteUri;
         }
 
-        public URLConnection OpenConnection() => new URLConnection(spec);
+        /// <summary>The URL's host is looked up in the phone's <see cref="Phone.Hosts"/> first.</summary>
+        public URLConnection OpenConnection()
+        {
+            var uri = new Uri(spec);
+            return new URLConnection(Phone.Hosts.TryGetValue(uri.Host, out var address) ? new Uri(new Uri(address), uri.PathAndQuery).AbsoluteUri : spec);
+        }
     }
 
     /// <summary>

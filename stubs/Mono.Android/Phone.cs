@@ -35,6 +35,12 @@ namespace StandIn
         /// <summary>The SIM's number, or null when the SIM does not tell it.</summary>
         public static string PhoneNumber;
 
+        /// <summary>
+        /// The phone's name lookups that are set by hand: a host the app names, and the address
+        /// (scheme, host and port) that answers for it, e.g. a server's replacement on this machine.
+        /// </summary>
+        public static readonly Dictionary<string, string> Hosts = new Dictionary<string, string>();
+
         /// <summary>What the camera sees: the code a scan reads, or null (the user cancels the scan).</summary>
         public static string ScannedCode;
 

@@ -2,7 +2,8 @@
 // app's SplashActivity (its MainLauncher) and keeps running, printing what the screen shows, until
 // it is ended (Ctrl+C) or the app exits. Its settings are the phone's, given as arguments:
 //     --server http://127.0.0.1:5080/api/   the store server, stored as the app's configuration; its
-//                                           host also answers CepApi and the app's reachability checks
+//                                           host also answers CepApi, the app's reachability checks
+//                                           and YouTube's thumbnails
 //     --wifi SSID | --mobile-data | --offline   the network the phone is on (default: mobile data)
 //     --scan CODE                           what the camera reads
 //     --answer accept|cancel|BUTTON         which button answers alerts and dialogs
@@ -84,6 +85,7 @@ namespace ScannPriceLauncher
                 App.DataBaseConfigurations.Update(configuration);
                 CepApi.BaseAddress = new Uri(new Uri(server), "/ws/").ToString();
                 App.ReachableHost = NoConnectionViewModel.ReachableHost = new Uri(new Uri(server), "/");
+                Phone.Hosts["img.youtube.com"] = new Uri(new Uri(server), "/").ToString();
             }
 
             Phone.Launch(typeof(SplashActivity).Assembly);

@@ -1,7 +1,8 @@
 // Stand-in for the store's REST server (Configuration.WebApiAddress, by default
 // http://store01.example/api/) and for the public postal-code service ViaCEP that CepApi asks,
 // neither of which can be reached here. It answers, under /api/, every route that the clients of
-// 004_JalrovoScannPriceXamarinService call, and /ws/{cep}/json/ for CepApi, from seed.json and from
+// 004_JalrovoScannPriceXamarinService call, /ws/{cep}/json/ for CepApi and /vi/{id}/{file} for
+// YouTube's thumbnails (a blank picture; the phone looks img.youtube.com up here), from seed.json and from
 // what the app writes, kept in memory (Store.cs). It listens on 127.0.0.1:
 //     dotnet run --project stubs/ScannPriceServer -- 5080
 // then point the app at http://127.0.0.1:5080/api/, CepApi.BaseAddress at http://127.0.0.1:5080/ws/
@@ -117,12 +118,19 @@ namespace ScannPriceServer
 
             context.Response.StatusCode = reply.Code;
             context.Response.ContentType = reply.Type + "; charset=utf-8";
-            await context.Response.WriteAsync(reply.Text);
+            if (reply.Bytes != null)
+            {
+                await context.Response.Body.WriteAsync(reply.Bytes, 0, reply.Bytes.Length);
+            }
+            else
+            {
+                await context.Response.WriteAsync(reply.Text);
+            }
         }
     }
 
     /// <summary>
-    /// An answer other than 200 with JSON: a status code, or plain text.
+    /// An answer other than 200 with JSON: a status code, plain text, or an image.
     /// </summary>
     internal sealed class Reply
     {
@@ -133,9 +141,15 @@ namespace ScannPriceServer
             Text = text;
         }
 
+        public Reply(string type, byte[] bytes) : this(200, type, null)
+        {
+            Bytes = bytes;
+        }
+
         public int Code { get; }
         public string Type { get; }
         public string Text { get; }
+        public byte[] Bytes { get; }
     }
 
     /// <summary>

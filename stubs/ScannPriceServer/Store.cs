@@ -234,6 +234,8 @@ namespace ScannPriceServer
             On("POST", "beacons/adbeacons/{}", (a, b) => A("BeaconRules").Where(r => b["Items"].Any(x => (string)x["IDBeacon"] == (string)r["IDBeacon"]) && Active(r, "DataInicio", "DataFim")
                 && I(a[0]) >= (int)r["FaixaEtariaInicial"] && I(a[0]) <= (int)r["FaixaEtariaFinal"]).ToList());
             On("GET", "/ws/{}/json", (a, b) => a[0].Length == 8 && a[0].All(char.IsDigit) ? Find("Addresses", "cep", a[0]) ?? new JObject { ["erro"] = true } : throw new HttpError(400));
+            // YouTube's video thumbnails (img.youtube.com/vi/{id}/{file}), for the video push: a blank picture.
+            On("GET", "/vi/{}/{}", (a, b) => new Reply("image/png", Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNgAAIAAAUAAen63NgAAAAASUVORK5CYII=")));
 
             // Statistics: stored, and answered with how many of that kind there are.
             var kinds = new Dictionary<string, Type>

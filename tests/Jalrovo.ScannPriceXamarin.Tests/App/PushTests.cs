@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.App;
+using Android.Content;
 using Firebase.Messaging;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Model;
@@ -125,6 +126,17 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
                     Mobile.App.Current.Properties.Remove("idPush");
                 });
             }
+        }
+
+        [Fact]
+        public void AVideoNotifiesWithItsPictureAndOpensItsLink()
+        {
+            var video = "https://www.youtube.com/watch?v=ScannPrice02";
+            Send("Vídeo novo", "IDPush", "43", "PopupVideoURL", video);
+            var notification = Shown("Vídeo novo");
+            Assert.IsType<Notification.BigPictureStyle>(notification.NotificationStyle);
+            Assert.Equal(Intent.ActionView, notification.ContentIntent.Intent.Action);
+            Assert.Equal(video, notification.ContentIntent.Intent.Data.ToString());
         }
 
         [Fact]
