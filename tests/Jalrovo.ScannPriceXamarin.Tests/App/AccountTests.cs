@@ -133,18 +133,18 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         {
             _app.SignIn();
             var logouts = _app.Store.Logouts.Count;
-            var from = Phone.Lines.Count;
+            var from = AppFixture.LineCount;
             try
             {
                 Ui.OpenMenu("Configurações");
                 Ui.WaitForPage<PropertiesPage>();
                 Ui.Tap("Salvar");
-                Assert.Contains("toast (Info): ScannPrice - As configurações já estão salvas.", Since(from));
+                Assert.Contains("toast (Info): ScannPrice - As configurações já estão salvas.", AppFixture.LinesSince(from));
 
                 TypeUnder("Senha da rede Wi-Fi", "wifi-senha");
                 Ui.Tap("Salvar");
                 Ui.WaitForPage<Promotions>();
-                Assert.Contains("toast (Info): ScannPrice - Configurações salvas!", Since(from));
+                Assert.Contains("toast (Info): ScannPrice - Configurações salvas!", AppFixture.LinesSince(from));
                 Assert.Equal("wifi-senha", Phone.Run(() => Mobile.App.DataBaseConfigurations.GetItems().Single().PasswordSSID));
                 Assert.Equal("wifi-senha", Mobile.App.CurrentConfiguration.PasswordSSID);
 
@@ -172,7 +172,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         {
             var user = _app.SignIn();
             _app.SignOut();
-            var from = Phone.Lines.Count;
+            var from = AppFixture.LineCount;
 
             OpenLogin("Já sou cadastrado", "maria@exemplo", "segredo1");
             Ui.Type("txbEmail", user.Email);
@@ -185,14 +185,14 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
                 "toast (Error): ScannPrice - Por favor, informe um email válido.",
                 "toast (Error): ScannPrice - Por favor, sua senha deve conter entre de 6 e 25 caracteres.",
                 "toast (Error): ScannPrice - Conta não foi encontrada. Por favor, verifique login e senha.",
-            }, Since(from).Where(line => line.StartsWith("toast")));
+            }, AppFixture.LinesSince(from).Where(line => line.StartsWith("toast")));
             Assert.Empty(Phone.Run(() => Mobile.App.DatabaseUser.GetItems().ToList()));
 
             Ui.Type("txbEmail", "");
             Ui.Tap("Esqueceu sua senha?");
             Ui.Tap("Voltar");
             Ui.WaitForPage<LoginAlreadyRegistered>();
-            Assert.Equal("toast (Info): ScannPrice - Insira seu email.", Since(from).Last(line => line.StartsWith("toast")));
+            Assert.Equal("toast (Info): ScannPrice - Insira seu email.", AppFixture.LinesSince(from).Last(line => line.StartsWith("toast")));
         }
 
         [Fact]
@@ -201,14 +201,14 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             var user = _app.SignIn();
             _app.SignOut();
             var clients = _app.Store.Clients.Count;
-            var from = Phone.Lines.Count;
+            var from = AppFixture.LineCount;
 
             OpenLogin("Fazer cadastro", user.Email, "outra-senha");
             Ui.WaitForPage<CreateUser>();
             Ui.Type("txbName", "Outra Pessoa");
             Ui.Tap("Confirmar");
 
-            Assert.Contains("toast (Success): ScannPrice - Este e-mail já está cadastrado.", Since(from));
+            Assert.Contains("toast (Success): ScannPrice - Este e-mail já está cadastrado.", AppFixture.LinesSince(from));
             Assert.IsType<CreateUser>(Ui.Top);
             Assert.Equal(clients, _app.Store.Clients.Count);
             Assert.Empty(Phone.Run(() => Mobile.App.DatabaseUser.GetItems().ToList()));
@@ -262,14 +262,5 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         }
 
         private static string NewEmail() => Guid.NewGuid().ToString("N") + "@example.com";
-
-        private static List<string> Since(int from)
-        {
-            Phone.WaitIdle(AppFixture.Timeout);
-            lock (Phone.Lines)
-            {
-                return Phone.Lines.Skip(from).ToList();
-            }
-        }
     }
 }

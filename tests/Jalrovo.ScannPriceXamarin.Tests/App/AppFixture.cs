@@ -60,6 +60,28 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             return Phone.Run(ScannPriceLauncher.ScreenText.Read);
         }
 
+        /// <summary>How many lines the screen log has printed so far (toasts, alerts, pages...).</summary>
+        public static int LineCount
+        {
+            get
+            {
+                lock (Phone.Lines)
+                {
+                    return Phone.Lines.Count;
+                }
+            }
+        }
+
+        /// <summary>The lines the screen log printed from the given one on, once the app is idle.</summary>
+        public static List<string> LinesSince(int from)
+        {
+            Phone.WaitIdle(Timeout);
+            lock (Phone.Lines)
+            {
+                return Phone.Lines.Skip(from).ToList();
+            }
+        }
+
         /// <summary>Waits until the screen shows a line with the text.</summary>
         public List<string> WaitForText(string text)
         {

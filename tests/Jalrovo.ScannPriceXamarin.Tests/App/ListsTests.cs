@@ -242,16 +242,9 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         /// <summary>The lines the screen shows while the action runs.</summary>
         private static List<string> Printed(Action action)
         {
-            int start;
-            lock (Phone.Lines)
-            {
-                start = Phone.Lines.Count;
-            }
+            var start = AppFixture.LineCount;
             action();
-            lock (Phone.Lines)
-            {
-                return Phone.Lines.Skip(start).ToList();
-            }
+            return AppFixture.LinesSince(start);
         }
 
         /// <summary>The texts of the toasts shown while the action runs.</summary>

@@ -72,7 +72,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         public void AnUnknownBarcodeAndServerErrorsGiveTheirToastsAndTheManualEntry()
         {
             _app.AtHome(true);
-            var mark = Mark();
+            var mark = AppFixture.LineCount;
             Open("7891234500099");
             Assert.Equal(new[] { "toast (Error): ScannPrice - Produto não encontrado." }, Toasts(mark));
             Assert.Equal(new[] { "Não encontramos o produto de código 7891234500099.", "Digite o código de barras:", "<>", "[Pesquisar]" }, _app.ScreenText().Skip(2));
@@ -80,7 +80,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             // Another store's QR code: 403.
             var qrcode = Phone.Run(() => Mobile.App.Current.Properties["Qrcode"]);
             Phone.Run(() => Mobile.App.Current.Properties["Qrcode"] = "Store01_99999999999999");
-            mark = Mark();
+            mark = AppFixture.LineCount;
             Search(Feijao);
             Phone.Run(() => Mobile.App.Current.Properties["Qrcode"] = qrcode);
             Assert.Equal(new[] { "toast (Error): ScannPrice - Verifique se você está conectado ao Wi-Fi do Supermercado." }, Toasts(mark));
@@ -91,7 +91,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             {
                 products.AddFirst("broken");
             }
-            mark = Mark();
+            mark = AppFixture.LineCount;
             try
             {
                 Search(Feijao);
@@ -110,7 +110,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         public void WithNoScanIn15SecondsTheBarcodeIsTypedAndAnEmptyOneIsRefused()
         {
             _app.AtHome(true);
-            var mark = Mark();
+            var mark = AppFixture.LineCount;
             Open(null);
             Assert.Equal(new[] { "Digite o código de barras:", "<>", "[Pesquisar]" }, _app.ScreenText().Skip(3));
             Ui.Tap("Pesquisar");
@@ -134,22 +134,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Ui.Tap("Pesquisar");
         }
 
-        private static int Mark()
-        {
-            lock (Phone.Lines)
-            {
-                return Phone.Lines.Count;
-            }
-        }
-
-        private static List<string> Toasts(int mark)
-        {
-            Phone.WaitIdle(AppFixture.Timeout);
-            lock (Phone.Lines)
-            {
-                return Phone.Lines.Skip(mark).Where(line => line.StartsWith("toast")).ToList();
-            }
-        }
+        private static List<string> Toasts(int mark) => AppFixture.LinesSince(mark).Where(line => line.StartsWith("toast")).ToList();
 
         private List<string> Similar() => _app.ScreenText().SkipWhile(line => line != "Produtos similares").Where(line => line.StartsWith("Arroz") || line.StartsWith("Feijão")).ToList();
     }
