@@ -92,6 +92,12 @@ namespace Android.App
         {
         }
 
+        /// <summary>The Back key: by default the activity finishes.</summary>
+        public virtual void OnBackPressed()
+        {
+            Finish();
+        }
+
         public void RunOnUiThread(Action action)
         {
             if (Phone.IsMainThread)

@@ -25,6 +25,12 @@ namespace Rg.Plugins.Popup.Pages
             get { return (bool)GetValue(CloseWhenBackgroundIsClickedProperty); }
             set { SetValue(CloseWhenBackgroundIsClickedProperty, value); }
         }
+
+        /// <summary>
+        /// Back is not handled here, so the Back key closes the popup; a popup that handles Back
+        /// itself answers true.
+        /// </summary>
+        protected override bool OnBackButtonPressed() => false;
     }
 }
 

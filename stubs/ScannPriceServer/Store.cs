@@ -86,7 +86,7 @@ namespace ScannPriceServer
         public List<Statistic> Statistics { get; } = new List<Statistic>();
         /// <summary>Logins counted per IDClient (0: no client stored on the device).</summary>
         public Dictionary<int, int> Logins { get; } = new Dictionary<int, int>();
-        /// <summary>The ids sent by UserApi.Delete on logout: the app's local row ids (S-3), kept, not used.</summary>
+        /// <summary>The ids sent by UserApi.Delete on logout: the app's local row ids, kept, not used.</summary>
         public List<int> Logouts { get; } = new List<int>();
         /// <summary>The status the app-version call answers with (500/503: the server is down).</summary>
         public int AppVersionStatus { get; set; } = 200;
@@ -331,7 +331,6 @@ namespace ScannPriceServer
             On("POST", "evaluations", (a, b) =>
             {
                 var evaluation = b.ToObject<Avaliable>();
-                Client(evaluation.IDUser);
                 evaluation.IDEvaluation = Next();
                 Evaluations.Add(evaluation);
                 return evaluation;
@@ -405,7 +404,7 @@ namespace ScannPriceServer
                 item.MarkBuy = bool.Parse(a[3]);
                 return item;
             });
-            // Deselect-all sends no list id (S-7): every list the client owns is changed.
+            // Deselect-all sends no list id: every list the client owns is changed.
             On("PUT", "listshoppings/deselectall", (a, b) => ForOwnItems(Id((string)b["IDClient"]), i => i.MarkBuy = false));
             On("PUT", "listshoppings/zeroamounts", (a, b) => ForOwnItems(Id((string)b["IDClient"]), i => i.Amount = 0, (int?)b["IDListShopping"]));
             On("DELETE", "listshoppings/{}/{}", (a, b) =>
@@ -486,8 +485,8 @@ namespace ScannPriceServer
             });
             On("POST", "recipes/{}/{}/{}", (a, b) => addRecipe(a[1], ListFor(I(a[0]), a[2])));
 
-            // Points. verifyday answers true while the action can still earn points today (S-12);
-            // subpoints gets the balance left after the redemption (S-11).
+            // Points. verifyday answers true while the action can still earn points today;
+            // subpoints gets the balance left after the redemption.
             On("GET", "getallparametersrescue", (a, b) => Rescues().ToList());
             On("GET", "mypoints/verifyday/{}/{}", (a, b) => Seed["PointsRules"][a[1]] != null && !EarnedToday(Id(a[0]), a[1]));
             On("GET", "mypoints/sumpoints/{}/{}", (a, b) =>

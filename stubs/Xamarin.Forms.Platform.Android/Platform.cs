@@ -1,11 +1,13 @@
 // Stand-in for Xamarin.Forms' Android platform (Xamarin.Forms.Platform.Android): the Forms activity
 // that loads the Application, and what the platform does with its pages: it shows them (creating
 // their exported renderers), drives their lifecycle (Appearing/Disappearing), and shows alerts and
-// action sheets, printed on the phone's screen log and answered from the phone's setting.
+// action sheets, printed on the phone's screen log and answered from the phone's setting. The
+// activity takes the Back key: the top popup, else the page on top, else the activity finishes.
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using Rg.Plugins.Popup.Services;
 using StandIn;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -45,6 +47,28 @@ namespace Xamarin.Forms.Platform.Android
         {
             base.OnStop();
             application?.SendSleep();
+        }
+
+        /// <summary>
+        /// The Back key: the top popup takes it and closes unless it handles Back itself; else the
+        /// top modal page or the main page; when no page handles it, the activity finishes.
+        /// </summary>
+        public override void OnBackPressed()
+        {
+            var popup = PopupNavigation.PopupStack.LastOrDefault();
+            if (popup != null)
+            {
+                if (!popup.SendBackButtonPressed())
+                {
+                    PopupNavigation.PopAsync();
+                }
+                return;
+            }
+            var page = application?.NavigationProxy.ModalStack.LastOrDefault() ?? application?.MainPage;
+            if (page?.SendBackButtonPressed() != true)
+            {
+                base.OnBackPressed();
+            }
         }
     }
 }

@@ -13,6 +13,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
         public AboutApp()
         {
             InitializeComponent();
+            BindingContext = new ContactMarketViewModel();
             Title = Resx.AppResources.app_about;
             var info = DependencyService.Get<IAppInfo>();
 

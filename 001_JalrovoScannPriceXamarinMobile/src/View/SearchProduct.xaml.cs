@@ -132,6 +132,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 			product.Value = _vm.Value;
 			product.UnitReference = _vm.UnitReference;
 			product.ValueReference = _vm.ValueReference;
+			product.SaveMoneyKG = _vm.SaveMoneyKG;
 			product.Group = _vm.Group;
 
 			this._searchProductDetails = new SearchProductDetails(product);

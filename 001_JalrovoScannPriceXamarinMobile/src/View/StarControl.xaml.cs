@@ -52,6 +52,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
             InitializeComponent();
             _vm = new StarControlViewModel();
             BindingContext = _vm;
+            Title = Resx.AppResources.store_evaluation;
         }
 
         /// <summary>

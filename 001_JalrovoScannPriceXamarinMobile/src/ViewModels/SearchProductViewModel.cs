@@ -146,6 +146,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         private decimal _valueReference;
         private int _group;
         private bool _isBestBuy;
+        private decimal _saveMoneyKG;
 
         public int IDProduct
         {
@@ -247,6 +248,16 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             }
         }
 
+        public decimal SaveMoneyKG
+        {
+            get { return _saveMoneyKG; }
+            set
+            {
+                _saveMoneyKG = value;
+                OnPropertyChanged(nameof(SaveMoneyKG));
+            }
+        }
+
         private ObservableCollection<Product> _similarProducts;
 
         public ObservableCollection<Product> SimilarProducts
@@ -311,6 +322,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             IsBestBuy = p.IsBestBuy;
             UnitReference = p.UnitReference;
             ValueReference = p.ValueReference;
+            SaveMoneyKG = p.SaveMoneyKG;
             // The phrase is shown only when there is both a nonzero reference price and a unit.
             // Otherwise it would read as "Preço por : 0.00".
             CanShowPhraseReferenceValue = (ValueReference != decimal.Zero) && (!String.IsNullOrEmpty(UnitReference));

@@ -50,17 +50,21 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         }
 
         [Fact]
-        public void LoggingInWithEmailAndPasswordOnAFreshPhoneLoadsTheClient()
+        public void LoggingInWithEmailAndPasswordOnAFreshPhoneLoadsTheClientWhoseDataOpensForEditing()
         {
-            var user = _app.SignIn();
+            // A client of the store's data.
             _app.SignOut();
 
-            OpenLogin("Já sou cadastrado", user.Email, user.Senha);
+            OpenLogin("Já sou cadastrado", "joao@example.com", "joao123");
             Ui.WaitForPage<Promotions>();
 
             var stored = Phone.Run(() => Mobile.App.DatabaseUser.GetItems().Single());
-            Assert.Equal((user.IDClient, "Cliente Teste"), (stored.IDClient, stored.Name));
+            Assert.Equal((2, "João Souza"), (stored.IDClient, stored.Name));
             Assert.True(Phone.Run(() => (bool)Mobile.App.Current.Properties["IsLoggedIn"]));
+
+            OpenLogin("Atualizar cadastro", "joao@example.com", "joao123");
+            Ui.WaitForPage<CreateUser>();
+            Assert.Contains("<529.982.247-25>", _app.ScreenText());
         }
 
         [Fact]

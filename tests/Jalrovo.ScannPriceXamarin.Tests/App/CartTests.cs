@@ -4,6 +4,7 @@ using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Model;
 using Rg.Plugins.Popup.Services;
 using StandIn;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Jalrovo.ScannPriceXamarin.Tests.App
@@ -27,11 +28,11 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         {
             var user = _app.SignIn();
             _app.AtHome();
-            // From a price check: rice, a similar product of the beans, that saves R$ 0,50 a kg.
-            Phone.ScannedCode = "7891234500025";
+            // From a price check: the scanned rice, that saves R$ 0,50 a kg.
+            Phone.ScannedCode = "7891234500018";
             Ui.OpenMenu("Consulta de preço");
             _app.WaitForText("Produtos similares");
-            Ui.TapRow(item => (item as Product)?.ProductName == "Arroz Branco Tipo 1 5kg");
+            Ui.Tap(Phone.Run(() => Ui.Views(StandIn.Screen.Page).OfType<Label>().First(label => label.Text == "Arroz Branco Tipo 1 5kg")));
             Ui.WaitForPage<SearchProductDetails>();
             AddToCart(plus: 1);
             // From a promotion: the beans.
@@ -50,6 +51,11 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Ui.Tap("Ordenar por preço");
             Ui.Tap("Ordenar por nome");
             Assert.Equal("Arroz Branco Tipo 1 5kg", Screen()[0]);
+
+            // Back closes a line's popup.
+            Ui.TapRow(item => (item as CartProduct)?.Product == "Arroz Branco Tipo 1 5kg");
+            Ui.Back();
+            Assert.Empty(Phone.Run(() => PopupNavigation.PopupStack.ToList()));
 
             // Three rice (from 2, not below 1 on the way), and the beans removed.
             Ui.TapRow(item => (item as CartProduct)?.Product == "Arroz Branco Tipo 1 5kg");

@@ -133,7 +133,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Assert.Equal(2, Phone.Lines.Skip(start).Count(line => line.StartsWith("alert: CPF não cadastrado")));
 
             // Registered with the CPF, the app goes on to the page, with the ERP's points for it.
-            _app.SignIn("11144477735");
+            _app.SignIn("111.444.777-35");
             Ui.Back();
             Ui.WaitForPage<PointsERP>();
             Assert.Contains("1.250,500", _app.ScreenText());

@@ -62,6 +62,10 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             var details = Ui.WaitForPage<SearchProductDetails>();
             Assert.Equal(new[] { "Arroz Branco Tipo 1 5kg", "R$ 24,90", "R$ por unidade 4,98" }, _app.ScreenText().Skip(1));
             Assert.Equal("no_image.png", Phone.Run(() => ((FileImageSource)Ui.Views(details).OfType<Image>().First().Source).File));
+            var from = AppFixture.LineCount;
+            Ui.TapImage("facebook.png");
+            Assert.Contains(AppFixture.LinesSince(from), line => line.StartsWith("facebook share dialog") && line.Contains("og:description=Arroz Branco Tipo 1 5kg por R$24,90"));
+            Assert.Contains(_app.Store.Statistics, s => s.Kind == "productsfacebook" && s.Data is StatPriceConsultation stat && stat.IDUser == user.IDClient && stat.IDProduct == 101);
             Ui.TapImage("shopping_cart_icon.png");
             Ui.Tap("Confirmar");
             Assert.Contains(_app.Store.Carts, c => c.IDCart == user.IDClient && c.IDProduct == 101 && c.SaveMoneyKG == 0.5m);

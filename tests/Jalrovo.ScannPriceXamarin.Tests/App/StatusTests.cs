@@ -41,12 +41,15 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         }
 
         [Fact]
-        public void AboutShowsTheAppsVersion()
+        public void AboutShowsTheAppsVersionAndTappingTheLogoOpensTheSite()
         {
             Ui.OpenMenu("Sobre o app");
             Ui.WaitForPage<AboutApp>();
 
             Assert.Contains("Versão " + Phone.VersionName, _app.ScreenText());
+            var from = AppFixture.LineCount;
+            Ui.TapImage("about_login_page_logo.png");
+            Assert.Contains("opens: https://www.facebook.com/ExampleMarket/", AppFixture.LinesSince(from));
         }
 
         [Fact]

@@ -64,9 +64,9 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         }
 
         [Fact]
-        public void SayingNotEverythingWasFoundOpensTheBoxForWhatWasMissingAndSendsIt()
+        public void SayingNotEverythingWasFoundOpensTheBoxForWhatWasMissingAndSendsItEvenWithNoUser()
         {
-            var user = _app.SignIn();
+            _app.SignOut();
             _app.AtHome(true);
             var page = OpenRating();
 
@@ -76,7 +76,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Ui.Tap("Confirmar");
             Ui.WaitForPage<Promotions>();
 
-            var evaluation = _app.Store.Evaluations.Single(e => e.IDUser == user.IDClient);
+            var evaluation = _app.Store.Evaluations.Single(e => e.IDUser == 0);
             Assert.False(evaluation.EncontrouTudoProcurava);
             Assert.Equal("Fermento biológico", evaluation.TextoEncontrouTudoProcurava);
         }
@@ -84,7 +84,9 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         private static StarControl OpenRating()
         {
             Ui.OpenMenu("Avaliar a loja");
-            return Ui.WaitForPage<StarControl>();
+            var page = Ui.WaitForPage<StarControl>();
+            Assert.Equal("Avaliar a loja", Screen.Title);
+            return page;
         }
 
         /// <summary>The n-th of the thirty stars (five per group).</summary>

@@ -96,22 +96,8 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             });
         }
 
-        /// <summary>The phone's Back button: the top popup's page, else the app's main page, handles it.</summary>
-        public static void Back()
-        {
-            Do(() =>
-            {
-                var popup = PopupNavigation.PopupStack.LastOrDefault();
-                if (popup == null)
-                {
-                    Application.Current.MainPage.SendBackButtonPressed();
-                }
-                else if (!popup.SendBackButtonPressed())
-                {
-                    PopupNavigation.PopAsync();
-                }
-            });
-        }
+        /// <summary>The phone's Back key, on the activity on screen.</summary>
+        public static void Back() => Do(() => Phone.CurrentActivity.OnBackPressed());
 
         /// <summary>Waits until the page the user sees is of the type.</summary>
         public static T WaitForPage<T>() where T : Page
