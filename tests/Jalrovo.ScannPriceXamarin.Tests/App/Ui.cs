@@ -34,7 +34,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         {
             Do(() =>
             {
-                var top = (Page)PopupNavigation.PopupStack.LastOrDefault() ?? Screen.Page;
+                var top = Top;
                 var item = top.ToolbarItems.FirstOrDefault(t => t.Text == text);
                 if (item != null)
                 {
@@ -52,7 +52,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         {
             Do(() =>
             {
-                var top = (Page)PopupNavigation.PopupStack.LastOrDefault() ?? Screen.Page;
+                var top = Top;
                 var image = Views(top).OfType<Image>().FirstOrDefault(i => (i.Source as FileImageSource)?.File == file);
                 Assert.True(image != null, "no image on the screen is drawn from: " + file);
                 TapView(image);
@@ -89,7 +89,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         {
             Do(() =>
             {
-                var top = (Page)PopupNavigation.PopupStack.LastOrDefault() ?? Screen.Page;
+                var top = Top;
                 var field = top.FindByName<InputView>(nameOrPlaceholder)
                     ?? Views(top).OfType<InputView>().First(v => (v as Entry)?.Placeholder == nameOrPlaceholder || (v as SearchBar)?.Placeholder == nameOrPlaceholder);
                 field.Text = text;
