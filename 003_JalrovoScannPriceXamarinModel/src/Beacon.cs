@@ -9,9 +9,9 @@ namespace Jalrovo.ScannPriceXamarin.Model
     {
         public int ID { get; set; }
         /// <summary>
-        /// The Column attribute maps IDBeacon onto the storage column named "ID".
+        /// The Column attribute maps IDBeacon onto its own storage column, apart from the row's ID.
         /// </summary>
-        [Column("ID")]
+        [Column("IDBeacon")]
         public string IDBeacon { get; set; }
         public string Distance { get; set; }
         public string CaminhoImagem { get; set; }

@@ -62,6 +62,11 @@ namespace Android.Content
             Phone.receivers.Add((receiver, filter, this));
             return null;
         }
+
+        public virtual void UnregisterReceiver(BroadcastReceiver receiver)
+        {
+            Phone.receivers.RemoveAll(r => r.Item1 == receiver);
+        }
     }
 
     /// <summary>

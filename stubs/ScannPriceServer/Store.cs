@@ -221,12 +221,8 @@ namespace ScannPriceServer
             On("GET", "evaluations/companyname/{}", (a, b) => new JObject { ["NomeFantasia"] = Need(Find("Stores", "QRCode", a[0]))["NomeFantasia"] });
             On("GET", "users/verifyqrcode/{}/{}", (a, b) => StoreByQr(a[0], a[1]) != null);
             On("GET", "users/verifyssid/{}/{}", (a, b) => Find("Stores", "QRCode", a[0])?["SSIDs"].Any(s => (string)s == a[1]) == true);
-            On("GET", "users/returnqrcodebyssid/{}", (a, b) =>
-            {
-                var found = A("Stores").Where(s => s["SSIDs"].Any(x => (string)x == a[0])).Select(s => new JObject { ["QRCode"] = s["QRCode"] }).ToList();
-                Check(found.Count > 0, 404);
-                return found;
-            });
+            // An SSID no store has gives an empty array.
+            On("GET", "users/returnqrcodebyssid/{}", (a, b) => A("Stores").Where(s => s["SSIDs"].Any(x => (string)x == a[0])).Select(s => new JObject { ["QRCode"] = s["QRCode"] }).ToList());
             On("GET", "advertisingfooters", (a, b) => Need(A("AdFooters").FirstOrDefault(f => Active(f, "StartDate", "EndDate"))));
             On("GET", "listadvertisingoffers", (a, b) => A("AdOffers").Where(o => Active(o, "StartDate", "EndDate")).ToList());
             On("GET", "advertisingpopups", (a, b) => (string)Need(A("AdPopups").FirstOrDefault(p => Active(p, "StartDate", "EndDate")))["ImagePath"]);
@@ -264,6 +260,7 @@ namespace ScannPriceServer
                 Check(StoreByQr(a[1], a[3]) != null, 403);
                 return A("Products").Where(p => (int)p["Group"] == I(a[2]) && (int)p["IDProduct"] != I(a[0])).ToList();
             });
+            On("GET", "catalogprices", (a, b) => Catalog(null).ToList());
             On("GET", "catalogprices/{}", (a, b) => Catalog(a[0]).ToList());
             On("GET", "catalogprices/random/{}", (a, b) => Catalog(a[0]).OrderBy(c => Guid.NewGuid()).Take(3).ToList());
             On("GET", "grouplists", (a, b) => Catalog(null).Select(c => (string)c["CatalogSetor"]).Distinct().ToList());

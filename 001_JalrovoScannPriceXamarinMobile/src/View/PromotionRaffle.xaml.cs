@@ -119,8 +119,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
                         if (!string.IsNullOrEmpty(ResultScanner))
                         {
                             //Pula para a tela home
-                            await this.Navigation.PopAsync();
-                            OnAppearing();
+                            await Device.InvokeOnMainThreadAsync(async () => { await this.Navigation.PopAsync(); OnAppearing(); });
 
                             // Checks run in a fixed order, QR code, then promotion status, then
                             // day, and each one gates the next; a coupon is only generated when
@@ -189,8 +188,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
                     timer.Stop();
                     Device.BeginInvokeOnMainThread(async () => {
                         await Navigation.PopAsync();
+                        OnAppearing();
                     });
-                    OnAppearing();
                 });
             }
             catch (Exception)

@@ -175,7 +175,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
                     IDUser = user.IDClient,
                     Date = DateTime.Now,
                     Hour = DateTime.Now,
-                    NameAdvertising = popup.ImagePath
+                    NameAdvertising = popup?.ImagePath
                 };
             }
             else
@@ -184,12 +184,12 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
                     IDUser = 0,
                     Date = DateTime.Now,
                     Hour = DateTime.Now,
-                    NameAdvertising = popup.ImagePath
+                    NameAdvertising = popup?.ImagePath
                 };
             }
 
-            // Unlike the login statistic, this read expects the "Qrcode" key to exist.
-            var DbQrCode = Application.Current.Properties["Qrcode"].ToString();
+            // As for the login statistic, a "Qrcode" key never stored counts as an empty code.
+            var DbQrCode = Application.Current.Properties.ContainsKey("Qrcode") ? Application.Current.Properties["Qrcode"].ToString() : string.Empty;
             if (string.IsNullOrEmpty(DbQrCode))
             {
                 DbQrCode = "NoQRCode";

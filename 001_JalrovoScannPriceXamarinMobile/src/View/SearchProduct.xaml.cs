@@ -191,9 +191,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 						{
 
 							// No barcode after 15 seconds: pops the scanner page and switches the
-							// view to manual entry.
+							// view to manual entry, on the main thread.
 							if (timer.Elapsed.TotalSeconds >= 15)
 							{
+								await Device.InvokeOnMainThreadAsync(async () => {
 								await this.Navigation.PopAsync();
 
 
@@ -234,6 +235,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 									this.txbBarcode.Unfocus();
 
 								}
+								});
 
 								timer.Stop();
 
@@ -410,13 +412,14 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 		}
 
 		/// <summary>
-		/// Returning false lets the default back handling run after the main page is shown.
+		/// Returning true consumes the back press once the main page is shown, so the default
+		/// back handling does not act on the new main page.
 		/// </summary>
 		protected override bool OnBackButtonPressed()
 		{
 			App.Current.ShowMainPage();
 			this._notificator.HideAll();
-			return false;
+			return true;
 
 		}
 

@@ -142,6 +142,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 {
                     await _notificator.Notify(ToastNotificationType.Error, ":(",
                         AppResources.an_error_has_occurred_trylater, TimeSpan.FromSeconds(3));
+                    return;
                 }
 
                 var user = App.DatabaseUser.GetItems().FirstOrDefault();

@@ -110,6 +110,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 {
                     await _notificator.Notify(ToastNotificationType.Error, ":(",
                      AppResources.an_error_has_occurred_trylater, TimeSpan.FromSeconds(3));
+                    return;
                 }
                 // Flags the product as added on the shared ProductList object the caller passed
                 // in.
@@ -152,9 +153,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     };
                 }
 
-                // Indexing Properties throws when "Qrcode" is not yet stored; the catch turns that
-                // into the error toast.
-                var uuidBeacon = App.Current.Properties["Qrcode"].ToString();
+                // A "Qrcode" not yet stored counts as an empty code.
+                var uuidBeacon = App.Current.Properties.ContainsKey("Qrcode") ? App.Current.Properties["Qrcode"].ToString() : string.Empty;
                 // Empty is replaced by "NoQRCode" so the statistic always has a value.
                 if (string.IsNullOrEmpty(uuidBeacon))
                     uuidBeacon = "NoQRCode";

@@ -90,9 +90,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     };
                 }
 
-                // The key must already exist in the app properties, or the indexer throws; an
-                // empty value is sent as "NoQRCode".
-                var qrCode = App.Current.Properties["Qrcode"].ToString();
+                // A missing key or an empty value is sent as "NoQRCode".
+                var qrCode = App.Current.Properties.ContainsKey("Qrcode") ? App.Current.Properties["Qrcode"].ToString() : string.Empty;
 
                 if (string.IsNullOrEmpty(qrCode))
                 {

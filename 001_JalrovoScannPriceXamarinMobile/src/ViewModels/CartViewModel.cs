@@ -65,7 +65,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         /// </summary>
         private async void OrderByPrice(object obj)
         {
-            if (CartCollection.Any() == false)
+            // A cart not loaded yet (or whose load failed) counts as empty.
+            if (CartCollection?.Any() != true)
             {
                 // Hides any toast still showing, so repeated taps on an empty cart don't stack
                 // notices.
@@ -133,7 +134,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         public async void SortByName(object obj)
         {
-            if (CartCollection.Any() == false)
+            if (CartCollection?.Any() != true)
             {
                 _notificator.HideAll();
                 await _notificator.Notify(ToastNotificationType.Info, AppResources.cart_title_cartpage, AppResources.cart_empty_cartpage, TimeSpan.FromSeconds(3.0));

@@ -238,6 +238,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             _messageServices = Xamarin.Forms.DependencyService.Get<IMessegeService>();
             _userApi = Xamarin.Forms.DependencyService.Get<IUserApi>();
             _notificator = notificator;
+            _cepApi = Xamarin.Forms.DependencyService.Get<ICepApi>();
             SexIndex = -1;
             BirthDate = Constants.MinBirthDate;
             AcceptsToReceiveNotifications = true;
@@ -717,12 +718,13 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         public async void Save(object userFromFB)
         {
+            // Re-entrancy guard: Save is async void, so a second tap during the awaits below
+            // would otherwise start a second registration. It returns before the try, so the
+            // finally below does not clear the busy flag of the Save still running.
+            if (IsProcessingRegister)
+                return;
             try
             {
-                // Re-entrancy guard: Save is async void, so a second tap during the awaits below
-                // would otherwise start a second registration.
-                if (IsProcessingRegister)
-                    return;
                 IsProcessingRegister = true;
                 _notificator.HideAll();
 
@@ -862,8 +864,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 User userWithBd = await _userApi.Get(App.CurrentConfiguration.WebApiAddress, user.IDClient);
 
                 // A changed e-mail on a manual edit is checked for duplicates again; an unchanged
-                // one skips the extra call. userWithBd being null throws here and is swallowed by
-                // the catch.
+                // one skips the extra call. userWithBd being null throws here and ends in the
+                // catch's error toast.
                 if (user.Email != userWithBd.Email && userFromFB == null)
                 {
                     if (await _userApi.VerifyEmail(App.CurrentConfiguration.WebApiAddress, user))
@@ -900,15 +902,21 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     }
 
                 }
+                else
+                {
+                    await _notificator.Notify(ToastNotificationType.Error, ":(", AppResources.an_error_has_occurred_trylater,
+                        TimeSpan.FromSeconds(3));
+                }
             }
             catch (Exception e)
             {
-
+                await _notificator.Notify(ToastNotificationType.Error, ":(", AppResources.an_error_has_occurred_trylater,
+                    TimeSpan.FromSeconds(3));
             }
             finally
             {
-                // Runs on every exit, including the early returns and swallowed exceptions, so the
-                // busy flag cannot stay set.
+                // Runs on every exit after the guard, including the early returns and caught
+                // exceptions, so the busy flag cannot stay set.
                 IsProcessingRegister = false;
             }
         }
@@ -1015,7 +1023,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         public bool IsValidEmail(string email)
         {
-            var regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            var regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             var match = regex.Match(email);
             return match.Success;
         }

@@ -79,8 +79,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             {
                 IsBusy = true;
                 // The sender is the first locally stored user; an empty user table makes
-                // FirstOrDefault return null and the call throws, which the catch below swallows
-                // silently.
+                // FirstOrDefault return null and the call throws, which the catch below shows as
+                // the error toast.
                 var sendResponse = await _listShoppingApi.PostNewInviatation(App.CurrentConfiguration.WebApiAddress, App.DatabaseUser.GetItems().FirstOrDefault().IDClient, UserID, _listShopping.IDListShopping);
                 IsBusy = false;
                 if (sendResponse.Success)
@@ -90,8 +90,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 }
                 else
                 {
-                    // Only 409 and 404 get specific warnings; any other non-success status falls
-                    // into default, which shows the "sent successfully" toast.
+                    // Only 409 and 404 get specific warnings; any other failure falls into
+                    // default, which shows the generic error toast.
                     switch ((int)sendResponse.HttpStatusCode)
                     {
                         case 409:
@@ -106,7 +106,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                             return;
                         default:
                             _toastNotificator.HideAll();
-                            await _toastNotificator.Notify(ToastNotificationType.Success, "ScannPrice", "Convite enviado com sucesso!", TimeSpan.FromSeconds(5), null);
+                            await _toastNotificator.Notify(ToastNotificationType.Error, ":(", AppResources.an_error_has_occurred_trylater, TimeSpan.FromSeconds(5), null);
                             return;
                     }
 
@@ -114,9 +114,9 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             }
             catch (Exception)
             {
-                // Any exception closes nothing and shows nothing; the popup stays open with IsBusy
-                // cleared by finally.
-                return;
+                // Any exception closes nothing and shows the error toast; the popup stays open
+                // with IsBusy cleared by finally.
+                await _toastNotificator.Notify(ToastNotificationType.Error, ":(", AppResources.an_error_has_occurred_trylater, TimeSpan.FromSeconds(5), null);
             }
             finally
             {

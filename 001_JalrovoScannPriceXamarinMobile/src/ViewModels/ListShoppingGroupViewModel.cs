@@ -263,9 +263,9 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 CanShowFilterListView = true;
 
             }
-            // Match is case and accent insensitive, e.g. "Cafe" finds "Café Torrado". A null
-            // Filter or a null Description throws here.
-            ListShoppingFiltered = new ObservableCollection<ProductList>(ListShopping.Where(x => x.Description.ToLower().RemoveDiacritics().Contains(Filter.ToLower().RemoveDiacritics())));
+            // Match is case and accent insensitive, e.g. "Cafe" finds "Café Torrado"; a filter
+            // never typed matches every product. A null Description throws here.
+            ListShoppingFiltered = new ObservableCollection<ProductList>(ListShopping.Where(x => x.Description.ToLower().RemoveDiacritics().Contains((Filter ?? string.Empty).ToLower().RemoveDiacritics())));
             IsBusy = false;
         }
 

@@ -57,9 +57,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             _messageServices = DependencyService.Get<IMessegeService>();
             _notificator = DependencyService.Get<IToastNotificator>();
             
-            // Loading is started on a background task and not awaited, so ProductLists is null
-            // until it completes and failures only surface as a toast.
-            Task.Run(() => LoadItensAsync(listSector));
+            // Loading is queued on the main thread, where it updates the bindings and toasts, and
+            // not awaited, so ProductLists is null until it completes and failures only surface as
+            // a toast.
+            Device.BeginInvokeOnMainThread(async () => await LoadItensAsync(listSector));
         }
 
         /// <summary>
@@ -139,9 +140,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                         Hour = DateTime.Now,
                         NameSector = listSector.Sector
                     };
-                    // Reading the "Qrcode" key throws when it has never been stored; the catch
-                    // then shows the error toast after the products were already shown.
-                    var _qrCodeName = App.Current.Properties["Qrcode"].ToString();
+                    // A "Qrcode" key that was never stored counts as an empty code.
+                    var _qrCodeName = App.Current.Properties.ContainsKey("Qrcode") ? App.Current.Properties["Qrcode"].ToString() : string.Empty;
                     if (string.IsNullOrEmpty(_qrCodeName))
                     {
                         // An empty stored code is sent as the fixed name "NoQRCode" so the
@@ -158,12 +158,14 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         }
 
         /// <summary>
-        /// Unlike LoadItensAsync this has no try/catch and no null check on the user, and the
-        /// result is not re-sorted by description.
+        /// Unlike LoadItensAsync this has no try/catch, and the result is not re-sorted by
+        /// description. With no stored user nothing is reloaded.
         /// </summary>
         public async void Refresh()
         {
             var user = App.DatabaseUser.GetItems().FirstOrDefault();
+            if (user == null)
+                return;
             _productListBySector = await _productListApi.GetProductLists(App.CurrentConfiguration.WebApiAddress, _listSector.IDSector);
             _rawList = await _listShoppingApi.GetAllListShoppingProducts(App.CurrentConfiguration.WebApiAddress, user.IDClient, _listShopping.IDListShopping);
             var productsResponse = _productListBySector as ProductList[] ?? _productListBySector.ToArray();

@@ -123,11 +123,11 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
                 // Each element is typed Model.ListShoppingProduct, so overload resolution binds
                 // this call to Delete(Model.ListShoppingProduct), the single-item removal, and not
-                // to Delete(object), which asks to delete the whole list. The per-item Delete is
-                // async void, so this loop does not wait for any removal to finish.
+                // to Delete(object), which asks to delete the whole list. Each removal is awaited,
+                // so the toast and the shared-list change below follow the last one.
                 foreach (var items in ListShoppingProductGrouped.ToList())
                     foreach (var listShoppingProduct in items.ToList())
-                        Delete(listShoppingProduct);
+                        await Delete(listShoppingProduct);
 
                 await _notificator.Notify(ToastNotificationType.Success, AppResources.apptitle_message,
                     AppResources.shopping_list_empty, TimeSpan.FromSeconds(2));
@@ -159,15 +159,15 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                        App.DatabaseUser.GetItems().First().IDClient,
                        _listShopping.IDListShopping);
 
-                    await _listShoppingApi.DeleteSharedlist(App.CurrentConfiguration.WebApiAddress, _listShopping.IDListShopping, _listShopping.ListName);
-
-
-                    // The result of DeleteCartProduct is only reported. The interface is cleared
-                    // and the page popped even when the server refused the deletion.
+                    // When the server refuses the deletion, the list stays as it is: on the
+                    // server, for its guests and on the screen.
                     if (!result)
                     {
                         await _notificator.Notify(ToastNotificationType.Error, ":(", AppResources.an_error_has_occurred_trylater, TimeSpan.FromSeconds(3));
+                        return;
                     }
+
+                    await _listShoppingApi.DeleteSharedlist(App.CurrentConfiguration.WebApiAddress, _listShopping.IDListShopping, _listShopping.ListName);
 
                     // deleto da interface
                     ListShoppingProductGrouped.Clear();
@@ -537,7 +537,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         /// This removes one product on the server first. The screen is changed only when the server
         /// confirms the removal.
         /// </summary>
-        public async void Delete(Model.ListShoppingProduct productList)
+        public async Task Delete(Model.ListShoppingProduct productList)
         {
             try
             {

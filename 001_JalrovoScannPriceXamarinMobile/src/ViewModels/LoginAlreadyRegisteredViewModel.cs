@@ -142,7 +142,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         public bool IsValidEmail(string email)
         {
-            return new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$").Match(email).Success;
+            return new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$").Match(email).Success;
         }
 
         //Senha deve conter entre 6 e 25 caracteres

@@ -122,9 +122,9 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         }
 
         /// <summary>
-        /// Balance minus the reward's cost, set in LoadAsync; ConfirmDischarge sends this value to
-        /// SubPoints and stops when it is negative. For example, a balance of 500 and a cost of 300
-        /// give 200.
+        /// Balance minus the reward's cost, set in LoadAsync and again from the fresh balance in
+        /// ConfirmDischarge, which sends this value to SubPoints and stops when it is negative.
+        /// For example, a balance of 500 and a cost of 300 give 200.
         /// </summary>
         private int _sub;
         /// <summary>
@@ -189,10 +189,15 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         private async void ConfirmDischarge(object obj)
         {
             
+            // Disabled before the first request, so a second tap cannot start a second
+            // redemption; enabled again when this one ends, whatever the result.
+            _buttonConfirm.IsEnabled = false;
             try
             {
                 var user = App.DatabaseUser.GetItems().FirstOrDefault();
                 var pointsBalanceSecurity = await _myPointsApi.GetPointsBalance(App.CurrentConfiguration.WebApiAddress, user.IDClient);
+                // The points left are worked out again from the fresh balance.
+                _sub = pointsBalanceSecurity.Saldo - ParametersRecuePoints.PontosAcumulados;
                 var listRescues = await _myPointsApi.GetAllParametersRescuePoints(App.CurrentConfiguration.WebApiAddress);
                 bool existsRescueAvailable = false;
                 // Walks the rewards from the highest cost down and stops at the first one the
@@ -212,20 +217,15 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     return;
                 }
 
-                // Guards against a reward that cost more than the balance seen when the screen
-                // loaded.
+                // Guards against a reward that costs more than the fresh balance.
                 if (_sub < 0)
                 {
                     return;
                 }
 
-                // Disabled before the request and enabled again as soon as it returns, whatever
-                // the result.
-                _buttonConfirm.IsEnabled = false;
                 if (user != null)
                 {
                     var res = await _myPointsApi.SubPoints(App.CurrentConfiguration.WebApiAddress, user.IDClient, ParametersRecuePoints.IDPontosParametrosResgate, _sub, DateDischarge);
-                    _buttonConfirm.IsEnabled = true;
                     // A false result shows the error toast and leaves the screen, so the customer
                     // returns to the reward list.
                     if (!res)
@@ -254,6 +254,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             {
                 await _notificator.Notify(ToastNotificationType.Error, ":(", AppResources.an_error_has_occurred_trylater, TimeSpan.FromSeconds(3));
                 await _pageMyPointsDischargeDetails.Navigation.PopAsync();
+            }
+            finally
+            {
+                _buttonConfirm.IsEnabled = true;
             }
         }
 

@@ -142,7 +142,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             try
             {
                 var response = await _myPointsApi.GetAllParametersRescuePoints(App.CurrentConfiguration.WebApiAddress);
-                if (response != null)
+                if (response != null && response.Any())
                 {
                     // The prompt text follows the reference of the first reward only, as an exact
                     // match of "%" or "R$".
@@ -228,9 +228,11 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         public ICommand OpenMyIDcommand => new Command(OpenMyID);
         private async void OpenMyID(object obj)
         {
-            // First() throws when no user is stored, unlike the FirstOrDefault calls elsewhere in
-            // this class.
-            var idClient = App.DatabaseUser.GetItems().First().IDClient;
+            // With no stored user there is no ID to show.
+            var user = App.DatabaseUser.GetItems().FirstOrDefault();
+            if (user == null)
+                return;
+            var idClient = user.IDClient;
             string  msg = AppResources.msg_my_id_points;
             var pageShowMyIdPopup = new ShowMyIDPopup(idClient,msg);
             // The screen reloads when the popup closes, so the balance shown reflects any change

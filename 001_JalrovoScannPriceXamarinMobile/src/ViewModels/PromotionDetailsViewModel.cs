@@ -35,10 +35,9 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         public decimal PriceCatalog { get; set; }
 
         /// <summary>
-        /// Static, so the most recently built detail page decides which product the share statistic
-        /// names, shared across all instances.
+        /// The product this detail page shows, named by its share statistic.
         /// </summary>
-        public static CatalogPrice _catalogPriceFacebook;
+        public CatalogPrice _catalogPriceFacebook;
 
         public ICommand AddCartCommand => new Command(AddCart);
               
@@ -128,7 +127,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     };
                 }
 
-                var QrCode = App.Current.Properties["Qrcode"].ToString();
+                var QrCode = App.Current.Properties.ContainsKey("Qrcode") ? App.Current.Properties["Qrcode"].ToString() : string.Empty;
 
                 if (string.IsNullOrEmpty(QrCode))
                 {
@@ -348,7 +347,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     };
                 }
 
-                var QrCode = App.Current.Properties["Qrcode"].ToString();
+                var QrCode = App.Current.Properties.ContainsKey("Qrcode") ? App.Current.Properties["Qrcode"].ToString() : string.Empty;
 
                 if (string.IsNullOrEmpty(QrCode))
                 {

@@ -238,8 +238,9 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 // error toast shows.
                 if (PromotionRaffledCollection.Any())
                 {
-                    // Only ever set to true here; a later empty reload does not hide the list.
+                    // The list and the empty phrase follow each reload.
                     CanShowListView = true;
+                    CanShowEmptyListPromotionsPhrase = false;
                 }
 
                 
@@ -248,6 +249,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     // Sets the empty phrase to true and IsBusy to false in one statement; the
                     // assignment inside evaluates to true.
                     IsBusy = !(CanShowEmptyListPromotionsPhrase = true);
+                    CanShowListView = false;
                 }
 
                 IsBusy = false;

@@ -253,8 +253,13 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 {
                     CanShowListView = true;
                     CanShowFilterListView = false;
-                    Device.OnPlatform(null,()=>_hidingKeyboard.HideKeyboard());
-                    _promotionsPage.SearchBarPromotions.Unfocus();
+                    // This runs on a pool thread: the keyboard and the search bar are touched on
+                    // the main thread.
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        Device.OnPlatform(null,()=>_hidingKeyboard.HideKeyboard());
+                        _promotionsPage.SearchBarPromotions.Unfocus();
+                    });
                     IsVisibleSearchBar = false;
                 }
                 else
@@ -264,8 +269,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 }
 
                 // Matching is a case-insensitive substring test on the product name, so "ARROZ"
-                // matches "Arroz tipo 1".
-                CatalogPricesFiltered = new ObservableCollection<Model.CatalogPrice>(CatalogPrices.Where(x => x.ProductName.ToLower().Contains(Filter.ToLower())));
+                // matches "Arroz tipo 1"; a filter never typed matches every name.
+                CatalogPricesFiltered = new ObservableCollection<Model.CatalogPrice>(CatalogPrices.Where(x => x.ProductName.ToLower().Contains((Filter ?? string.Empty).ToLower())));
                 IsBusy = false;
             });
         }
@@ -570,7 +575,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 };
             }
 
-            string qrCode = Application.Current.Properties["Qrcode"].ToString();
+            string qrCode = Application.Current.Properties.ContainsKey("Qrcode") ? Application.Current.Properties["Qrcode"].ToString() : string.Empty;
             // A null or empty stored code is reported as "NoQRCode", the same marker
             // VerofySSIDValidation treats as "not yet resolved".
             if (string.IsNullOrEmpty(qrCode))

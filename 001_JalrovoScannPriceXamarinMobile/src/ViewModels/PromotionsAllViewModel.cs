@@ -312,8 +312,13 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     CanShowListView = true;
                     CanShowFilterListView = false;
 
-                    Device.OnPlatform(null, () => _hidingKeyboard.HideKeyboard(), null);
-                    _promotionsAllPage.SearchBarPromotions.Unfocus();
+                    // This runs on a pool thread: the keyboard and the search bar are touched on
+                    // the main thread.
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        Device.OnPlatform(null, () => _hidingKeyboard.HideKeyboard(), null);
+                        _promotionsAllPage.SearchBarPromotions.Unfocus();
+                    });
                     IsVisibleSearchBar = false;
                 }
                 else
@@ -323,10 +328,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 }
 
                 // Runs even when the search bar was just closed, so the filtered list is rebuilt
-                // every time. Filter.ToLower needs a non-null Filter, and CatalogPrices must
-                // already be loaded by LoadAsync; otherwise this throws inside the task.
+                // every time. A filter never typed matches every name; CatalogPrices must already
+                // be loaded by LoadAsync, otherwise this throws inside the task.
                 CatalogPricesFiltered = new ObservableCollection<CatalogPrice>(
-                    CatalogPrices.Where(x => x.ProductName.ToLower().Contains(Filter.ToLower())));
+                    CatalogPrices.Where(x => x.ProductName.ToLower().Contains((Filter ?? string.Empty).ToLower())));
 
                 IsBusy = false;
             });
@@ -432,9 +437,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     var offers = await _adOfferApi.GetAll(App.CurrentConfiguration.WebApiAddress);
 
                     // Reuses the array when the API already returned one, to avoid a second
-                    // enumeration. A null result makes ToArray throw, so the null check on the
-                    // next line is never reached with null.
-                    var adOffers = offers as AdOffer[] ?? offers.ToArray();
+                    // enumeration. A null result stays null and hides the carousel below.
+                    var adOffers = offers as AdOffer[] ?? offers?.ToArray();
 
                     CanShowCarouselAdOffer = (offers != null) && adOffers.Any();
 
@@ -470,11 +474,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                             };
                         }
 
-                        // Needs a "Qrcode" entry in Application.Properties, normally written by
-                        // VerofySSIDValidation; without one the indexer throws and the load stops.
-                        // An empty code is reported as "NoQRCode", the same placeholder
+                        // The "Qrcode" entry is normally written by VerofySSIDValidation; a
+                        // missing or empty code is reported as "NoQRCode", the same placeholder
                         // VerofySSIDValidation looks for.
-                        qrcode = Xamarin.Forms.Application.Current.Properties["Qrcode"].ToString();
+                        qrcode = Xamarin.Forms.Application.Current.Properties.ContainsKey("Qrcode") ? Xamarin.Forms.Application.Current.Properties["Qrcode"].ToString() : string.Empty;
 
                         if (string.IsNullOrEmpty(qrcode))
                         {

@@ -317,9 +317,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     };
                 }
 
-                // Throws KeyNotFoundException if "Qrcode" was never stored in the application
-                // properties; here the catch below turns that into the error toast.
-                var qrCode = Xamarin.Forms.Application.Current.Properties["Qrcode"].ToString();
+                // A "Qrcode" never stored in the application properties counts as an empty code.
+                var qrCode = Xamarin.Forms.Application.Current.Properties.ContainsKey("Qrcode") ? Xamarin.Forms.Application.Current.Properties["Qrcode"].ToString() : string.Empty;
                 if (string.IsNullOrEmpty(qrCode))
                     qrCode = "NoQRCode";
 
@@ -346,20 +345,27 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         private async void AddItensLists(object obj)
         {
-            // First() throws when no user is stored, and this method has no catch, so an empty
-            // user table faults the async void call.
-            var user =  App.DatabaseUser.GetItems().First();
-            _list = await _listShoppingApi.GetAllListShoppings(App.CurrentConfiguration.WebApiAddress, user.IDClient);
-
-            // With more than one list the popup lets the user pick one, and it calls AddItens back
-            // with that list's id; with one list or none, AddItens runs with the command
-            // parameter.
-            if (List.Count() > 1)
+            try
             {
-                await PopupNavigation.PushAsync(new AddItensRecipe(List, this));
-                return;
+                // First() throws when no user is stored, and a failed list request can give null;
+                // both end in the error toast.
+                var user =  App.DatabaseUser.GetItems().First();
+                _list = await _listShoppingApi.GetAllListShoppings(App.CurrentConfiguration.WebApiAddress, user.IDClient);
+
+                // With more than one list the popup lets the user pick one, and it calls AddItens
+                // back with that list's id; with one list or none, AddItens runs with the command
+                // parameter.
+                if (List.Count() > 1)
+                {
+                    await PopupNavigation.PushAsync(new AddItensRecipe(List, this));
+                    return;
+                }
+                AddItens(obj);
             }
-            AddItens(obj);
+            catch (Exception)
+            {
+                await _notificator.Notify(ToastNotificationType.Error, ":(", "Ocorreu um erro. Por favor, tente mais tarde.", TimeSpan.FromSeconds(3), null);
+            }
         }
 
         /// <summary>
@@ -424,9 +430,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     };
                 }
 
-                // Unlike PostFacebook, this read has no catch around it, so a missing "Qrcode" key
-                // faults the async void method.
-                var qrCode = Xamarin.Forms.Application.Current.Properties["Qrcode"].ToString();
+                // As in PostFacebook, a missing "Qrcode" key counts as an empty code.
+                var qrCode = Xamarin.Forms.Application.Current.Properties.ContainsKey("Qrcode") ? Xamarin.Forms.Application.Current.Properties["Qrcode"].ToString() : string.Empty;
                 if (string.IsNullOrEmpty(qrCode))
                     qrCode = "NoQRCode";
 
@@ -555,7 +560,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 };
             }
 
-            var qrCode = Xamarin.Forms.Application.Current.Properties["Qrcode"].ToString();
+            var qrCode = Xamarin.Forms.Application.Current.Properties.ContainsKey("Qrcode") ? Xamarin.Forms.Application.Current.Properties["Qrcode"].ToString() : string.Empty;
             if (string.IsNullOrEmpty(qrCode))
                 qrCode = "NoQRCode";
 
@@ -564,8 +569,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         /// <summary>
         /// Takes everything after "watch?v=", matched case-insensitively; when the marker is
-        /// missing, IndexOf returns -1 and Substring starts at -1 + 8 = 7, so it returns the URL
-        /// from its eighth character onward.
+        /// missing, as in a short link "https://youtu.be/ID", the id is the URL's last segment.
         /// </summary>
         private VideoSource GetYoutubeSource(string url)
         {
@@ -574,7 +578,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
             var t = "watch?v=";
             var x = url.IndexOf(t, StringComparison.OrdinalIgnoreCase);
-            return url.Substring(x + t.Length).Convert();
+            return (x < 0 ? url.Substring(url.LastIndexOf('/') + 1) : url.Substring(x + t.Length)).Convert();
         }
 
         [NotifyPropertyChangedInvocator]

@@ -348,12 +348,13 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 .ThenByDescending(x=>x.CanShowPhraseReferenceValue)
                 );
 
-            // The scanned product is marked only when it is strictly cheaper per reference unit
-            // than the first similar one. On a tie the similar product is marked. Example: 10.00
-            // against 8.50 marks SimilarProducts[0].
-            if (p.ValueReference < SimilarProducts.First().ValueReference)
+            // The scanned product is marked only when it has a reference price strictly cheaper
+            // per reference unit than the first similar one, or no similar product to compare
+            // with. On a tie the similar product is marked. Example: 10.00 against 8.50 marks
+            // SimilarProducts[0]; a scanned product without a reference price never wins.
+            if (p.ValueReference != 0 && (!SimilarProducts.Any() || p.ValueReference < SimilarProducts.First().ValueReference))
                 IsBestBuy = true;
-            else
+            else if (SimilarProducts.Any())
                 SimilarProducts[0].IsBestBuy = true;
 
 

@@ -116,13 +116,13 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 var response = await _listShoppingApi.GetAllListShoppings(App.CurrentConfiguration.WebApiAddress,
                     savedUser.IDClient);
 
-                // An empty response triggers exactly one recursive reload; after that the empty
-                // result is kept. Execution continues below after the recursive call returns, so
-                // the merge runs twice on that path.
+                // An empty response triggers exactly one more request; after that the empty
+                // result is kept. The invitations above are not asked again for it.
                 if (!response.Any() && _count <= 0)
                 {
                     _count++;
-                    await LoadAsync();
+                    response = await _listShoppingApi.GetAllListShoppings(App.CurrentConfiguration.WebApiAddress,
+                        savedUser.IDClient);
                 }
 
                 // Merge adds only lists whose IDListShopping is not already present; lists missing

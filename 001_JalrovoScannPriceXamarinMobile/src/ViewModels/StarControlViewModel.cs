@@ -606,10 +606,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             {
                 _avaliable.EncontrouTudoProcurava = true;
                 IsVisibleEncontrouProduto = false;
-                // Clears the backing field directly, so no change notification is raised for
-                // ComentarioProdutoNaoEncontrado. The bound text box keeps showing its old text
-                // until it is next written, although the field is now null.
-                _comentarioProdutoNaoEncontrado = null;
+                // Clears the comment through its property, so the bound text box is cleared too.
+                ComentarioProdutoNaoEncontrado = null;
                 // Row height is passed to the view as a string. "25" collapses the answer row, and
                 // "100" makes room for the not-found comment box.
                 AjusteAlturaEncontrouProcurava = "25";

@@ -61,9 +61,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
 
             if (message.Data.Keys.Contains("ListExitNotification") && message.Data.Keys.Contains("NameList"))
             {
-                // An exit message sets the delete flag, not isListExitNotification, so exit and
-                // delete follow the same path further down and isListExitNotification stays false.
-                isListDeleteNotification = bool.Parse(message.Data["ListExitNotification"].ToString());
+                // An exit message sets its own flag: the owner is told, the list stays.
+                isListExitNotification = bool.Parse(message.Data["ListExitNotification"].ToString());
                 listName = message.Data["NameList"].ToString();
             }
 
@@ -200,7 +199,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
             {
                 // Reached with empty data or with a list flag set. An empty data map builds a
                 // plain notification through the last else, with idPush "0".
-                if (!isListChangeNotification)
+                if (!isListChangeNotification && !isListDeleteNotification && !isListExitNotification)
                 {
                     if (string.IsNullOrEmpty(idPush))
                     {
@@ -308,8 +307,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                     }
                     else if (!isListChangeNotification && !isListDeleteNotification)
                     {
-                        // No parsed flag sets isListExitNotification, so this toast is shown only
-                        // if that flag is set elsewhere.
+                        // A guest left the list: its owner is told.
                         if (isListExitNotification)
                         {
                             if (App.Current != null)
@@ -396,7 +394,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                     string videoURL = parameters.Where(x => x.Key == "PopupVideoURL").FirstOrDefault().Value;
                     var youtubeUrl = "watch?v=";
                     var index = videoURL.IndexOf(youtubeUrl, StringComparison.CurrentCultureIgnoreCase);
-                    var videoID = videoURL.Substring(index + youtubeUrl.Length);
+                    // A link without "watch?v=", such as "https://youtu.be/ID", ends with the id.
+                    var videoID = index < 0 ? videoURL.Substring(videoURL.LastIndexOf('/') + 1) : videoURL.Substring(index + youtubeUrl.Length);
                     URL imageURL = new URL(string.Format("https://{0}.youtube.com/vi/{1}/{2}", "img", videoID, "hqdefault.jpg"));
                     // Unlike the preview path, this download has no catch, so a network failure
                     // throws out of the handler and no notification is posted.
@@ -529,8 +528,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
     {
         private const string TAG = "MyFirebaseIIDService";
 
-        // Application.Current is null when the app's Forms layer is not running; the resulting
-        // exception is only logged, and the token is then not saved.
+        // Application.Current is null when the app's Forms layer is not running; the token is
+        // then saved over the stored one.
         public override void OnTokenRefresh()
         {
             try
@@ -541,7 +540,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                 Subscribe();
                 // Set after saving, so the first refresh inserts a new row and later refreshes
                 // update the existing one.
-                Xamarin.Forms.Application.Current.Properties["isToUpdateToken"] = true;
+                if (Xamarin.Forms.Application.Current != null)
+                    Xamarin.Forms.Application.Current.Properties["isToUpdateToken"] = true;
             }
             catch (Exception e)
             {
@@ -555,7 +555,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
             notification.Token = token;
             notification.IsAndroid = true;
 
-            if (Xamarin.Forms.Application.Current.Properties.Keys.Contains("isToUpdateToken") && (bool)Xamarin.Forms.Application.Current.Properties["isToUpdateToken"])
+            if (Xamarin.Forms.Application.Current == null || Xamarin.Forms.Application.Current.Properties.Keys.Contains("isToUpdateToken") && (bool)Xamarin.Forms.Application.Current.Properties["isToUpdateToken"])
             {
                 // In update mode only the first stored token row is replaced. If no row exists,
                 // nothing is saved and the new token is lost.

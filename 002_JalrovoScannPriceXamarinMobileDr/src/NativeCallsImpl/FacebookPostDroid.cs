@@ -106,13 +106,13 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.NativeCallsImpl
                         // Declining the question still returns true.
                         if (!await App.ShowQuestion("ScannPrice", "Deseja compartilhar na sua linha do tempo?", "Ok", "Cancelar")) return true;
                         
-                        // user comes from FirstOrDefault and can be null, in which case this line
-                        // throws.
-                        var client = new FacebookClient(user.AccessToken);
+                        // user comes from FirstOrDefault and can be null: then there is no token
+                        // and the not-logged-in error below is thrown.
+                        var client = new FacebookClient(user?.AccessToken);
 
                         dynamic parameters = new System.Dynamic.ExpandoObject();
 
-                        if (user.AccessToken != null)
+                        if (user?.AccessToken != null)
                         {
                             parameters.link = link;
                             parameters.picture = urlImage;
@@ -121,8 +121,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.NativeCallsImpl
                             parameters.description = description;
                             parameters.actions = new { name = "Bem-vindo à nossa loja!", link = "https://store.example/" };
 
-                            // A faulted post gives false rather than an exception, but the success
-                            // toast below is shown either way.
+                            // A faulted post gives false rather than an exception, and then no
+                            // success toast.
                             var result = await client.PostTaskAsync("me/feed", (object)parameters).ContinueWith(t =>
                             {
                                 if (!t.IsFaulted)
@@ -133,7 +133,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.NativeCallsImpl
                                 return false;
                             });
 
-                            App.ShowToast(Plugin.Toasts.ToastNotificationType.Success, "ScannPrice", "Compartilhado em sua linha do tempo!");
+                            if (result)
+                                App.ShowToast(Plugin.Toasts.ToastNotificationType.Success, "ScannPrice", "Compartilhado em sua linha do tempo!");
                             return result;
                         }
                         else

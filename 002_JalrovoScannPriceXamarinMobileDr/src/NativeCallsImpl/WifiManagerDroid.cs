@@ -62,8 +62,9 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.NativeCallsImpl
                         wifiManager.SetWifiEnabled(true);
                     }
                     // Drops any earlier entry for the target before adding it, so a changed
-                    // password takes effect instead of reusing the old saved profile.
-                    this.RemoveSsid(currentConfiguration.TargetSSID);
+                    // password takes effect instead of reusing the old saved profile. Saved
+                    // entries have quoted SSIDs.
+                    this.RemoveSsid($"\"{currentConfiguration.TargetSSID}\"");
                     string networkSSID = currentConfiguration.TargetSSID;
                     string networkPass = currentConfiguration.PasswordSSID;
                     // WifiConfiguration expects quoted values for named networks and text

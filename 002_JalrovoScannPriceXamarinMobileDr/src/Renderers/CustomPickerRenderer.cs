@@ -16,7 +16,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.Renderers
             // Padding is in pixels and is applied even before the element checks.
             Control?.SetPadding(20, 20, 20, 20);
 
-            if (e.OldElement == null && e.NewElement == null)
+            // Nothing to style once the picker is removed (no new element).
+            if (e.NewElement == null)
                 return;
 
             var pickerControl = e.NewElement as CustomPicker;

@@ -62,15 +62,16 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.Renderers
                         var response = await request.GetResponseAsync();
                         JObject me = JObject.Parse(response.GetResponseText());
                         // ToString on a JToken string value can include surrounding quotes, so
-                        // they are stripped from every field read here.
+                        // they are stripped from every field read here. The e-mail, gender,
+                        // birthday and link come only with their permissions; a missing one is null.
                         string id = me["id"].ToString().Replace("\"", "");
-                        string email = me["email"].ToString().Replace("\"", "");
+                        string email = me["email"]?.ToString().Replace("\"", "");
                         string firstName = me["first_name"].ToString().Replace("\"", "");
                         string lastName = me["last_name"].ToString().Replace("\"", "");
                         string name = firstName + " " + lastName;
-                        string gender = me["gender"].ToString().Replace("\"", "");
-                        string birthday = me["birthday"].ToString().Replace("\"", "");
-                        string link = me["link"].ToString().Replace("\"", "");
+                        string gender = me["gender"]?.ToString().Replace("\"", "");
+                        string birthday = me["birthday"]?.ToString().Replace("\"", "");
+                        string link = me["link"]?.ToString().Replace("\"", "");
                         DateTime birthdayValue;
                         // The birthday is parsed with en-US rules so that a month-first date reads
                         // the same on any device culture; an empty birthday falls back to 1
@@ -124,6 +125,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.Renderers
                     }
                     catch (Exception ex)
                     {
+                        // The profile could not be read or saved: the user is told, and the login
+                        // view is hidden as when sign-in is not completed.
+                        App.ShowToast(Plugin.Toasts.ToastNotificationType.Error, ":(", AppResources.an_error_has_occurred_trylater);
+                        App.HideLoginView.Invoke();
                     }
                 }
                 else

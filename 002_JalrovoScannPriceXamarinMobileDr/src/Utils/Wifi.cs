@@ -40,12 +40,13 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.Utils
         {
             public override void OnReceive(Context context, Intent intent)
             {
-                // Reads the static manager, so GetWifiNetworks must have run first. Every
-                // broadcast appends all SSIDs again, so names can repeat.
+                // Reads the static manager, so GetWifiNetworks must have run first. The receiver
+                // takes one scan's results, then unregisters itself.
                 foreach (var result in wifi.ScanResults)
                 {
                     WiFiNetworks.Add(result.Ssid);
                 }
+                context.UnregisterReceiver(this);
             }
 
             public WifiReceiver()

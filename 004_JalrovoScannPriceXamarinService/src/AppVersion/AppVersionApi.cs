@@ -41,6 +41,8 @@ namespace Jalrovo.ScannPriceXamarin.Service.AppVersion
             }
             catch (Exception)
             {                
+                // A body that is not version info is a failure too, even after a success status.
+                Result.Success = false;
                 return Result;
             }
         }

@@ -29,7 +29,8 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             _app.SignOut();
             var token = "token-" + Guid.NewGuid().ToString("N");
             Push.RefreshToken(token);
-            var email = NewEmail();
+            // A top-level domain of more than three letters is a valid e-mail too.
+            var email = Guid.NewGuid().ToString("N") + "@exemplo.store";
 
             OpenLogin("Fazer cadastro", email, "segredo1");
             Ui.WaitForPage<CreateUser>();
@@ -39,8 +40,17 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Keys("txbCep", "01001000");
             Ui.Type("txbNumber", "12");
             Assert.Contains("<Praça da Sé>", _app.ScreenText());
-            Ui.Tap("Confirmar");
+            // Confirm tapped again while the first one waits for the server registers once.
+            var from = AppFixture.LineCount;
+            var confirm = Phone.Run(() => Ui.Views(Screen.Page).OfType<Button>().Single(b => b.Text == "Confirmar"));
+            Phone.Run(() =>
+            {
+                confirm.SendClicked();
+                confirm.SendClicked();
+                confirm.SendClicked();
+            });
             Ui.WaitForPage<Promotions>();
+            Assert.DoesNotContain(AppFixture.LinesSince(from), line => line.StartsWith("toast (Error)"));
 
             var client = _app.Store.Clients.Single(c => c.Email == email);
             Assert.Equal(("Maria Nova", "529.982.247-25", "(11) 3333-4444", "01001-000", "São Paulo", "Praça da Sé", "segredo1", token),
@@ -99,6 +109,19 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             var client = _app.Store.Clients.Single(c => c.IDClient == user.IDClient);
             Assert.Equal(("Cliente Mudado", email), (client.Name, client.Email));
             Assert.Equal("Cliente Mudado", Phone.Run(() => Mobile.App.DatabaseUser.GetItems().Single().Name));
+
+            // A server that no longer has the client refuses the change, and the user is told.
+            lock (_app.Store)
+            {
+                _app.Store.Clients.Remove(client);
+            }
+            var from = AppFixture.LineCount;
+            OpenLogin("Atualizar cadastro", email, user.Senha);
+            Ui.WaitForPage<CreateUser>();
+            Ui.Type("txbName", "Cliente Sumido");
+            Ui.Tap("Confirmar");
+            Assert.Contains("toast (Error): :( - Ocorreu um erro. Tente novamente mais tarde.", AppFixture.LinesSince(from));
+            Assert.Equal("Cliente Mudado", Phone.Run(() => Mobile.App.DatabaseUser.GetItems().Single().Name));
         }
 
         [Fact]
@@ -125,6 +148,27 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
                 Assert.Equal(("Ana Face", 4242L, "F", new DateTime(1991, 5, 4)), (client.Name, client.FacebookID, client.Sex, client.BirthDate));
                 var stored = Phone.Run(() => Mobile.App.DatabaseUser.GetItems().Single());
                 Assert.Equal((client.IDClient, "fb-token"), (stored.IDClient, stored.AccessToken));
+
+                // Without the birthday and gender permissions: no sex, and the default birthday.
+                _app.SignOut();
+                email = NewEmail();
+                Phone.FacebookProfile = "{\"id\":\"4343\",\"email\":\"" + email + "\",\"first_name\":\"Bia\",\"last_name\":\"Face\"}";
+                Ui.OpenMenu("Entrar");
+                Ui.Tap("Entrar com o Facebook");
+                Ui.WaitForPage<Promotions>();
+                client = _app.Store.Clients.Single(c => c.Email == email);
+                Assert.Equal(("Bia Face", null, new DateTime(2000, 1, 1)), (client.Name, client.Sex, client.BirthDate));
+
+                // A profile that cannot be read: nobody is saved, the user is told and is back on
+                // the login page.
+                _app.SignOut();
+                Phone.FacebookProfile = "{\"id\":\"sem-numero\",\"first_name\":\"Sem\",\"last_name\":\"Id\"}";
+                var from = AppFixture.LineCount;
+                Ui.OpenMenu("Entrar");
+                Ui.Tap("Entrar com o Facebook");
+                Ui.WaitForPage<LoginBase>();
+                Assert.Contains("toast (Error): :( - Ocorreu um erro. Tente novamente mais tarde.", AppFixture.LinesSince(from));
+                Assert.Empty(Phone.Run(() => Mobile.App.DatabaseUser.GetItems().ToList()));
             }
             finally
             {

@@ -132,14 +132,15 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         }
 
         /// <summary>
-        /// Puts the phone in the store's Wi-Fi, or at home on mobile data, and opens the home page
-        /// from the menu, which finds out where the phone is (the app keeps the store it found
-        /// until it starts again, so that is forgotten first).
+        /// Puts the phone in the store's Wi-Fi, or at home on mobile data (or on the home's Wi-Fi,
+        /// which no store has), and opens the home page from the menu, which finds out where the
+        /// phone is (the app keeps the store it found until it starts again, so that is forgotten
+        /// first).
         /// </summary>
-        public void AtHome(bool inStore = true)
+        public void AtHome(bool inStore = true, string homeWifi = null)
         {
-            Phone.Ssid = inStore ? StoreSsid : null;
-            Phone.MobileData = !inStore;
+            Phone.Ssid = inStore ? StoreSsid : homeWifi;
+            Phone.MobileData = !inStore && homeWifi == null;
             Phone.Run(() => Mobile.App.Current.Properties.Remove("Qrcode"));
             Ui.OpenMenu("Ofertas");
             Ui.WaitForPage<Promotions>();

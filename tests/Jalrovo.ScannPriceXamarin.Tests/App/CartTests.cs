@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Jalrovo.ScannPriceXamarin.Mobile.Pages;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Model;
 using Rg.Plugins.Popup.Services;
@@ -81,8 +82,16 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             _app.AtHome();
             Ui.TapRow(item => (item as CatalogPrice)?.ProductName == "Feijão Carioca 1kg");
             AddToCart(plus: 0);
-            Ui.OpenMenu("Carrinho");
+
+            // A sort tapped as the cart opens, before its lines have come: nothing to sort yet.
+            Phone.Run(() =>
+            {
+                var menu = StandIn.Screen.Pages.OfType<MenuPage>().Single().Menu;
+                menu.SelectedItem = menu.ItemsSource.Cast<Mobile.Pages.MenuItem>().Single(item => item.Title == "Carrinho");
+                ((IMenuItemController)StandIn.Screen.Page.ToolbarItems.Single(t => t.Text == "Ordenar por preço")).Activate();
+            });
             Ui.WaitForPage<Mobile.View.Cart>();
+            Assert.Empty(Phone.Crashes);
 
             Ui.Tap("Limpar carrinho");
             Assert.Empty(Lines(user));

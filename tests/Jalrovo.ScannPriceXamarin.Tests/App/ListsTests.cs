@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Model;
+using Jalrovo.ScannPriceXamarin.Model.statisticmodel;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping;
+using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Services;
 using StandIn;
+using Xamarin.Forms;
 using Xunit;
 using ListPage = Jalrovo.ScannPriceXamarin.Mobile.View.ListShopping;
 using ShoppingList = Jalrovo.ScannPriceXamarin.Model.ListShopping;
@@ -41,13 +44,49 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Open("Feira do sábado");
             Ui.Tap("Adicionar produtos");
             Ui.WaitForPage<ListShoppingGroup>();
+            // No store's QR code stored yet: the statistics go without one.
+            var qrcode = Phone.Run(() => Mobile.App.Current.Properties["Qrcode"]);
+            Phone.Run(() => Mobile.App.Current.Properties.Remove("Qrcode"));
+            var from = AppFixture.LineCount;
             Ui.TapRow(s => ((ListSector)s).Sector == "Mercearia");
-            Ui.WaitForPage<ListShoppingItensByGroup>();
+            var sector = Ui.WaitForPage<ListShoppingItensByGroup>();
             _app.WaitForText("Feijão");
             Ui.TapRow(p => ((ProductList)p).Description == "Feijão");
             Ui.TapImage("plus_icon.png");
             Ui.Tap("Confirmar");
+
+            // A product the server no longer has is not added, nor marked as added.
+            JToken arroz;
+            lock (_app.Store)
+            {
+                arroz = _app.Store.Seed["ProductLists"].First(p => (string)p["Description"] == "Arroz");
+                arroz.Remove();
+            }
+            try
+            {
+                Ui.TapRow(p => ((ProductList)p).Description == "Arroz");
+                Ui.Tap("Confirmar");
+            }
+            finally
+            {
+                lock (_app.Store)
+                {
+                    ((JArray)_app.Store.Seed["ProductLists"]).AddFirst(arroz);
+                }
+                Phone.Run(() => Mobile.App.Current.Properties["Qrcode"] = qrcode);
+            }
+            Assert.Equal(new[] { "toast (Error): :( - Ocorreu um erro. Tente novamente mais tarde." }, AppFixture.LinesSince(from).Where(line => line.StartsWith("toast (Error)")));
+            Assert.Single(Phone.Run(() => Ui.Views(sector).OfType<Image>().Where(i => (i.Source as FileImageSource)?.File == "list_shopping_page_item_selected.png").ToList()));
+            lock (_app.Store)
+            {
+                Assert.Contains(_app.Store.Statistics, s => s.Kind == "productlists" && s.QrCode == "NoQRCode" && ((StatListShopping)s.Data).IDUser == user.IDClient);
+            }
             Ui.Back();
+
+            // The search key with nothing typed yet.
+            Phone.Run(() => ((ISearchBarController)Screen.Page.FindByName<SearchBar>("searchBarListShopping")).OnSearchButtonPressed());
+            Phone.WaitIdle(AppFixture.Timeout);
+            Assert.Empty(Phone.Crashes);
             Ui.Back();
 
             Ui.WaitForPage<ListPage>();
@@ -91,7 +130,25 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Assert.Equal("Arroz", Items(user.IDClient, list).Single().Product);
             Assert.DoesNotContain("Tomate", _app.ScreenText());
 
-            Assert.Equal(new[] { "Lista de compras limpa." }, Toasts(() => Ui.Tap("Limpar")));
+            // The list is told cleared once its items are gone from the screen.
+            int? left = null;
+            Action<string> cleared = line =>
+            {
+                if (line.EndsWith("Lista de compras limpa."))
+                {
+                    left = ((ListPage)Screen.Page).VM.ListShoppingProductGrouped.Sum(group => group.Count());
+                }
+            };
+            Phone.Printed += cleared;
+            try
+            {
+                Assert.Equal(new[] { "Lista de compras limpa." }, Toasts(() => Ui.Tap("Limpar")));
+            }
+            finally
+            {
+                Phone.Printed -= cleared;
+            }
+            Assert.Equal(0, left);
             Assert.Empty(Items(user.IDClient, list));
             Assert.DoesNotContain("Arroz", _app.ScreenText());
             lock (_app.Store)
@@ -153,6 +210,31 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             {
                 Assert.Single(_app.Store.Invitations, i => i.IDListShopping == list.IDListShopping);
             }
+
+            // A server error is no invitation sent.
+            var other = _app.NewClient("Outra");
+            lock (_app.Store)
+            {
+                _app.Store.Invitations.Add(null);
+            }
+            try
+            {
+                toasts = Toasts(() =>
+                {
+                    Ui.Tap("Compartilhar");
+                    Ui.Type("txbUserID", other.IDClient.ToString());
+                    Ui.Tap("Confirmar");
+                    Ui.Tap("Cancelar");
+                });
+            }
+            finally
+            {
+                lock (_app.Store)
+                {
+                    _app.Store.Invitations.Remove(null);
+                }
+            }
+            Assert.Equal(new[] { "Ocorreu um erro. Tente novamente mais tarde." }, toasts);
         }
 
         [Fact]
@@ -163,6 +245,24 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             var guest = Share(list, _app.NewClient("Convidado"));
             OpenLists();
             Open("Mercado");
+
+            // Refused by the server (the list is no longer the owner's), the list stays.
+            ShoppingList mercado;
+            lock (_app.Store)
+            {
+                mercado = _app.Store.Lists.Single(l => l.IDListShopping == list.IDListShopping);
+                mercado.IDClient = guest.IDClient;
+            }
+            Assert.Equal(new[] { "Ocorreu um erro. Tente novamente mais tarde." }, Toasts(() => Ui.Tap("Deletar")));
+            Assert.IsType<ListPage>(Phone.Run(() => Screen.Page));
+            lock (_app.Store)
+            {
+                Assert.Contains(mercado, _app.Store.Lists);
+                Assert.DoesNotContain(_app.Store.Notifications, n => n.Kind == "delete" && n.IDListShopping == list.IDListShopping);
+                Assert.Single(_app.Store.Invitations, i => i.IDListShopping == list.IDListShopping);
+                mercado.IDClient = owner.IDClient;
+            }
+
             Ui.Tap("Deletar");
             Ui.WaitForPage<SelectShoppingListPage>();
             Assert.Empty(ListsOf(owner.IDClient));

@@ -34,12 +34,36 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             var user = _app.SignIn();
             _app.AtHome();
             Earned(user.IDClient, "Avaliar a loja", 45, DateTime.Today.AddDays(-1));
-            OpenMyPoints();
-            Assert.Contains("R$ 45", _app.ScreenText());
+            // The balance shows also while the store offers no reward.
+            var rewards = _app.Store.Seed["RescueParameters"];
+            var start = Phone.Lines.Count;
+            try
+            {
+                lock (_app.Store)
+                {
+                    foreach (var reward in rewards)
+                    {
+                        reward["IsEnabled"] = false;
+                    }
+                }
+                OpenMyPoints();
+                Assert.Contains("R$ 45", _app.ScreenText());
+                Assert.DoesNotContain(Phone.Lines.Skip(start), line => line.StartsWith("toast (Error)"));
+            }
+            finally
+            {
+                lock (_app.Store)
+                {
+                    foreach (var reward in rewards)
+                    {
+                        reward["IsEnabled"] = true;
+                    }
+                }
+            }
 
             // Posting a recipe on Facebook earns its points: the toast, and the popup of the goal
             // the new balance reaches.
-            var start = Phone.Lines.Count;
+            start = Phone.Lines.Count;
             OpenRecipe(2);
             Ui.TapImage("facebook45x45.png");
             Assert.Contains("toast (Success): :) - Parabéns! Você ganhou 10 pontos.", Phone.Lines.Skip(start));
@@ -89,6 +113,13 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Ui.TapImage("icon_rescue_history.png");
             Ui.WaitForPage<MyPoints>();
             Assert.Contains("page: Meus pontos - Histórico (MyPointsHistoric)", Phone.Lines.Skip(start));
+
+            // With no user on the phone, there is no ID to show.
+            _app.SignOut();
+            OpenMyPoints();
+            Ui.TapImage("icon_rescue_my_id.png");
+            Assert.Empty(Phone.Crashes);
+            Assert.Empty(Phone.Run(() => PopupNavigation.PopupStack.ToList()));
         }
 
         [Fact]
@@ -106,15 +137,28 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Ui.TapRow(r => ((ParametersRecuePoints)r).PontosAcumulados == 50);
             Ui.WaitForPage<MyPointsDischargeDetails>();
             Assert.Contains("10", _app.ScreenText());
+
+            // Meanwhile 5 points go elsewhere; 55 still cover the reward. Confirm, tapped twice
+            // at once, redeems it once, from the balance as it is now.
+            lock (_app.Store)
+            {
+                _app.Store.Points.Add(new AccumulatedPoints { IDPontosAcumulados = _app.Store.Points.Max(p => p.IDPontosAcumulados) + 1000, IDCliente = user.IDClient, DataEouS = DateTime.Now, EntradaSaida = "S", Acao = "Resgate", QtdPontos = 5, Saldo = 55, ResgateRef = "R$" });
+            }
             var start = Phone.Lines.Count;
-            Ui.Tap("Confirmar");
+            var confirm = Phone.Run(() => Ui.Views(Screen.Page).OfType<Button>().Single(b => b.Text == "Confirmar"));
+            Phone.Run(() =>
+            {
+                confirm.SendClicked();
+                confirm.SendClicked();
+            });
             Ui.WaitForPage<MyPointsDischarge>();
-            Assert.Contains("toast (Success): :) - Resgate realizado! O valor será descontado na sua próxima compra.", Phone.Lines.Skip(start));
-            Assert.Equal("10", _app.ScreenText().SkipWhile(line => line != "Saldo atual:").ElementAt(1));
+            Assert.Equal(new[] { "toast (Success): :) - Resgate realizado! O valor será descontado na sua próxima compra." }, Phone.Lines.Skip(start).Where(line => line.StartsWith("toast")));
+            Assert.Equal("5", _app.ScreenText().SkipWhile(line => line != "Saldo atual:").ElementAt(1));
             lock (_app.Store)
             {
                 var redeemed = _app.Store.Points.Last(p => p.IDCliente == user.IDClient);
-                Assert.Equal(("S", 50, 10), (redeemed.EntradaSaida, redeemed.QtdPontos, redeemed.Saldo));
+                Assert.Equal(("S", 50, 5), (redeemed.EntradaSaida, redeemed.QtdPontos, redeemed.Saldo));
+                Assert.Single(_app.Store.Points, p => p.IDCliente == user.IDClient && p.QtdPontos == 50);
             }
         }
 

@@ -19,7 +19,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
     [Collection(AppCollection.Name)]
     public class PriceCheckTests
     {
-        private const string Feijao = "7891234500025", Suco = "7891234500063";
+        private const string Feijao = "7891234500025", Suco = "7891234500063", Cafe = "7891234500056";
 
         private readonly AppFixture _app;
 
@@ -108,6 +108,50 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
                 }
             }
             Assert.Equal(new[] { "toast (Error): :( - Ocorreu um erro em nosso servidor. Tente novamente mais tarde." }, Toasts(mark));
+
+            // Back leaves the price check for the home page, and the app stays open.
+            Ui.Back();
+            Ui.WaitForPage<Promotions>();
+            Assert.Equal("MainActivity", Phone.Run(() => Phone.CurrentActivity?.GetType().Name));
+        }
+
+        [Fact]
+        public void TheBestBuyNeedsAReferencePriceAndIsTheProductAloneInItsGroup()
+        {
+            _app.AtHome(true);
+            var products = (JArray)_app.Store.Seed["Products"];
+            var feijao = products.Single(p => (string)p["Barcod"] == Feijao);
+            var extraforte = products.Single(p => (int)p["IDProduct"] == 107);
+            try
+            {
+                // The beans without a reference price: the cheapest similar product is the best buy.
+                lock (_app.Store)
+                {
+                    feijao["ValueReference"] = 0;
+                }
+                Open(Feijao);
+                var screen = _app.ScreenText();
+                Assert.Equal(new[] { "Produtos similares", "Melhor compra!", "Arroz Branco Tipo 1 5kg" }, screen.SkipWhile(line => line != "Produtos similares").Take(3));
+                Assert.Single(screen, "Melhor compra!");
+
+                // The coffee with no similar product left in its group is the best buy.
+                lock (_app.Store)
+                {
+                    extraforte["Group"] = 99;
+                }
+                Open(Cafe);
+                screen = _app.ScreenText();
+                Assert.Equal(new[] { "Café Torrado e Moído 500g", "R$ 15,90", "Preço por kg: 31,80" }, screen.SkipWhile(line => line != "Café Torrado e Moído 500g").Take(3));
+                Assert.Single(screen, "Melhor compra!");
+            }
+            finally
+            {
+                lock (_app.Store)
+                {
+                    feijao["ValueReference"] = 8.49m;
+                    extraforte["Group"] = 3;
+                }
+            }
         }
 
         [Fact]

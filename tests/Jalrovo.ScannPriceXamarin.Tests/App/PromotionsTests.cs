@@ -6,6 +6,8 @@ using System.Threading;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Model;
 using Jalrovo.ScannPriceXamarin.Model.statisticmodel;
+using Jalrovo.ScannPriceXamarin.Service.WebAPI.CatalogPrice;
+using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Services;
 using StandIn;
 using Xamarin.Forms;
@@ -52,12 +54,21 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             TapHeader("MERCEARIA");
             Assert.Equal(new[] { "Arroz Integral 1kg", "Feijão Carioca 1kg" }, Offers(_app.ScreenText(), "MERCEARIA"));
 
-            // "See more" on the day's offers: the whole sector on its own page.
+            // "See more" on the day's offers: the whole sector on its own page, also with no
+            // store's QR code stored.
+            var qrcode = Phone.Run(() => Mobile.App.Current.Properties["Qrcode"]);
+            Phone.Run(() => Mobile.App.Current.Properties.Remove("Qrcode"));
             Ui.Tap(Phone.Run(() => Ui.Views(page).OfType<Button>().Single(b => (b.BindingContext as CatalogPrice)?.CatalogSetor == "OFERTAS DO DIA")));
-            Ui.WaitForPage<PromotionsAll>();
+            var all = Ui.WaitForPage<PromotionsAll>();
+            Phone.Run(() => Mobile.App.Current.Properties["Qrcode"] = qrcode);
             Assert.Equal(new[] { "Arroz Branco Tipo 1 5kg", "Café Torrado e Moído 500g", "Leite Integral 1L", "Suco de Laranja 1L" }, Offers(_app.ScreenText(), "OFERTAS DO DIA"));
+            SearchKey(all.SearchBarPromotions);
             Ui.Back();
             Ui.WaitForPage<Promotions>();
+
+            // The search key with nothing typed yet changes nothing.
+            SearchKey(((Promotions)page).SearchBarPromotions);
+            Assert.Equal(new[] { "OFERTAS DO DIA", "BEBIDAS", "MERCEARIA" }, _app.ScreenText().Where(IsSector));
 
             // The search icon opens the search bar; the filter keeps the names that hold the text,
             // and closing the search brings the sectors back.
@@ -78,6 +89,9 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             // What the pages showed reached the server's statistics.
             Assert.Contains(Stats<StatAdvertising>("advertisingoffer"), s => s.IDUser == user.IDClient);
             Assert.Contains(Stats<StatAdvertising>("advertisingfooter"), s => s.IDUser == user.IDClient);
+
+            // The catalogue's prices, every sector at once.
+            Assert.Contains(new CatalogPriceApi().GetAll(_app.Server.BaseAddress).Result, c => c.ProductName == "Feijão Carioca 1kg" && c.PriceCatalog == 7.99m);
         }
 
         [Fact]
@@ -109,6 +123,38 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
                 Assert.Contains(_app.Store.Points, p => p.IDCliente == user.IDClient && p.Acao == "Colocar produto no carrinho de compras");
             }
             Assert.Contains(Stats<StatCartProduct>("carts"), s => s.IDUser == user.IDClient && s.IDProduct == 102 && s.Quantity == 3);
+
+            // A product the server no longer sells is not added: an error, and nothing else.
+            var carts = Stats<StatCartProduct>("carts").Count;
+            Ui.TapRow(item => (item as CatalogPrice)?.ProductName == "Arroz Integral 1kg");
+            Ui.WaitForPage<PromotionDetails>();
+            var products = (JArray)_app.Store.Seed["Products"];
+            JToken arroz;
+            int index;
+            lock (_app.Store)
+            {
+                arroz = products.First(p => (int)p["IDProduct"] == 103);
+                index = products.IndexOf(arroz);
+                arroz.Remove();
+            }
+            var from = AppFixture.LineCount;
+            try
+            {
+                Ui.TapImage("shopping_cart_icon.png");
+                Ui.Tap("Confirmar");
+            }
+            finally
+            {
+                lock (_app.Store)
+                {
+                    products.Insert(index, arroz);
+                }
+            }
+            Assert.Equal(new[] { "toast (Error): :( - Ocorreu um erro. Tente novamente mais tarde." }, AppFixture.LinesSince(from).Where(line => line.StartsWith("toast")));
+            Assert.IsType<AddCartPopup>(Ui.Top);
+            Assert.Equal(carts, Stats<StatCartProduct>("carts").Count);
+            Ui.Tap("Cancelar");
+            Ui.Back();
         }
 
         [Fact]
@@ -125,6 +171,25 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             {
                 Assert.Contains(_app.Store.Points, p => p.IDCliente == user.IDClient && p.Acao == "Postar Produto no Facebook");
             }
+
+            // No share dialog, and the post on the timeline refused (no token): no success.
+            Phone.Run(() =>
+            {
+                var stored = Mobile.App.DatabaseUser.GetItems().Single();
+                stored.AccessToken = "";
+                Mobile.App.DatabaseUser.SaveItem(stored);
+            });
+            Phone.FacebookShareDialog = false;
+            var from = AppFixture.LineCount;
+            try
+            {
+                Ui.TapImage("facebook.png");
+            }
+            finally
+            {
+                Phone.FacebookShareDialog = true;
+            }
+            Assert.Equal(new[] { "toast (Error): :( - Ocorreu um erro. Por favor, tente mais tarde." }, AppFixture.LinesSince(from).Where(line => line.StartsWith("toast")));
             Ui.Back();
         }
 
@@ -153,9 +218,9 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Ui.TapImage("shopping_cart_icon.png");
             Ui.WaitForPage<LoginBase>();
 
-            // A user at home: the cart is only for the store.
+            // A user at home, on the home's Wi-Fi: the cart is only for the store.
             _app.SignIn();
-            _app.AtHome(inStore: false);
+            _app.AtHome(inStore: false, homeWifi: "Casa-WiFi");
             Ui.TapRow(item => (item as CatalogPrice)?.ProductName == "Feijão Carioca 1kg");
             Ui.TapImage("shopping_cart_icon.png");
             Assert.Equal("alert: ScannPrice - Funcionalidade disponível apenas dentro do Supermercado. [Ok]", Lines().Last(line => line.StartsWith("alert:")));
@@ -198,6 +263,31 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             _app.AtHome();
             Assert.Equal("http://portal.shop.example/popups/ofertas-da-semana.png", ClosePopup());
             Assert.Contains(Stats<StatAdvertising>("advertisingpopups"), s => s.IDUser == 0 && s.NameAdvertising == "http://portal.shop.example/popups/ofertas-da-semana.png");
+
+            // Else, with no ad on the server, no popup; the login still counts.
+            var ads = (JArray)_app.Store.Seed["AdPopups"];
+            var ad = ads.Single();
+            var logins = Stats<StatLogin>("users").Count;
+            lock (_app.Store)
+            {
+                ad.Remove();
+            }
+            try
+            {
+                Phone.Run(() => Mobile.App.Current.Properties["CanShowPopup"] = true);
+                _app.AtHome();
+            }
+            finally
+            {
+                lock (_app.Store)
+                {
+                    ads.Add(ad);
+                }
+            }
+            Assert.Empty(Phone.Run(() => PopupNavigation.PopupStack.ToList()));
+            Assert.Equal(logins + 1, Stats<StatLogin>("users").Count);
+            // With no ad shown, the app would try again on the next opening of the home page.
+            Phone.Run(() => Mobile.App.Current.Properties["CanShowPopup"] = false);
         }
 
         [Fact]
@@ -222,6 +312,14 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
                 Phone.Exit = null;
             }
             Assert.Equal("app exits (0)", Lines().Last());
+        }
+
+        /// <summary>The search bar's search key, with nothing typed yet; the app goes on.</summary>
+        private static void SearchKey(SearchBar searchBar)
+        {
+            Phone.Run(() => ((ISearchBarController)searchBar).OnSearchButtonPressed());
+            Phone.WaitIdle(AppFixture.Timeout);
+            Assert.Empty(Phone.Crashes);
         }
 
         /// <summary>The offer the carousel shows, of how many, and the arrows on screen.</summary>

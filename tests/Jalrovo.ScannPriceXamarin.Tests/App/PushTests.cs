@@ -35,9 +35,8 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         [Fact]
         public void AnInvitationIsAskedOnTheListsPageAndAcceptedThenTheListIsTheGuests()
         {
+            // The guest has no list yet: the page asks once all the same.
             var guest = _app.SignIn();
-            // The guest has a list already (with none, the page's one retry asks twice).
-            NewList(guest.IDClient, "Minha lista");
             var owner = _app.NewClient("Dona Lúcia");
             var list = NewList(owner.IDClient, "Churrasco");
             _api.PostNewInviatation(_app.Server.BaseAddress, owner.IDClient, guest.IDClient, list.IDListShopping).Wait();
@@ -51,7 +50,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Assert.NotNull(Shown("Lista compartilhada"));
             Ui.OpenMenu("Listas de compras");
             Ui.WaitForPage<SelectShoppingListPage>();
-            Assert.IsType<AnswerInvitationPopup>(Ui.Top);
+            Assert.IsType<AnswerInvitationPopup>(Assert.Single(Phone.Run(() => PopupNavigation.PopupStack.ToList())));
             Assert.Contains("O usuário Dona Lúcia está convidando você para participar da lista de compras: Churrasco. Deseja aceitar?", _app.ScreenText());
             Phone.Run(() => Ui.Views(Ui.Top).OfType<Switch>().Single().IsToggled = true);
             Ui.Tap("Ok");
@@ -71,10 +70,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             var user = _app.SignIn();
             var list = NewList(user.IDClient, "Casa");
             _api.PostListShoppings(_app.Server.BaseAddress, user.IDClient, 1, 1, list.IDListShopping).Wait();
-            Ui.OpenMenu("Listas de compras");
-            Ui.WaitForPage<SelectShoppingListPage>();
-            Ui.TapRow(l => ((ShoppingList)l).ListName == "Casa");
-            Ui.WaitForPage<ListPage>();
+            OpenList("Casa");
             Assert.DoesNotContain("Tomate", _app.ScreenText());
 
             // Tomatoes go on the list from another phone.
@@ -85,15 +81,32 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         }
 
         [Fact]
-        public void DeleteAndExitPushesOnlyNotify()
+        public void ADeletedListTakesItsGuestBackToTheListsAndAGuestLeavingIsToldToTheOwner()
         {
-            _app.SignIn();
-            Send("Lista excluída", "ListDeleteNotification", "true", "NameList", "Churrasco");
-            Send("Saiu da lista", "ListExitNotification", "true", "NameList", "Churrasco");
-            foreach (var notification in new[] { Shown("Lista excluída"), Shown("Saiu da lista") })
+            // The guest has the list open when its owner deletes it.
+            var guest = _app.SignIn();
+            var owner = _app.NewClient("Dona Rita");
+            var list = NewList(owner.IDClient, "Padaria");
+            _api.PostNewInviatation(_app.Server.BaseAddress, owner.IDClient, guest.IDClient, list.IDListShopping).Wait();
+            lock (_app.Store)
             {
-                Assert.Equal("0", notification.ContentIntent.Intent.GetStringExtra("idPush"));
+                _app.Store.Invitations.Single(i => i.IDListShopping == list.IDListShopping).Accepted = true;
             }
+            OpenList("Padaria");
+            Assert.True(_api.DeleteCartProduct(_app.Server.BaseAddress, owner.IDClient, list.IDListShopping).Result);
+            var start = AppFixture.LineCount;
+            Send("Lista excluída", "ListDeleteNotification", "true", "NameList", "Padaria");
+            Ui.WaitForPage<SelectShoppingListPage>();
+            Assert.DoesNotContain("Padaria", _app.ScreenText());
+
+            // A guest leaves the owner's open list: the owner is told, and the list stays open.
+            var me = _app.SignIn();
+            NewList(me.IDClient, "Feira");
+            OpenList("Feira");
+            Send("Saiu da lista", "ListExitNotification", "true", "NameList", "Feira");
+            Assert.Contains("toast (Success): Saiu da lista - ScannPrice", AppFixture.LinesSince(start));
+            Assert.IsType<ListPage>(Phone.Run(() => Screen.Page));
+            Assert.DoesNotContain(Phone.Notifications, n => n.Title == "Lista excluída" || n.Title == "Saiu da lista");
         }
 
         [Fact]
@@ -137,6 +150,10 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Assert.IsType<Notification.BigPictureStyle>(notification.NotificationStyle);
             Assert.Equal(Intent.ActionView, notification.ContentIntent.Intent.Action);
             Assert.Equal(video, notification.ContentIntent.Intent.Data.ToString());
+
+            // A short link has the video's id at its end.
+            Send("Vídeo curto", "IDPush", "44", "PopupVideoURL", "https://youtu.be/ScannPrice02");
+            Assert.IsType<Notification.BigPictureStyle>(Shown("Vídeo curto").NotificationStyle);
         }
 
         [Fact]
@@ -179,6 +196,21 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
                 Assert.Equal((token, true), (client.NotificationToken, client.IsAndroid));
             }
             Assert.Equal(token, Phone.Run(() => Mobile.App.NotificationToken.GetItems().First().Token));
+
+            // A token that comes while the app's Forms side is not running is kept all the same.
+            token = "token-" + Guid.NewGuid().ToString("N");
+            var app = Xamarin.Forms.Application.Current;
+            Xamarin.Forms.Application.Current = null;
+            try
+            {
+                Push.RefreshToken(token);
+                Phone.WaitIdle(AppFixture.Timeout);
+            }
+            finally
+            {
+                Xamarin.Forms.Application.Current = app;
+            }
+            Assert.Equal(token, Phone.Run(() => Mobile.App.NotificationToken.GetItems().First().Token));
         }
 
         /// <summary>A push with the data and a notification with the title arrives.</summary>
@@ -201,5 +233,13 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         }
 
         private ShoppingList NewList(int client, string name) => _api.CreateNewListShopping(_app.Server.BaseAddress, client, name).Result.Result;
+
+        private static void OpenList(string name)
+        {
+            Ui.OpenMenu("Listas de compras");
+            Ui.WaitForPage<SelectShoppingListPage>();
+            Ui.TapRow(l => ((ShoppingList)l).ListName == name);
+            Ui.WaitForPage<ListPage>();
+        }
     }
 }

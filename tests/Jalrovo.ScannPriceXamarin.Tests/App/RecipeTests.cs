@@ -67,6 +67,25 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             ShareCommand(page);
             Assert.Equal(("http://portal.shop.example/ImagensReceitas/salada-de-tomate.jpg", "Fonte: Cozinha da Loja"), (share.Url, share.Message));
             Assert.Empty(Phone.Crashes);
+
+            // A short link plays the same video.
+            JToken shortLink;
+            lock (_app.Store)
+            {
+                shortLink = _app.Store.Seed["Recipes"][0].DeepClone();
+                shortLink["IDRecipe"] = 98;
+                shortLink["URL"] = "https://youtu.be/ScannPrice01";
+                ((JArray)_app.Store.Seed["Recipes"]).Add(shortLink);
+            }
+            try
+            {
+                player = OpenRecipe(98).FindByName<VideoPlayer>("VideoPlayer");
+                Assert.Equal("https://www.youtube.com/watch?v=ScannPrice01", Phone.Run(() => ((UriVideoSource)player.Source).Uri.ToString()));
+            }
+            finally
+            {
+                Remove(shortLink);
+            }
         }
 
         [Fact]
@@ -85,6 +104,13 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
                 var list = _app.Store.Lists.Single(l => l.IDClient == user.IDClient);
                 Assert.Equal(new[] { (5, 6), (6, 2) }, _app.Store.ListItems.Where(i => i.IDListShopping == list.IDListShopping).Select(i => (i.IDProductList, i.Amount)).OrderBy(i => i));
             }
+
+            // Without a user on the phone there is no list: the error, and the app goes on.
+            _app.SignOut();
+            var start = AppFixture.LineCount;
+            Ui.Tap("Adicionar itens à lista de compras");
+            Assert.Contains("toast (Error): :( - Ocorreu um erro. Por favor, tente mais tarde.", AppFixture.LinesSince(start));
+            Assert.Empty(Phone.Crashes);
         }
 
         [Fact]

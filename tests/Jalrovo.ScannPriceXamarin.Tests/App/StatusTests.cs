@@ -1,8 +1,13 @@
 using System.Linq;
+using Android.Content;
+using Android.Net.Wifi;
+using Jalrovo.ScannPriceXamarin.Mobile.NativeCallsInterfaces;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
+using Jalrovo.ScannPriceXamarin.Model;
 using Jalrovo.ScannPriceXamarin.Model.statisticmodel;
 using Plugin.Connectivity;
 using StandIn;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Jalrovo.ScannPriceXamarin.Tests.App
@@ -109,6 +114,33 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             // The app started in the store's Wi-Fi with no user on the phone (client 0).
             Assert.True(_app.Store.Logins.TryGetValue(0, out var logins) && logins >= 1);
             Assert.Contains(_app.Store.Statistics, s => s.Kind == "users" && s.QrCode == StoreQrCode && ((StatLogin)s.Data).IDUser == 0);
+        }
+
+        [Fact]
+        public void JoiningTheStoresWifiAgainKeepsOneSavedNetworkWithTheNewPassword()
+        {
+            var wifi = (WifiManager)Android.App.Application.Context.GetSystemService(Context.WifiService);
+            Phone.WifiInRange.Add(AppFixture.StoreSsid);
+            try
+            {
+                // Off the Wi-Fi, the app joins the store's network with its settings; then again,
+                // after the password changed.
+                var configuration = new Configuration { TargetSSID = AppFixture.StoreSsid };
+                foreach (var password in new[] { "senha-antiga", "senha-nova" })
+                {
+                    configuration.PasswordSSID = password;
+                    Phone.Ssid = null;
+                    Phone.Run(() => DependencyService.Get<IWifiManager>().ConnectToTarger(configuration));
+                }
+                var saved = Assert.Single(wifi.ConfiguredNetworks, n => n.Ssid == "\"" + AppFixture.StoreSsid + "\"");
+                Assert.Equal("\"senha-nova\"", saved.PreSharedKey);
+                Assert.Equal(AppFixture.StoreSsid, Phone.Ssid);
+            }
+            finally
+            {
+                Phone.WifiInRange.Remove(AppFixture.StoreSsid);
+                Phone.Ssid = AppFixture.StoreSsid;
+            }
         }
 
         /// <summary>The phone loses its network (false) or gets it back (null), as Android tells the app.</summary>

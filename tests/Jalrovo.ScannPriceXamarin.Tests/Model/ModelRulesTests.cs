@@ -1,4 +1,6 @@
+using Jalrovo.ScannPriceXamarin.Mobile.DB;
 using Jalrovo.ScannPriceXamarin.Model;
+using SQLite;
 using System.Globalization;
 using Xunit;
 
@@ -36,6 +38,15 @@ namespace Jalrovo.ScannPriceXamarin.Tests.Model
             product = new Product { UnitReference = null, ValueReference = 5, SaveMoneyKG = 1.2m };
             Assert.False(product.CanShowPhraseSaveMoneyKG);
             Assert.False(new Product().CanShowValue);
+        }
+
+        [Fact]
+        public void ABeaconIsStoredWithItsOwnIdBesideTheRowsId()
+        {
+            var beacons = new ScannPriceDataBase<Beacon>(new SQLiteConnection(":memory:"));
+            beacons.SaveItem(new Beacon { IDBeacon = "b9407f30", Distance = "1.5" });
+            var stored = Assert.Single(beacons.GetItems());
+            Assert.Equal(("b9407f30", "1.5"), (stored.IDBeacon, stored.Distance));
         }
 
         [Fact]

@@ -61,9 +61,9 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.Cart
                     var valueValorUnitario = ValorUnitario.ToString().Replace(',', '.');
                     // A null saveAmount is sent as "0".
                     var valueSaveCheck = (saveAmount ?? 0).ToString().Replace(',', '.');
-                    // Quantidade is formatted with the current culture and is not normalized, so a
-                    // fractional quantity can appear with a comma, for example "1,5".
-                    var response = await _client.PostAsync(string.Format("{0}Carts/{1}/{2}/{3}/{4}/{5}/", url, IDCliente, IDProduto, Quantidade, valueValorUnitario, valueSaveCheck), null);
+                    // Quantidade is normalized the same way, so 1,5 is sent as "1.5".
+                    var valueQuantidade = Quantidade.ToString().Replace(',', '.');
+                    var response = await _client.PostAsync(string.Format("{0}Carts/{1}/{2}/{3}/{4}/{5}/", url, IDCliente, IDProduto, valueQuantidade, valueValorUnitario, valueSaveCheck), null);
                     return response.IsSuccessStatusCode;
                 }
             }
@@ -83,9 +83,9 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.Cart
 
                     var valueValorUnitario = ValorUnitario.ToString().Replace(',', '.');
 
-                    // Quantidade is truncated to int, so 2.9 is sent as 2. The JSON body carries
-                    // only IDCliente.
-                    var response = await _client.PutAsync(url + string.Format("Carts/Change/{0}/{1}/{2}/{3}/", IDCliente, IDProduto, (int)Quantidade, valueValorUnitario), content);
+                    // Quantidade keeps its fraction, with a '.' as for PostCarts. The JSON body
+                    // carries only IDCliente.
+                    var response = await _client.PutAsync(url + string.Format("Carts/Change/{0}/{1}/{2}/{3}/", IDCliente, IDProduto, Quantidade.ToString().Replace(',', '.'), valueValorUnitario), content);
                     return response.IsSuccessStatusCode;
                 }
             }

@@ -32,9 +32,8 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.CatalogPrice
             try
             {
                 // The url argument must end with a slash, since paths are appended by plain string
-                // concatenation. This method requests "AdvertisingPopUps" yet deserializes
-                // CatalogPrice items.
-                var uri = new Uri(url + "AdvertisingPopUps");
+                // concatenation.
+                var uri = new Uri(url + "catalogprices");
                 var response = await client.GetAsync(uri);
                 if (response.IsSuccessStatusCode)
                 {

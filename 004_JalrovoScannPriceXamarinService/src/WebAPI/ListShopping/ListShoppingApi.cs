@@ -70,9 +70,9 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping {
                 var param = new { IDClient = idClient, IDProduto = idProduct, Quantidade = quantity };
                 var json = JsonConvert.SerializeObject(param);
                 using (var stringContent = new StringContent(json, Encoding.UTF8, "application/json")) {
-                    // The decimal quantity is formatted with the current culture, so 1.5 can
-                    // become "1,5" in the path.
-                    var response = await _client.PostAsync(string.Format("{0}listshoppings/{1}/{2}/{3}/{4}", url, idClient, idProduct, quantity, idListShopping), null);
+                    // The decimal quantity keeps a '.' in the path whatever the culture, so 1.5
+                    // is sent as "1.5".
+                    var response = await _client.PostAsync(string.Format("{0}listshoppings/{1}/{2}/{3}/{4}", url, idClient, idProduct, quantity.ToString().Replace(',', '.'), idListShopping), null);
                     return response.IsSuccessStatusCode;
                 }
             }
@@ -82,17 +82,16 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping {
         }
 
         /// <summary>
-        /// Always returns true unless an exception occurs; the HTTP status is not checked, and
-        /// idListShopping is not sent.
+        /// True for a success status; idListShopping is not sent.
         /// </summary>
         public async Task<bool> PutListShoppingDeselectAll(string url, int idClient, int idListShopping) {
             try {
                 var param = new { IDClient = idClient };
                 var json = JsonConvert.SerializeObject(param);
                 using (var stringContent = new StringContent(json, Encoding.UTF8, "application/json")) {
-                    await _client.PutAsync(url + "listshoppings/deselectall", stringContent);
+                    var response = await _client.PutAsync(url + "listshoppings/deselectall", stringContent);
 
-                    return true;
+                    return response.IsSuccessStatusCode;
                 }
 
             }
@@ -102,7 +101,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping {
         }
 
         /// <summary>
-        /// Like deselect-all: the status is ignored and only an exception yields false.
+        /// Like deselect-all: true for a success status.
         /// </summary>
         public async Task<bool> PutListShoppingZeroAmounts(string url, int idClient, int idListShopping) {
             try {
@@ -110,8 +109,8 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping {
                 var json = JsonConvert.SerializeObject(param);
                 using (var stringContent = new StringContent(json, Encoding.UTF8, "application/json"))
                 {
-                    await _client.PutAsync(url + "listshoppings/zeroamounts", stringContent);
-                    return true;
+                    var response = await _client.PutAsync(url + "listshoppings/zeroamounts", stringContent);
+                    return response.IsSuccessStatusCode;
                 }
 
             }
@@ -121,16 +120,16 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping {
         }
 
         /// <summary>
-        /// Success means only that no exception was thrown; a 404 or 500 still returns true.
+        /// Deletes the whole list; true for a success status.
         /// </summary>
         public async Task<bool> DeleteCartProduct(string url, int idClient, int idListShopping)
         {
             try
             {
                 var uri = new Uri(url + "ListShoppings/" + idClient + "/" + idListShopping);
-                await _client.DeleteAsync(uri);
+                var response = await _client.DeleteAsync(uri);
 
-                return true;
+                return response.IsSuccessStatusCode;
             }
             catch (Exception)
             {
@@ -139,7 +138,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping {
         }
 
         /// <summary>
-        /// This overload, unlike the one above, reports the real status code.
+        /// Deletes one product of the list; true for a success status.
         /// </summary>
         public async Task<bool> DeleteCartProduct(string url, int idClient, int idProduto, int idListShopping)
         {

@@ -27,8 +27,8 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.User
             try
             {
                 var uri = new Uri(url + "Users/" + id);
-                await client.DeleteAsync(uri);
-                return true;
+                var response = await client.DeleteAsync(uri);
+                return response.IsSuccessStatusCode;
             }
             catch (Exception)
             {
@@ -249,7 +249,9 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.User
                 if (response.IsSuccessStatusCode)
                 {
                     JArray json = JArray.Parse(await response.Content.ReadAsStringAsync());
-                    result = json[0]["QRCode"].ToString();
+                    // An SSID no store has gives an empty array: no QR code.
+                    if (json.Count > 0)
+                        result = json[0]["QRCode"].ToString();
                 }
 
                 return result;
