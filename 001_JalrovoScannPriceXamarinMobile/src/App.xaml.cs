@@ -195,6 +195,14 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
         {
             get { return _wifiManager.GetSSIDName(); }
         }
+
+        /// <summary>
+        /// The store's QR code the app has stored, or empty when none was ever stored.
+        /// </summary>
+        public static string StoredQrcode
+        {
+            get { return Current.Properties.ContainsKey("Qrcode") ? Current.Properties["Qrcode"].ToString() : string.Empty; }
+        }
         // Atributos
 
         public static App Current;

@@ -189,7 +189,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
             }
 
             // As for the login statistic, a "Qrcode" key never stored counts as an empty code.
-            var DbQrCode = Application.Current.Properties.ContainsKey("Qrcode") ? Application.Current.Properties["Qrcode"].ToString() : string.Empty;
+            var DbQrCode = App.StoredQrcode;
             if (string.IsNullOrEmpty(DbQrCode))
             {
                 DbQrCode = "NoQRCode";

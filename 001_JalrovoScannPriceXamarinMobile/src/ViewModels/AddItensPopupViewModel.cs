@@ -154,7 +154,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 }
 
                 // A "Qrcode" not yet stored counts as an empty code.
-                var uuidBeacon = App.Current.Properties.ContainsKey("Qrcode") ? App.Current.Properties["Qrcode"].ToString() : string.Empty;
+                var uuidBeacon = App.StoredQrcode;
                 // Empty is replaced by "NoQRCode" so the statistic always has a value.
                 if (string.IsNullOrEmpty(uuidBeacon))
                     uuidBeacon = "NoQRCode";

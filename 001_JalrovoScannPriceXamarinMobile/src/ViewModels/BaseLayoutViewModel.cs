@@ -91,7 +91,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 }
 
                 // A missing key or an empty value is sent as "NoQRCode".
-                var qrCode = App.Current.Properties.ContainsKey("Qrcode") ? App.Current.Properties["Qrcode"].ToString() : string.Empty;
+                var qrCode = App.StoredQrcode;
 
                 if (string.IsNullOrEmpty(qrCode))
                 {

@@ -141,7 +141,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                         NameSector = listSector.Sector
                     };
                     // A "Qrcode" key that was never stored counts as an empty code.
-                    var _qrCodeName = App.Current.Properties.ContainsKey("Qrcode") ? App.Current.Properties["Qrcode"].ToString() : string.Empty;
+                    var _qrCodeName = App.StoredQrcode;
                     if (string.IsNullOrEmpty(_qrCodeName))
                     {
                         // An empty stored code is sent as the fixed name "NoQRCode" so the

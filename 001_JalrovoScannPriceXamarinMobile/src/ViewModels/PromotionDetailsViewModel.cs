@@ -127,7 +127,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     };
                 }
 
-                var QrCode = App.Current.Properties.ContainsKey("Qrcode") ? App.Current.Properties["Qrcode"].ToString() : string.Empty;
+                var QrCode = App.StoredQrcode;
 
                 if (string.IsNullOrEmpty(QrCode))
                 {
@@ -347,7 +347,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     };
                 }
 
-                var QrCode = App.Current.Properties.ContainsKey("Qrcode") ? App.Current.Properties["Qrcode"].ToString() : string.Empty;
+                var QrCode = App.StoredQrcode;
 
                 if (string.IsNullOrEmpty(QrCode))
                 {

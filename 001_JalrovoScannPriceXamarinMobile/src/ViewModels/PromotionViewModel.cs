@@ -575,7 +575,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 };
             }
 
-            string qrCode = Application.Current.Properties.ContainsKey("Qrcode") ? Application.Current.Properties["Qrcode"].ToString() : string.Empty;
+            string qrCode = App.StoredQrcode;
             // A null or empty stored code is reported as "NoQRCode", the same marker
             // VerofySSIDValidation treats as "not yet resolved".
             if (string.IsNullOrEmpty(qrCode))

@@ -477,7 +477,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                         // The "Qrcode" entry is normally written by VerofySSIDValidation; a
                         // missing or empty code is reported as "NoQRCode", the same placeholder
                         // VerofySSIDValidation looks for.
-                        qrcode = Xamarin.Forms.Application.Current.Properties.ContainsKey("Qrcode") ? Xamarin.Forms.Application.Current.Properties["Qrcode"].ToString() : string.Empty;
+                        qrcode = App.StoredQrcode;
 
                         if (string.IsNullOrEmpty(qrcode))
                         {

@@ -318,7 +318,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 }
 
                 // A "Qrcode" never stored in the application properties counts as an empty code.
-                var qrCode = Xamarin.Forms.Application.Current.Properties.ContainsKey("Qrcode") ? Xamarin.Forms.Application.Current.Properties["Qrcode"].ToString() : string.Empty;
+                var qrCode = App.StoredQrcode;
                 if (string.IsNullOrEmpty(qrCode))
                     qrCode = "NoQRCode";
 
@@ -431,7 +431,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 }
 
                 // As in PostFacebook, a missing "Qrcode" key counts as an empty code.
-                var qrCode = Xamarin.Forms.Application.Current.Properties.ContainsKey("Qrcode") ? Xamarin.Forms.Application.Current.Properties["Qrcode"].ToString() : string.Empty;
+                var qrCode = App.StoredQrcode;
                 if (string.IsNullOrEmpty(qrCode))
                     qrCode = "NoQRCode";
 
@@ -560,7 +560,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 };
             }
 
-            var qrCode = Xamarin.Forms.Application.Current.Properties.ContainsKey("Qrcode") ? Xamarin.Forms.Application.Current.Properties["Qrcode"].ToString() : string.Empty;
+            var qrCode = App.StoredQrcode;
             if (string.IsNullOrEmpty(qrCode))
                 qrCode = "NoQRCode";
 

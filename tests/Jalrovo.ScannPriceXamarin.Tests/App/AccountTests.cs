@@ -42,13 +42,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Assert.Contains("<Praça da Sé>", _app.ScreenText());
             // Confirm tapped again while the first one waits for the server registers once.
             var from = AppFixture.LineCount;
-            var confirm = Phone.Run(() => Ui.Views(Screen.Page).OfType<Button>().Single(b => b.Text == "Confirmar"));
-            Phone.Run(() =>
-            {
-                confirm.SendClicked();
-                confirm.SendClicked();
-                confirm.SendClicked();
-            });
+            Ui.TapAtOnce("Confirmar", 3);
             Ui.WaitForPage<Promotions>();
             Assert.DoesNotContain(AppFixture.LinesSince(from), line => line.StartsWith("toast (Error)"));
 

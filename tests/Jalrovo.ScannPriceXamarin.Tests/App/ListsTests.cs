@@ -84,8 +84,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Ui.Back();
 
             // The search key with nothing typed yet.
-            Phone.Run(() => ((ISearchBarController)Screen.Page.FindByName<SearchBar>("searchBarListShopping")).OnSearchButtonPressed());
-            Phone.WaitIdle(AppFixture.Timeout);
+            Ui.SearchKey(Phone.Run(() => Screen.Page.FindByName<SearchBar>("searchBarListShopping")));
             Assert.Empty(Phone.Crashes);
             Ui.Back();
 

@@ -145,12 +145,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
                 _app.Store.Points.Add(new AccumulatedPoints { IDPontosAcumulados = _app.Store.Points.Max(p => p.IDPontosAcumulados) + 1000, IDCliente = user.IDClient, DataEouS = DateTime.Now, EntradaSaida = "S", Acao = "Resgate", QtdPontos = 5, Saldo = 55, ResgateRef = "R$" });
             }
             var start = Phone.Lines.Count;
-            var confirm = Phone.Run(() => Ui.Views(Screen.Page).OfType<Button>().Single(b => b.Text == "Confirmar"));
-            Phone.Run(() =>
-            {
-                confirm.SendClicked();
-                confirm.SendClicked();
-            });
+            Ui.TapAtOnce("Confirmar", 2);
             Ui.WaitForPage<MyPointsDischarge>();
             Assert.Equal(new[] { "toast (Success): :) - Resgate realizado! O valor será descontado na sua próxima compra." }, Phone.Lines.Skip(start).Where(line => line.StartsWith("toast")));
             Assert.Equal("5", _app.ScreenText().SkipWhile(line => line != "Saldo atual:").ElementAt(1));

@@ -62,12 +62,14 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             var all = Ui.WaitForPage<PromotionsAll>();
             Phone.Run(() => Mobile.App.Current.Properties["Qrcode"] = qrcode);
             Assert.Equal(new[] { "Arroz Branco Tipo 1 5kg", "Café Torrado e Moído 500g", "Leite Integral 1L", "Suco de Laranja 1L" }, Offers(_app.ScreenText(), "OFERTAS DO DIA"));
-            SearchKey(all.SearchBarPromotions);
+            Ui.SearchKey(all.SearchBarPromotions);
+            Assert.Empty(Phone.Crashes);
             Ui.Back();
             Ui.WaitForPage<Promotions>();
 
             // The search key with nothing typed yet changes nothing.
-            SearchKey(((Promotions)page).SearchBarPromotions);
+            Ui.SearchKey(((Promotions)page).SearchBarPromotions);
+            Assert.Empty(Phone.Crashes);
             Assert.Equal(new[] { "OFERTAS DO DIA", "BEBIDAS", "MERCEARIA" }, _app.ScreenText().Where(IsSector));
 
             // The search icon opens the search bar; the filter keeps the names that hold the text,
@@ -312,14 +314,6 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
                 Phone.Exit = null;
             }
             Assert.Equal("app exits (0)", Lines().Last());
-        }
-
-        /// <summary>The search bar's search key, with nothing typed yet; the app goes on.</summary>
-        private static void SearchKey(SearchBar searchBar)
-        {
-            Phone.Run(() => ((ISearchBarController)searchBar).OnSearchButtonPressed());
-            Phone.WaitIdle(AppFixture.Timeout);
-            Assert.Empty(Phone.Crashes);
         }
 
         /// <summary>The offer the carousel shows, of how many, and the arrows on screen.</summary>

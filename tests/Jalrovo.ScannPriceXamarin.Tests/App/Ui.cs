@@ -59,6 +59,22 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             });
         }
 
+        /// <summary>Taps the button that reads the text so many times at once, before the app answers the first tap.</summary>
+        public static void TapAtOnce(string text, int times)
+        {
+            Do(() =>
+            {
+                var button = Views(Top).OfType<Button>().Single(b => b.Text == text);
+                for (var i = 0; i < times; i++)
+                {
+                    button.SendClicked();
+                }
+            });
+        }
+
+        /// <summary>Presses the search bar's search key.</summary>
+        public static void SearchKey(SearchBar searchBar) => Do(() => ((ISearchBarController)searchBar).OnSearchButtonPressed());
+
         /// <summary>Taps a view the test found on the screen (an image, a row's button).</summary>
         public static void Tap(View view) => Do(() => TapView(view));
 
