@@ -194,6 +194,8 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
                 Ui.Tap("Sair da conta");
                 Ui.WaitForPage<LoginModalPage>();
                 Assert.Empty(Phone.Run(() => Mobile.App.DatabaseUser.GetItems().ToList()));
+                // The logout is sent to the server without waiting for it.
+                Phone.WaitUntil(() => _app.Store.Logouts.Count > logouts, AppFixture.Timeout);
                 Assert.Equal(logouts + 1, _app.Store.Logouts.Count);
             }
             finally

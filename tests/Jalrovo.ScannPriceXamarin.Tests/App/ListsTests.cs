@@ -126,6 +126,14 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Assert.Equal(new[] { "Tomate", "3" }, _app.ScreenText().SkipWhile(line => line != "Tomate").Take(2));
 
             Ui.TapImage("list_shopping_item_delete.png");
+            // The page deletes the item without waiting for it.
+            Phone.WaitUntil(() =>
+            {
+                lock (_app.Store)
+                {
+                    return _app.Store.ListItems.Count(i => i.IDListShopping == list.IDListShopping) == 1;
+                }
+            }, AppFixture.Timeout);
             Assert.Equal("Arroz", Items(user.IDClient, list).Single().Product);
             Assert.DoesNotContain("Tomate", _app.ScreenText());
 
@@ -150,11 +158,16 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Assert.Equal(0, left);
             Assert.Empty(Items(user.IDClient, list));
             Assert.DoesNotContain("Arroz", _app.ScreenText());
-            lock (_app.Store)
+            // One for each change, and Limpar's own (the deletion's is not waited for).
+            Func<int> changes = () =>
             {
-                // One for each change, and Limpar's own.
-                Assert.Equal(6, _app.Store.Notifications.Count(n => n.Kind == "change" && n.IDClient == guest.IDClient && n.IDListShopping == list.IDListShopping));
-            }
+                lock (_app.Store)
+                {
+                    return _app.Store.Notifications.Count(n => n.Kind == "change" && n.IDClient == guest.IDClient && n.IDListShopping == list.IDListShopping);
+                }
+            };
+            Phone.WaitUntil(() => changes() >= 6, AppFixture.Timeout);
+            Assert.Equal(6, changes());
         }
 
         [Fact]

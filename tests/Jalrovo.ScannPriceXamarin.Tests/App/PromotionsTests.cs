@@ -88,9 +88,9 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Ui.Tap(Phone.Run(() => Ui.Views(page).OfType<Image>().Single(i => (i.Source as UriImageSource)?.Uri.ToString() == "http://portal.shop.example/rodape/padaria.png")));
             Assert.Contains("opens: http://portal.shop.example/padaria", Lines());
 
-            // What the pages showed reached the server's statistics.
+            // What the pages showed reached the server's statistics (the footer's in its own time).
             Assert.Contains(Stats<StatAdvertising>("advertisingoffer"), s => s.IDUser == user.IDClient);
-            Assert.Contains(Stats<StatAdvertising>("advertisingfooter"), s => s.IDUser == user.IDClient);
+            WaitForStat<StatAdvertising>("advertisingfooter", s => s.IDUser == user.IDClient);
 
             // The catalogue's prices, every sector at once.
             Assert.Contains(new CatalogPriceApi().GetAll(_app.Server.BaseAddress).Result, c => c.ProductName == "Feijão Carioca 1kg" && c.PriceCatalog == 7.99m);
@@ -103,7 +103,8 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             _app.AtHome();
             Ui.TapRow(item => (item as CatalogPrice)?.ProductName == "Feijão Carioca 1kg");
             Ui.WaitForPage<PromotionDetails>();
-            Assert.Contains(Stats<StatCatalogPriceProduct>("catalogproduct"), s => s.IDUser == user.IDClient && s.IDProduct == 102);
+            // The details page sends its statistic without waiting for it.
+            WaitForStat<StatCatalogPriceProduct>("catalogproduct", s => s.IDUser == user.IDClient && s.IDProduct == 102);
 
             // The popup's quantity: at least 1.
             Func<string[]> popup = () => _app.ScreenText().SkipWhile(line => line != "== popup AddCartPopup").Take(4).ToArray();
@@ -373,6 +374,12 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             {
                 return _app.Store.Statistics.Where(s => s.Kind == kind).Select(s => s.Data).OfType<T>().ToList();
             }
+        }
+
+        /// <summary>Waits until the server holds a statistic of the kind that matches.</summary>
+        private void WaitForStat<T>(string kind, Func<T, bool> match)
+        {
+            Assert.True(Phone.WaitUntil(() => Stats<T>(kind).Any(match), AppFixture.Timeout), "no matching statistic: " + kind);
         }
     }
 }

@@ -190,6 +190,14 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             var token = "token-" + Guid.NewGuid().ToString("N");
             Push.RefreshToken(token);
             Phone.WaitIdle(AppFixture.Timeout);
+            // The service sends the user's new token without waiting for it.
+            Phone.WaitUntil(() =>
+            {
+                lock (_app.Store)
+                {
+                    return _app.Store.Clients.Single(c => c.IDClient == user.IDClient).NotificationToken == token;
+                }
+            }, AppFixture.Timeout);
             lock (_app.Store)
             {
                 var client = _app.Store.Clients.Single(c => c.IDClient == user.IDClient);
