@@ -72,7 +72,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 
         public void OnItemSelected(object sender, ItemTappedEventArgs args)
         {
-            PromotionRaflfe item = args.Item as PromotionRaflfe;
+            Model.PromotionRaffle item = args.Item as Model.PromotionRaffle;
 
             if (item == null)
                 return;

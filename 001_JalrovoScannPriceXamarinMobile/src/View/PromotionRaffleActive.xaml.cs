@@ -12,9 +12,9 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
     public partial class PromotionRaffleActive : BaseLayout
     {
         readonly PromotionRaffleActiveViewModel _vm;
-        readonly PromotionRaflfe _promotionRaffled;
+        readonly Model.PromotionRaffle _promotionRaffled;
 
-        public PromotionRaffleActive(PromotionRaflfe promotionRaffled)
+        public PromotionRaffleActive(Model.PromotionRaffle promotionRaffled)
         {
             InitializeComponent();
             Title = AppResources.promotion_raffle;

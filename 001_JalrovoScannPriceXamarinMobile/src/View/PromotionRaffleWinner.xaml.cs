@@ -13,7 +13,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
     {
         #region ATTRIBUTES
         PromotionRaffleWinnerViewModel _vm;
-        PromotionRaflfe _promotionRaffled;
+        Model.PromotionRaffle _promotionRaffled;
         #endregion
 
         #region CONSTRUCTOS
@@ -22,7 +22,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
         /// XAML bindings under PromotionRaffled start empty and fill in once initialization
         /// finishes.
         /// </summary>
-        public PromotionRaffleWinner(PromotionRaflfe promotionRaffled)
+        public PromotionRaffleWinner(Model.PromotionRaffle promotionRaffled)
         {
             this.Title = AppResources.promotion_raffle;
             InitializeComponent();

@@ -23,7 +23,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     /// </summary>
     public class PromotionRaffleActiveViewModel : INotifyPropertyChanged
     {
-        private PromotionRaflfe _promotionRaffled;
+        private Model.PromotionRaffle _promotionRaffled;
         private readonly IToastNotificator _notificator;
         private readonly Service.WebAPI.PromotionRaflfe.IPromotionRaflfeApi _promotionRaflfeApi;
         private IEnumerable<PromotionCoupon> _promotionCoupomList;
@@ -52,7 +52,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         /// With no stored user nothing is loaded and the collection stays as it was. Any failure,
         /// including a null promotion, shows the error toast.
         /// </summary>
-        public async Task LoadAsync(PromotionRaflfe promotionRaffled)
+        public async Task LoadAsync(Model.PromotionRaffle promotionRaffled)
         {
             try
             {

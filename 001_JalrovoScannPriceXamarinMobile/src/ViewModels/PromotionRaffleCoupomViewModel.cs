@@ -25,7 +25,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     {
         private readonly PromotionRaflfe _promotionRaflfeApi;
         private readonly IToastNotificator _notificator;
-        private Model.PromotionRaflfe _promotionRaffle;
+        private Model.PromotionRaffle _promotionRaffle;
         private int _idCoupom;
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         }
         
 
-        public Model.PromotionRaflfe PromotionRaffle
+        public Model.PromotionRaffle PromotionRaffle
         {
             get => _promotionRaffle;
             set

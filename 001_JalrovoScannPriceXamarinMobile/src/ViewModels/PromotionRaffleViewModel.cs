@@ -24,17 +24,17 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     {
         private readonly Service.WebAPI.PromotionRaflfe.IPromotionRaflfeApi _promotionRaflfeApi;
         private readonly IToastNotificator _notificator;
-        private IEnumerable<PromotionRaflfe> _promotionsRaffledList;
-        private ObservableCollection<PromotionRaflfe> _promotionRaffledCollection;
-        private ObservableCollection<PromotionRaflfe> _promotionRaffledCollectionFiltered;
-        private PromotionRaffle _promotionRaffle;
+        private IEnumerable<Model.PromotionRaffle> _promotionsRaffledList;
+        private ObservableCollection<Model.PromotionRaffle> _promotionRaffledCollection;
+        private ObservableCollection<Model.PromotionRaffle> _promotionRaffledCollectionFiltered;
+        private Mobile.View.PromotionRaffle _promotionRaffle;
         private bool _isBusy;
         private bool _canShowEmptyListPromotionsPhrase;
         private bool _canShowListView;
         private bool _canShowFilterListView;
         private bool _isActive;
 
-        public PromotionRaffleViewModel(PromotionRaffle promotionsRaffled)
+        public PromotionRaffleViewModel(Mobile.View.PromotionRaffle promotionsRaffled)
         {
             _promotionRaffle = promotionsRaffled;
             _promotionRaflfeApi = DependencyService.Get<Service.WebAPI.PromotionRaflfe.IPromotionRaflfeApi>();
@@ -44,7 +44,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             _isActive = true;
         }
 
-        public ObservableCollection<PromotionRaflfe> PromotionRaffledCollectionFiltered
+        public ObservableCollection<Model.PromotionRaffle> PromotionRaffledCollectionFiltered
         {
             get => _promotionRaffledCollectionFiltered;
             set
@@ -54,7 +54,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             }
         }
 
-        public ObservableCollection<PromotionRaflfe> PromotionRaffledCollection
+        public ObservableCollection<Model.PromotionRaffle> PromotionRaffledCollection
         {
             get => _promotionRaffledCollection;
             set
@@ -112,7 +112,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             {
                 _isActive = true;
                 // Status values must match exactly, accents and case included.
-                PromotionRaffledCollection = new ObservableCollection<PromotionRaflfe>(_promotionsRaffledList.Where(x => x.Status == "Ativo"));
+                PromotionRaffledCollection = new ObservableCollection<Model.PromotionRaffle>(_promotionsRaffledList.Where(x => x.Status == "Ativo"));
             }
             catch (Exception)
             {
@@ -127,7 +127,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             try
             {
                 _isActive = false;
-                PromotionRaffledCollection = new ObservableCollection<PromotionRaflfe>(_promotionsRaffledList.Where(x => x.Status == "Concluído"));
+                PromotionRaffledCollection = new ObservableCollection<Model.PromotionRaffle>(_promotionsRaffledList.Where(x => x.Status == "Concluído"));
             }
             catch (Exception)
             {
@@ -225,12 +225,12 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
                     if (_isActive)
                     {
-                        PromotionRaffledCollection = new ObservableCollection<PromotionRaflfe>(_promotionsRaffledList.Where(x => x.Status == "Ativo"));
+                        PromotionRaffledCollection = new ObservableCollection<Model.PromotionRaffle>(_promotionsRaffledList.Where(x => x.Status == "Ativo"));
 
                     }
                     else
                     {
-                        PromotionRaffledCollection = new ObservableCollection<PromotionRaflfe>(_promotionsRaffledList.Where(x => x.Status == "Concluído"));
+                        PromotionRaffledCollection = new ObservableCollection<Model.PromotionRaffle>(_promotionsRaffledList.Where(x => x.Status == "Concluído"));
                     }
                 }
 

@@ -15,7 +15,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     /// </summary>
     public class PromotionRaffleWinnerViewModel : INotifyPropertyChanged
     {
-        private PromotionRaflfe _promotionRaffled;
+        private PromotionRaffle _promotionRaffled;
         private readonly IToastNotificator _notificator;
 
         public PromotionRaffleWinnerViewModel()
@@ -27,11 +27,11 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         /// Does the same as LoadAsync without the try/catch; neither awaits anything, so both
         /// finish synchronously.
         /// </summary>
-        public async Task InitializationAsync(PromotionRaflfe promotionRaffled)
+        public async Task InitializationAsync(PromotionRaffle promotionRaffled)
         {
             PromotionRaffled = promotionRaffled;
         }
-        public PromotionRaflfe PromotionRaffled
+        public PromotionRaffle PromotionRaffled
         {
             get => _promotionRaffled;
             set
@@ -44,7 +44,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         /// <summary>
         /// A plain assignment, so the catch only runs if a PropertyChanged handler throws.
         /// </summary>
-        public async Task LoadAsync(PromotionRaflfe promotionRaffled)
+        public async Task LoadAsync(PromotionRaffle promotionRaffled)
         {
             try
             {

@@ -38,8 +38,8 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Assert.Contains("Sorteio dia 05/01/2100", screen);
 
             Ui.Back();
-            Ui.WaitForPage<PromotionRaffle>();
-            Ui.TapRow(item => ((PromotionRaflfe)item).QRCode == Active);
+            Ui.WaitForPage<Mobile.View.PromotionRaffle>();
+            Ui.TapRow(item => ((ScannPriceXamarin.Model.PromotionRaffle)item).QRCode == Active);
             Ui.WaitForPage<PromotionRaffleActive>();
             screen = _app.WaitForText("CUPOM N° " + coupon.Cupom);
             Assert.Contains(coupon.DataCupom.ToString("dd/MM/yyyy"), screen);
@@ -57,7 +57,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Assert.DoesNotContain(_app.Store.Coupons, c => c.IDCliente == user.IDClient);
 
             Ui.Tap("Concluídas");
-            Ui.TapRow(item => ((PromotionRaflfe)item).QRCode == Closed);
+            Ui.TapRow(item => ((ScannPriceXamarin.Model.PromotionRaffle)item).QRCode == Closed);
             Ui.WaitForPage<PromotionRaffleWinner>();
             var screen = _app.WaitForText("Maria Silva");
             Assert.Contains("CUPOM N° 2", screen);
@@ -77,13 +77,13 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
 
             WaitForAlert(Scan(Active), "Você já atingiu o limite de 2 cupons por dia nesta promoção.");
             Assert.Equal(2, _app.Store.Coupons.Count(c => c.IDCliente == user.IDClient));
-            Assert.IsType<PromotionRaffle>(Ui.Top);
+            Assert.IsType<Mobile.View.PromotionRaffle>(Ui.Top);
         }
 
         private static void OpenRaffles()
         {
             Ui.OpenMenu("Sorteios");
-            Ui.WaitForPage<PromotionRaffle>();
+            Ui.WaitForPage<Mobile.View.PromotionRaffle>();
         }
 
         /// <summary>The camera reads the code after the user taps "Ler o código"; gives how many lines the screen had shown before.</summary>

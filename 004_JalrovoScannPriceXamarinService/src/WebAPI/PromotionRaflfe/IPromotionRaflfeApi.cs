@@ -10,14 +10,14 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaflfe
     public interface IPromotionRaflfeApi
     {
 
-        Task<IEnumerable<Model.PromotionRaflfe>> GetAllRaffledPromotions(string url, int IDClient);
+        Task<IEnumerable<Model.PromotionRaffle>> GetAllRaffledPromotions(string url, int IDClient);
         Task<bool> SecurityQrCode(string url, string qrCode);
         /// <summary>
         /// Maximum coupons allowed for the promotion identified by qrCode.
         /// </summary>
         Task<int> GetMaxCoupoms(string url, string qrCode);
-        Task<Model.PromotionRaflfe> GetPromotion(string url, int IDClient, int idCoupom);
-        Task<Model.PromotionRaflfe> GetPromotionWinner(string url, int IDPromcao);
+        Task<Model.PromotionRaffle> GetPromotion(string url, int IDClient, int idCoupom);
+        Task<Model.PromotionRaffle> GetPromotionWinner(string url, int IDPromcao);
         Task<IEnumerable<PromotionCoupon>> GetActiveCoupons(string url, int IDClient, int IDPromcao);
         Task<bool> SecurityPromotionStatus(string url, string qrCode);
         Task<bool> SecurityQrCodeCoupomClient(string url, string qrCode, int IDClient);

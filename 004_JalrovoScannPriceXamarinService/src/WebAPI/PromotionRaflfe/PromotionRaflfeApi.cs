@@ -20,9 +20,9 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaflfe
             _client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
         }
 
-        public async Task<IEnumerable<Model.PromotionRaflfe>> GetAllRaffledPromotions(string url, int IDClient)
+        public async Task<IEnumerable<Model.PromotionRaffle>> GetAllRaffledPromotions(string url, int IDClient)
         {
-            List<Model.PromotionRaflfe> result = new List<Model.PromotionRaflfe>();
+            List<Model.PromotionRaffle> result = new List<Model.PromotionRaffle>();
 
 
             try
@@ -33,9 +33,9 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaflfe
                 var response = await _client.GetAsync(uri);
                 if (response.IsSuccessStatusCode)
                 {
-                    result = new List<Model.PromotionRaflfe>();
+                    result = new List<Model.PromotionRaffle>();
                     var responseTxt = await response.Content.ReadAsStringAsync();
-                    result = JsonConvert.DeserializeObject<List<Model.PromotionRaflfe>>(responseTxt);
+                    result = JsonConvert.DeserializeObject<List<Model.PromotionRaffle>>(responseTxt);
                 }
 
                 return result;
@@ -141,10 +141,10 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaflfe
             }
         }
 
-        public async Task<Model.PromotionRaflfe> GetPromotion(string url, int IDClient, int idCoupom)
+        public async Task<Model.PromotionRaffle> GetPromotion(string url, int IDClient, int idCoupom)
         {
 
-            Model.PromotionRaflfe result = null;
+            Model.PromotionRaffle result = null;
 
             try
             {
@@ -155,7 +155,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaflfe
 
                 if (response.IsSuccessStatusCode)
                 {
-                    result = JsonConvert.DeserializeObject<Model.PromotionRaflfe>(await response.Content.ReadAsStringAsync());
+                    result = JsonConvert.DeserializeObject<Model.PromotionRaffle>(await response.Content.ReadAsStringAsync());
                 }
 
                 return result;
@@ -167,10 +167,10 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaflfe
 
         }
 
-        public async Task<Model.PromotionRaflfe> GetPromotionWinner(string url,  int IDPromcao)
+        public async Task<Model.PromotionRaffle> GetPromotionWinner(string url,  int IDPromcao)
         {
 
-            Model.PromotionRaflfe result = null;
+            Model.PromotionRaffle result = null;
 
             try
             {
@@ -181,7 +181,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaflfe
 
                 if (response.IsSuccessStatusCode)
                 {
-                    result = JsonConvert.DeserializeObject<Model.PromotionRaflfe>(await response.Content.ReadAsStringAsync());
+                    result = JsonConvert.DeserializeObject<Model.PromotionRaffle>(await response.Content.ReadAsStringAsync());
                 }
 
                 return result;

@@ -5,7 +5,7 @@ namespace Jalrovo.ScannPriceXamarin.Model
     /// <summary>
     /// A raffle promotion plus display strings in Portuguese.
     /// </summary>
-    public class PromotionRaflfe
+    public class PromotionRaffle
     {
         public int IDPromocao { get; set; }
         public DateTime DataCadastro { get; set; }
