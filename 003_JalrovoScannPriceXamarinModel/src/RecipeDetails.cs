@@ -16,7 +16,7 @@ namespace Jalrovo.ScannPriceXamarin.Model
         private string _ingredients;
         private string _preparation;
         private string _yield;
-        private IEnumerable<ListRecipesIngredients> _listRecipesingredients;
+        private IEnumerable<ListRecipesIngredients> _listRecipesIngredients;
         private string _url;
 
         public string Recipe
@@ -107,17 +107,17 @@ namespace Jalrovo.ScannPriceXamarin.Model
 
         public IEnumerable<ListRecipesIngredients> ListRecipesIngredients
         {
-            get { return _listRecipesingredients; }
+            get { return _listRecipesIngredients; }
             set
             {
                 // Reference comparison for sequences: a new list with the same items still
                 // notifies.
-                if (Equals(value, _listRecipesingredients))
+                if (Equals(value, _listRecipesIngredients))
                 {
                     return;
                 }
 
-                _listRecipesingredients = value;
+                _listRecipesIngredients = value;
                 OnPropertyChanged();
             }
         }
