@@ -17,7 +17,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.MyPoints
         /// </summary>
         Task<bool> VerifyDayPointAccumulated(string url, int IDClient, string Acao);
 
-        Task<string> UpdtaePointsBalancePopUp(string url, int IDClient, int Valor);
+        Task<string> UpdatePointsBalancePopUp(string url, int IDClient, int Valor);
 
         /// <summary>
         /// Acao names the action that earns the points; VerifyDayPointAccumulated checks the same

@@ -232,7 +232,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.MyPoints
         /// An empty string is returned on failure; on success the body must be a JSON string
         /// literal, so a bare unquoted word throws and also gives an empty string.
         /// </summary>
-        public async Task<string> UpdtaePointsBalancePopUp(string url, int IDClient, int Valor)
+        public async Task<string> UpdatePointsBalancePopUp(string url, int IDClient, int Valor)
         {
             var status = string.Empty;
             try

@@ -77,7 +77,7 @@ namespace Jalrovo.ScannPriceXamarin.Model
             // the IDClient passed to GeneratePoints.
             var user = App.DatabaseUser.GetItems().FirstOrDefault();
             
-            string htmlText = await _myPointsApi.UpdtaePointsBalancePopUp(App.CurrentConfiguration.WebApiAddress, user.IDClient, points.Saldo);
+            string htmlText = await _myPointsApi.UpdatePointsBalancePopUp(App.CurrentConfiguration.WebApiAddress, user.IDClient, points.Saldo);
             if (!string.IsNullOrEmpty(htmlText))
             {
                 // The popup is sized to 80% of the screen, e.g. 360 wide on a 450-wide screen.
