@@ -194,7 +194,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
             {
                 DbQrCode = "NoQRCode";
             }
-            await _adPopupApi.SendAdvertisingPoupStatistic(App.CurrentConfiguration.WebApiAddress, DbQrCode, _statAdvertisingPopup);
+            await _adPopupApi.SendAdvertisingPopupStatistic(App.CurrentConfiguration.WebApiAddress, DbQrCode, _statAdvertisingPopup);
             await sendStatisticLogin(user, false);
         }
 

@@ -54,7 +54,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.AdPopup
         /// Posts a pop-up statistic to "advertisingpopups/{qrCode}/statistic"; true only for a 2xx
         /// status.
         /// </summary>
-        public async Task<bool> SendAdvertisingPoupStatistic(string url, string qrCode, StatAdvertising popup)
+        public async Task<bool> SendAdvertisingPopupStatistic(string url, string qrCode, StatAdvertising popup)
         {
             try
             {

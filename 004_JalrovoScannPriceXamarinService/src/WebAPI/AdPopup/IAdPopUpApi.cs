@@ -6,9 +6,8 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.AdPopup
     public interface IAdPopUpApi : IWebAPI<Model.AdPopup>
     {
         /// <summary>
-        /// Posts a popup-advert statistic keyed by store QR code; the member name is used as
-        /// spelled.
+        /// Posts a popup-advert statistic keyed by store QR code.
         /// </summary>
-        Task<bool> SendAdvertisingPoupStatistic(string url, string qrCode, Model.statisticmodel.StatAdvertising popup);
+        Task<bool> SendAdvertisingPopupStatistic(string url, string qrCode, Model.statisticmodel.StatAdvertising popup);
     }
 }
