@@ -148,7 +148,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                         // statistic always carries a value.
                         _qrCodeName = "NoQRCode";
                     }
-                    await _productListApi.SendProductSectortatistic(App.CurrentConfiguration.WebApiAddress, _qrCodeName, _statProductSector);
+                    await _productListApi.SendProductSectorStatistic(App.CurrentConfiguration.WebApiAddress, _qrCodeName, _statProductSector);
                 }
             }
             catch (Exception)

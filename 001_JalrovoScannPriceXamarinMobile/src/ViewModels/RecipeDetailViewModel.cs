@@ -478,7 +478,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                         // sends none.
                         for (var i = 0; i < item.Amount; i++)
                         {
-                            await _productListApi.SendProductSectortatistic(App.CurrentConfiguration.WebApiAddress, qrCode, _statListShopping);
+                            await _productListApi.SendProductSectorStatistic(App.CurrentConfiguration.WebApiAddress, qrCode, _statListShopping);
                         }
                     }
                 }

@@ -8,8 +8,8 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.ProductList
     {
         Task<IEnumerable<Model.ProductList>> GetProductLists(string url, int idSector);
         /// <summary>
-        /// Posts a statistic for a sector's product list; the member name is used as spelled.
+        /// Posts a statistic for a sector's product list.
         /// </summary>
-        Task<bool> SendProductSectortatistic(string url, string qrCode, Model.statisticmodel.StatListShopping listShoppingSector);
+        Task<bool> SendProductSectorStatistic(string url, string qrCode, Model.statisticmodel.StatListShopping listShoppingSector);
     }
 }

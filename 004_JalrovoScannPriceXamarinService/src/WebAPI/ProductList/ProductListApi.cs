@@ -56,7 +56,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.ProductList
         /// Returns false on any exception or non-success status; the qrCode goes into the path as
         /// given, without escaping.
         /// </summary>
-        public async Task<bool> SendProductSectortatistic(string url, string qrCode, StatListShopping listShoppingSector)
+        public async Task<bool> SendProductSectorStatistic(string url, string qrCode, StatListShopping listShoppingSector)
         {
 
             try
