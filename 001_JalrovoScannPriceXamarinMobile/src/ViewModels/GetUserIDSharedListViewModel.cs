@@ -81,7 +81,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 // The sender is the first locally stored user; an empty user table makes
                 // FirstOrDefault return null and the call throws, which the catch below shows as
                 // the error toast.
-                var sendResponse = await _listShoppingApi.PostNewInviatation(App.CurrentConfiguration.WebApiAddress, App.DatabaseUser.GetItems().FirstOrDefault().IDClient, UserID, _listShopping.IDListShopping);
+                var sendResponse = await _listShoppingApi.PostNewInvitation(App.CurrentConfiguration.WebApiAddress, App.DatabaseUser.GetItems().FirstOrDefault().IDClient, UserID, _listShopping.IDListShopping);
                 IsBusy = false;
                 if (sendResponse.Success)
                 {

@@ -367,7 +367,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         /// <summary>The list's owner invites the guest, who accepts.</summary>
         private User Share(ShoppingList list, User guest)
         {
-            _api.PostNewInviatation(_app.Server.BaseAddress, list.IDClient, guest.IDClient, list.IDListShopping).Wait();
+            _api.PostNewInvitation(_app.Server.BaseAddress, list.IDClient, guest.IDClient, list.IDListShopping).Wait();
             int invitation;
             lock (_app.Store)
             {

@@ -39,7 +39,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             var guest = _app.SignIn();
             var owner = _app.NewClient("Dona Lúcia");
             var list = NewList(owner.IDClient, "Churrasco");
-            _api.PostNewInviatation(_app.Server.BaseAddress, owner.IDClient, guest.IDClient, list.IDListShopping).Wait();
+            _api.PostNewInvitation(_app.Server.BaseAddress, owner.IDClient, guest.IDClient, list.IDListShopping).Wait();
             ScannPriceServer.Notification invitation;
             lock (_app.Store)
             {
@@ -87,7 +87,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             var guest = _app.SignIn();
             var owner = _app.NewClient("Dona Rita");
             var list = NewList(owner.IDClient, "Padaria");
-            _api.PostNewInviatation(_app.Server.BaseAddress, owner.IDClient, guest.IDClient, list.IDListShopping).Wait();
+            _api.PostNewInvitation(_app.Server.BaseAddress, owner.IDClient, guest.IDClient, list.IDListShopping).Wait();
             lock (_app.Store)
             {
                 _app.Store.Invitations.Single(i => i.IDListShopping == list.IDListShopping).Accepted = true;

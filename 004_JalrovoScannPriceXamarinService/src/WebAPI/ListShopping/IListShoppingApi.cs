@@ -29,7 +29,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping
         /// <summary>
         /// Invites idGuestClient to share the list; the result is returned in the common envelope.
         /// </summary>
-        Task<ListShoppingResponse> PostNewInviatation(string url, int idClient, int idGuestClient, int idListShopping);
+        Task<ListShoppingResponse> PostNewInvitation(string url, int idClient, int idGuestClient, int idListShopping);
         /// <summary>
         /// isAccepted records the guest's answer to a sharing invitation.
         /// </summary>

@@ -247,7 +247,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping {
         /// <summary>
         /// Same response pattern as CreateNewListShopping, with the result read as a ListShopping.
         /// </summary>
-        public async Task<ListShoppingResponse> PostNewInviatation(string url, int idClient, int idGuestClient, int idListShopping)
+        public async Task<ListShoppingResponse> PostNewInvitation(string url, int idClient, int idGuestClient, int idListShopping)
         {
             ListShoppingResponse retorno = new ListShoppingResponse();
 
