@@ -23,7 +23,7 @@ using Jalrovo.ScannPriceXamarin.Service.WebAPI.AdOffer;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.AdPopup;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.AdFooter;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.Beacon;
-using Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaflfe;
+using Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaffle;
 
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.MyPoints;
 using Jalrovo.ScannPriceXamarin.Service.WebAPI.Question;
@@ -239,7 +239,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
             DependencyService.Register<IRecipeDetailsApi, RecipeDetailsApi>();
             DependencyService.Register<IBeaconApi, BeaconApi>();
             DependencyService.Register<IAppVersionApi, AppVersionApi>();
-            DependencyService.Register<IPromotionRaflfeApi, PromotionRaflfeApi>();
+            DependencyService.Register<IPromotionRaffleApi, PromotionRaffleApi>();
 
             DependencyService.Register<IMyPointsApi, MyPointsApi>();
             DependencyService.Register<IQuestionApi, QuestionApi>();

@@ -25,13 +25,13 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     {
         private Model.PromotionRaffle _promotionRaffled;
         private readonly IToastNotificator _notificator;
-        private readonly Service.WebAPI.PromotionRaflfe.IPromotionRaflfeApi _promotionRaflfeApi;
+        private readonly Service.WebAPI.PromotionRaffle.IPromotionRaffleApi _promotionRaffleApi;
         private IEnumerable<PromotionCoupon> _promotionCoupomList;
         private ObservableCollection<PromotionCoupon> _promotionCoupomCollection;
 
         public PromotionRaffleActiveViewModel()
         {
-            _promotionRaflfeApi = DependencyService.Get<Service.WebAPI.PromotionRaflfe.IPromotionRaflfeApi>();
+            _promotionRaffleApi = DependencyService.Get<Service.WebAPI.PromotionRaffle.IPromotionRaffleApi>();
             _notificator = DependencyService.Get<IToastNotificator>();
         }
 
@@ -59,7 +59,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 var user = App.DatabaseUser.GetItems().FirstOrDefault();
                 if (user != null)
                 {
-                    _promotionCoupomList = await _promotionRaflfeApi.GetActiveCoupons(App.CurrentConfiguration.WebApiAddress, user.IDClient, promotionRaffled.IDPromocao);
+                    _promotionCoupomList = await _promotionRaffleApi.GetActiveCoupons(App.CurrentConfiguration.WebApiAddress, user.IDClient, promotionRaffled.IDPromocao);
 
                     // Newest coupon first, ordered by DataCupom.
                     PromotionCouponActiveCollection = new ObservableCollection<PromotionCoupon>(_promotionCoupomList.OrderByDescending(x => x.DataCupom));

@@ -13,7 +13,7 @@ using Plugin.Connectivity;
 using Plugin.Share;
 using Plugin.Share.Abstractions;
 using Plugin.Toasts;
-using PromotionRaflfe = Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaflfe.IPromotionRaflfeApi;
+using IPromotionRaffleApi = Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaffle.IPromotionRaffleApi;
 
 namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 {
@@ -23,7 +23,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     /// </summary>
     public class PromotionRaffleCoupomViewModel : INotifyPropertyChanged
     {
-        private readonly PromotionRaflfe _promotionRaflfeApi;
+        private readonly IPromotionRaffleApi _promotionRaffleApi;
         private readonly IToastNotificator _notificator;
         private Model.PromotionRaffle _promotionRaffle;
         private int _idCoupom;
@@ -34,7 +34,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         /// </summary>
         public PromotionRaffleCoupomViewModel(int id)
         {
-            _promotionRaflfeApi = DependencyService.Get<Service.WebAPI.PromotionRaflfe.IPromotionRaflfeApi>();
+            _promotionRaffleApi = DependencyService.Get<Service.WebAPI.PromotionRaffle.IPromotionRaffleApi>();
             _idCoupom = id;
             _notificator = DependencyService.Get<IToastNotificator>();
         }
@@ -62,7 +62,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             {
                 try
                 {
-                    PromotionRaffle = await _promotionRaflfeApi.GetPromotion(App.CurrentConfiguration.WebApiAddress, user.IDClient, _idCoupom);
+                    PromotionRaffle = await _promotionRaffleApi.GetPromotion(App.CurrentConfiguration.WebApiAddress, user.IDClient, _idCoupom);
 
                 }
                 catch (Exception)

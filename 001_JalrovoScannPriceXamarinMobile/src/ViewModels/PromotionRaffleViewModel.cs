@@ -22,7 +22,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     /// </summary>
     public class PromotionRaffleViewModel : INotifyPropertyChanged
     {
-        private readonly Service.WebAPI.PromotionRaflfe.IPromotionRaflfeApi _promotionRaflfeApi;
+        private readonly Service.WebAPI.PromotionRaffle.IPromotionRaffleApi _promotionRaffleApi;
         private readonly IToastNotificator _notificator;
         private IEnumerable<Model.PromotionRaffle> _promotionsRaffledList;
         private ObservableCollection<Model.PromotionRaffle> _promotionRaffledCollection;
@@ -37,7 +37,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         public PromotionRaffleViewModel(Mobile.View.PromotionRaffle promotionsRaffled)
         {
             _promotionRaffle = promotionsRaffled;
-            _promotionRaflfeApi = DependencyService.Get<Service.WebAPI.PromotionRaflfe.IPromotionRaflfeApi>();
+            _promotionRaffleApi = DependencyService.Get<Service.WebAPI.PromotionRaffle.IPromotionRaffleApi>();
             _notificator = DependencyService.Get<IToastNotificator>();
             CanShowListView = false;
             // The active tab is the default, so the first LoadAsync shows "Ativo" promotions.
@@ -176,7 +176,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         public async Task<bool> VerifyDay(string qrCode)
         {
             var user = App.DatabaseUser.GetItems().FirstOrDefault();
-            return user != null && await _promotionRaflfeApi.SecurityQrCodeCoupomClient(App.CurrentConfiguration.WebApiAddress, qrCode, user.IDClient);
+            return user != null && await _promotionRaffleApi.SecurityQrCodeCoupomClient(App.CurrentConfiguration.WebApiAddress, qrCode, user.IDClient);
         }
 
         /// <summary>
@@ -188,7 +188,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             var user = App.DatabaseUser.GetItems().FirstOrDefault();
             if (user != null)
             {
-                return await _promotionRaflfeApi.GenerateCoupom(App.CurrentConfiguration.WebApiAddress, qrCode, user.IDClient);
+                return await _promotionRaffleApi.GenerateCoupom(App.CurrentConfiguration.WebApiAddress, qrCode, user.IDClient);
             }
 
             return 0;
@@ -196,17 +196,17 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         public async Task<bool> VerifyQrCode(string qrCode)
         {
-            return await _promotionRaflfeApi.SecurityQrCode(App.CurrentConfiguration.WebApiAddress, qrCode);
+            return await _promotionRaffleApi.SecurityQrCode(App.CurrentConfiguration.WebApiAddress, qrCode);
         }
 
         public async Task<bool> VerifyPromotionStatus(string qrCode)
         {
-            return await _promotionRaflfeApi.SecurityPromotionStatus(App.CurrentConfiguration.WebApiAddress, qrCode);
+            return await _promotionRaffleApi.SecurityPromotionStatus(App.CurrentConfiguration.WebApiAddress, qrCode);
         }
 
         public async Task<int> GetMaxCoupom(string qrCode)
         {
-            return await _promotionRaflfeApi.GetMaxCoupoms(App.CurrentConfiguration.WebApiAddress, qrCode);
+            return await _promotionRaffleApi.GetMaxCoupoms(App.CurrentConfiguration.WebApiAddress, qrCode);
         }
 
         /// <summary>
@@ -221,7 +221,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 var user = App.DatabaseUser.GetItems().FirstOrDefault();
                 if (user != null)
                 {
-                    _promotionsRaffledList = await _promotionRaflfeApi.GetAllRaffledPromotions(App.CurrentConfiguration.WebApiAddress, user.IDClient);
+                    _promotionsRaffledList = await _promotionRaffleApi.GetAllRaffledPromotions(App.CurrentConfiguration.WebApiAddress, user.IDClient);
 
                     if (_isActive)
                     {

@@ -1,7 +1,7 @@
 using System.Linq;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Model;
-using Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaflfe;
+using Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaffle;
 using StandIn;
 using Xunit;
 
@@ -68,7 +68,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         public void TheDaysLimitOfCouponsIsKept()
         {
             var user = _app.SignIn();
-            var api = new PromotionRaflfeApi();
+            var api = new PromotionRaffleApi();
             for (var i = 0; i < 2; i++)
             {
                 Assert.True(api.GenerateCoupom(_app.Server.BaseAddress, Active, user.IDClient).Result > 0);

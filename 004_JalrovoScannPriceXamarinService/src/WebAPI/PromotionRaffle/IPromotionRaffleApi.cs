@@ -2,12 +2,12 @@ using Jalrovo.ScannPriceXamarin.Model;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
-namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaflfe
+namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaffle
 {
     /// <summary>
     /// Raffle promotions: QR-code checks, coupon limits, coupon generation and winners.
     /// </summary>
-    public interface IPromotionRaflfeApi
+    public interface IPromotionRaffleApi
     {
 
         Task<IEnumerable<Model.PromotionRaffle>> GetAllRaffledPromotions(string url, int IDClient);

@@ -6,14 +6,14 @@ using System.Threading.Tasks;
 using Jalrovo.ScannPriceXamarin.Model;
 using Newtonsoft.Json;
 
-namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaflfe
+namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaffle
 {
-    public class PromotionRaflfeApi : IPromotionRaflfeApi
+    public class PromotionRaffleApi : IPromotionRaffleApi
     {
 
         private HttpClient _client;
 
-        public PromotionRaflfeApi()
+        public PromotionRaffleApi()
         {
             _client = new HttpClient { MaxResponseContentBufferSize = 10000000 };
             _client.DefaultRequestHeaders.Accept.Clear();
