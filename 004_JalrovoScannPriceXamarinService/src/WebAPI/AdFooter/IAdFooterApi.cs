@@ -7,6 +7,6 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.AdFooter
     /// </summary>
     public interface IAdFooterApi : IWebAPI<Model.AdFooter>
     {
-        Task<bool> SendAdvertisingFooterStatistic(string url, string qrCode, Model.statisticmodel.StatAdvertising popup);
+        Task<bool> SendAdvertisingFooterStatistic(string url, string qrCode, Model.statisticmodel.StatAdvertising footer);
     }
 }

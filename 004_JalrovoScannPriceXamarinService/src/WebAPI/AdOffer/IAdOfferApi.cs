@@ -7,6 +7,6 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.AdOffer
     /// </summary>
     public interface IAdOfferApi : IWebAPI<Model.AdOffer>
     { 
-        Task<bool> SendAdvertisingOfferStatistic(string url, string qrCode, Model.statisticmodel.StatAdvertising popup);
+        Task<bool> SendAdvertisingOfferStatistic(string url, string qrCode, Model.statisticmodel.StatAdvertising offer);
     }
 }

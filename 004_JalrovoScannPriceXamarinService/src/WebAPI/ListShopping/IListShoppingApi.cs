@@ -36,6 +36,6 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping
         Task<bool> PostAnswerSharedlist(string url, int idSharedList, bool isAccepted);
         Task<bool> PostChangeSharedlist(string url, int idClient);
         Task<bool> DeleteSharedlist(string url, int idListShopping, string nameList);
-        Task<bool> ExitSharedList(string url, int idClient, int idListShopping, string nameList);
+        Task<bool> ExitSharedList(string url, int idListShopping, int idClient, string nameList);
     }
 }

@@ -9,7 +9,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.Product
         /// <summary>
         /// groupProductId selects the group that similar products are drawn from.
         /// </summary>
-        Task<ProductResponse> GetSimilar(string url, int productID, string qrcode, int groupProductId, string matixdb);
+        Task<ProductResponse> GetSimilar(string url, int productID, string qrcode, int groupProductId, string matrixdb);
         Task<bool> HasImage(string url);
         Task<bool> SendProductSearchStatistic(string url, string qrCode, Model.statisticmodel.StatPriceConsultation productSearch);
         /// <summary>

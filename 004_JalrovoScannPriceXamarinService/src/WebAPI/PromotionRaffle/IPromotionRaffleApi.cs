@@ -17,8 +17,8 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaffle
         /// </summary>
         Task<int> GetMaxCoupoms(string url, string qrCode);
         Task<Model.PromotionRaffle> GetPromotion(string url, int IDClient, int idCoupom);
-        Task<Model.PromotionRaffle> GetPromotionWinner(string url, int IDPromcao);
-        Task<IEnumerable<PromotionCoupon>> GetActiveCoupons(string url, int IDClient, int IDPromcao);
+        Task<Model.PromotionRaffle> GetPromotionWinner(string url, int IDPromocao);
+        Task<IEnumerable<PromotionCoupon>> GetActiveCoupons(string url, int IDClient, int IDPromocao);
         Task<bool> SecurityPromotionStatus(string url, string qrCode);
         Task<bool> SecurityQrCodeCoupomClient(string url, string qrCode, int IDClient);
         /// <summary>

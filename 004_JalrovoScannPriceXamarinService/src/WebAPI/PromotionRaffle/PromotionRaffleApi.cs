@@ -46,13 +46,13 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaffle
             }
         }
 
-        public async Task<IEnumerable<PromotionCoupon>> GetActiveCoupons(string url, int IDClient,int IDPromcao)
+        public async Task<IEnumerable<PromotionCoupon>> GetActiveCoupons(string url, int IDClient,int IDPromocao)
         {
             List<PromotionCoupon> result = new List<PromotionCoupon>();
 
             try
             {
-                var actionUrl = string.Format("promotionraffled/couponsactive/{0}/{1}", IDClient, IDPromcao);
+                var actionUrl = string.Format("promotionraffled/couponsactive/{0}/{1}", IDClient, IDPromocao);
                 var uri = new Uri(url + actionUrl);
 
                 var response = await _client.GetAsync(uri);
@@ -167,14 +167,14 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.PromotionRaffle
 
         }
 
-        public async Task<Model.PromotionRaffle> GetPromotionWinner(string url,  int IDPromcao)
+        public async Task<Model.PromotionRaffle> GetPromotionWinner(string url,  int IDPromocao)
         {
 
             Model.PromotionRaffle result = null;
 
             try
             {
-                var url_param = (url + string.Format("getpromotionwinner/{0}", IDPromcao));
+                var url_param = (url + string.Format("getpromotionwinner/{0}", IDPromocao));
 
                 var uri = new Uri(url_param);
                 var response = await _client.GetAsync(uri);

@@ -19,14 +19,14 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.Question
             _client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
         }
 
-        public async Task<bool> SaveQuestionAnswer(string url, QuestionAnswer ansewer)
+        public async Task<bool> SaveQuestionAnswer(string url, QuestionAnswer answer)
         {
             Boolean result = false;
 
             try
             {
                 var uri = new Uri(url + "question/answer");
-                var json = JsonConvert.SerializeObject(ansewer);
+                var json = JsonConvert.SerializeObject(answer);
 
                 using (var content = new StringContent(json, Encoding.UTF8, "application/json"))
                 {
