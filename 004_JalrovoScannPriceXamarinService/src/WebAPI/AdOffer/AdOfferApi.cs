@@ -53,7 +53,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.AdOffer
             {
 
                 var serializavalue = Newtonsoft.Json.JsonConvert.SerializeObject(offer);
-                using (var content = new StringContent(serializavalue.ToString(), Encoding.UTF8, "application/json"))
+                using (var content = new StringContent(serializavalue, Encoding.UTF8, "application/json"))
                 {
                     var urlapi = "advertisingoffer/" + qrCode + "/statistic";
                     var uri = new Uri(url + urlapi);

@@ -60,7 +60,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.AdPopup
             {
 
                 var serializavalue = Newtonsoft.Json.JsonConvert.SerializeObject(popup);
-                using (var content = new StringContent(serializavalue.ToString(), Encoding.UTF8, "application/json"))
+                using (var content = new StringContent(serializavalue, Encoding.UTF8, "application/json"))
                 {
                     var urlapi = "advertisingpopups/" + qrCode + "/statistic";
                     var uri = new Uri(url + urlapi);

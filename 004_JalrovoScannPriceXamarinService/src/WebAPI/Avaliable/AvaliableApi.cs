@@ -62,7 +62,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.Avaliable
             try
             {
                var serializavalue= Newtonsoft.Json.JsonConvert.SerializeObject(avaliable);
-               using (var content = new StringContent(serializavalue.ToString(), Encoding.UTF8, "application/json"))
+               using (var content = new StringContent(serializavalue, Encoding.UTF8, "application/json"))
                {
                    var uri = new Uri(url + "evaluations");
                    var response = await client.PostAsync(uri, content);
@@ -86,7 +86,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.Avaliable
             try 
             {
                 var serializavalue = Newtonsoft.Json.JsonConvert.SerializeObject(evaluation);
-                using (var content = new StringContent(serializavalue.ToString(), Encoding.UTF8, "application/json"))
+                using (var content = new StringContent(serializavalue, Encoding.UTF8, "application/json"))
                 {
                     var urlapi = "evaluations/" + qrCode + "/statistic";
                     var uri = new Uri(url + urlapi);

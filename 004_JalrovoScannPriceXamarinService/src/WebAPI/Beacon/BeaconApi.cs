@@ -33,7 +33,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.Beacon
             {
                  var serializavalue = Newtonsoft.Json.JsonConvert.SerializeObject(uids);
                  // This content is not disposed, unlike in the statistic methods.
-                 var content = new StringContent(serializavalue.ToString(), Encoding.UTF8, "application/json");
+                 var content = new StringContent(serializavalue, Encoding.UTF8, "application/json");
 
                 var response = await _client.PostAsync(url + string.Format("beacons/adbeacons/{0}/", age), content);
                 if (response.IsSuccessStatusCode)
@@ -73,7 +73,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.Beacon
             try
             {
                 var serializavalue = Newtonsoft.Json.JsonConvert.SerializeObject(beaconstat);
-                using (var content = new StringContent(serializavalue.ToString(), Encoding.UTF8, "application/json"))
+                using (var content = new StringContent(serializavalue, Encoding.UTF8, "application/json"))
                 {                    
                     // For example, qrCode "Q1" gives "{url}beacon/Q1/statistic".
                     var urlapi ="beacon/" + qrCode + "/statistic";                    

@@ -53,7 +53,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.Cart
             try
             {
                 var serializavalue = Newtonsoft.Json.JsonConvert.SerializeObject(new { IDCliente = IDCliente, IDProduto = IDProduto, Quantidade = Quantidade });
-                using (var content = new StringContent(serializavalue.ToString(), Encoding.UTF8, "application/json"))
+                using (var content = new StringContent(serializavalue, Encoding.UTF8, "application/json"))
                 {
                     // decimal.ToString uses the current culture; swapping ',' for '.' keeps the
                     // path invariant, so 2,50 becomes "2.50". A culture with thousands separators
@@ -78,7 +78,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.Cart
             try
             {
                 var serializavalue = Newtonsoft.Json.JsonConvert.SerializeObject(new { IDCliente = IDCliente });
-                using (var content = new StringContent(serializavalue.ToString(), Encoding.UTF8, "application/json"))
+                using (var content = new StringContent(serializavalue, Encoding.UTF8, "application/json"))
                 {
 
                     var valueValorUnitario = ValorUnitario.ToString().Replace(',', '.');
@@ -158,7 +158,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.Cart
             try
             {
                 var serializavalue = Newtonsoft.Json.JsonConvert.SerializeObject(cartProduct);
-                using (var content = new StringContent(serializavalue.ToString(), Encoding.UTF8, "application/json"))
+                using (var content = new StringContent(serializavalue, Encoding.UTF8, "application/json"))
                 {
                     var urlapi = "carts/" + qrCode + "/statistic";
                     var uri = new Uri(url + urlapi);

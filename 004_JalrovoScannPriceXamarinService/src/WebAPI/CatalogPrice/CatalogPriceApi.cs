@@ -122,7 +122,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.CatalogPrice
             try
             {
                 var serializavalue = Newtonsoft.Json.JsonConvert.SerializeObject(catalogPrice);
-                using (var content = new StringContent(serializavalue.ToString(), Encoding.UTF8, "application/json"))
+                using (var content = new StringContent(serializavalue, Encoding.UTF8, "application/json"))
                 {
                     // qrCode becomes a path segment unescaped; for example "ABC" gives
                     // "{url}catalog/ABC/statistic".
@@ -143,7 +143,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.CatalogPrice
             try
             {
                 var serializavalue = Newtonsoft.Json.JsonConvert.SerializeObject(catalogPriceProduct);
-                using (var content = new StringContent(serializavalue.ToString(), Encoding.UTF8, "application/json"))
+                using (var content = new StringContent(serializavalue, Encoding.UTF8, "application/json"))
                 {
                     var urlapi = "catalogproduct/" + qrCode + "/statistic";
                     var uri = new Uri(url + urlapi);
@@ -166,7 +166,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.CatalogPrice
             {
 
                 var serializavalue = Newtonsoft.Json.JsonConvert.SerializeObject(catalogPriceProduct);
-                using (var content = new StringContent(serializavalue.ToString(), Encoding.UTF8, "application/json"))
+                using (var content = new StringContent(serializavalue, Encoding.UTF8, "application/json"))
                 {
                     var urlapi = "catalogproductfacebook/" + qrCode + "/statistic";
                     var uri = new Uri(url + urlapi);

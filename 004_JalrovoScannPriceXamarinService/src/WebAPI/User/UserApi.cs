@@ -158,7 +158,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.User
                     {
                         var readerResponse = await response.Content.ReadAsStringAsync();
                         var userResult = JsonConvert.DeserializeObject<Model.User>(readerResponse);
-                        return Convert.ToInt32(userResult.IDClient);
+                        return userResult.IDClient;
                     }
                     else
                     {
