@@ -183,8 +183,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.User
 
                 if (response.IsSuccessStatusCode)
                 {
-                    var toReturn = JsonConvert.DeserializeObject<bool>(await response.Content.ReadAsStringAsync());
-                    result = toReturn;
+                    result = JsonConvert.DeserializeObject<bool>(await response.Content.ReadAsStringAsync());
                 }
 
                 return result;
@@ -225,8 +224,7 @@ namespace Jalrovo.ScannPriceXamarin.Service.WebAPI.User
 
                 if (response.IsSuccessStatusCode)
                 {
-                    var toReturn = JsonConvert.DeserializeObject<bool>(await response.Content.ReadAsStringAsync());
-                    result = toReturn;
+                    result = JsonConvert.DeserializeObject<bool>(await response.Content.ReadAsStringAsync());
                 }
 
                 return result;
