@@ -259,7 +259,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
 
 
 
-            _wifiManager.ConnectToTarger(CurrentConfiguration);
+            _wifiManager.ConnectToTarget(CurrentConfiguration);
             
             MainPage = new RootPage();
 

@@ -8,7 +8,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.NativeCallsInterfaces
     public interface IWifiManager
     {
         bool RemoveSsid(string ssid);
-        bool ConnectToTarger(Configuration currentConfiguration);
+        bool ConnectToTarget(Configuration currentConfiguration);
         string GetSSIDName();
         NetworkStatus GetTypeOfConnection();
         bool IsConnectedInTargetSsid(out string ssid);

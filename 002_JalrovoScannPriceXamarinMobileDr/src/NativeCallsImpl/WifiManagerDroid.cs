@@ -40,7 +40,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.NativeCallsImpl
             }
         }
      
-        public bool ConnectToTarger(Configuration currentConfiguration)
+        public bool ConnectToTarget(Configuration currentConfiguration)
         {
             // When the phone already reports a Wi-Fi connection, no connection attempt is made and
             // false is returned even if that network is the target.

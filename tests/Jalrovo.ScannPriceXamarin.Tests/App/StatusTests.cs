@@ -130,7 +130,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
                 {
                     configuration.PasswordSSID = password;
                     Phone.Ssid = null;
-                    Phone.Run(() => DependencyService.Get<IWifiManager>().ConnectToTarger(configuration));
+                    Phone.Run(() => DependencyService.Get<IWifiManager>().ConnectToTarget(configuration));
                 }
                 var saved = Assert.Single(wifi.ConfiguredNetworks, n => n.Ssid == "\"" + AppFixture.StoreSsid + "\"");
                 Assert.Equal("\"senha-nova\"", saved.PreSharedKey);
