@@ -7,7 +7,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.NativeCallsInterfaces
     /// </summary>
     public interface IPermissionService
     {
-        Task<bool> IsPErmited();
+        Task<bool> IsPermited();
         void OpenAppSettings();
     }
 }

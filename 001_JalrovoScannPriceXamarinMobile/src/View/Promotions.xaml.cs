@@ -283,7 +283,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
                 if (!permissionsData.Any())
                 {
                     var permissions = DependencyService.Get<IPermissionService>();
-                    if (await permissions.IsPErmited())
+                    if (await permissions.IsPermited())
                     {
                         using (EventWaitHandle waitHandle = new EventWaitHandle(false, EventResetMode.AutoReset))
                         {

@@ -21,7 +21,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.NativeCallsImpl
         /// Only shows a yes/no question about permissions; it requests no permission itself.
         /// Dismissing the dialog gives null, which is treated as false.
         /// </summary>
-        public async Task<bool> IsPErmited()
+        public async Task<bool> IsPermited()
         {
             bool? result = false;
             var activity = MainActivity.MainActivityInstance;
