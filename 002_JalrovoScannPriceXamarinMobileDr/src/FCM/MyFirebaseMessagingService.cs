@@ -351,7 +351,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
             // The id is only the millisecond part of the clock, 0 to 999, so two notifications can
             // share an id and the later one replaces the earlier.
             var notificationID = DateTime.Now.Millisecond;
-            Notification builder = null;
+            Notification notification = null;
             var defaultSoundUri = RingtoneManager.GetDefaultUri(RingtoneType.Notification);
 
             if (parameters != null)
@@ -376,7 +376,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                     {
                     }
 
-                    builder = new Notification.Builder(this)
+                    notification = new Notification.Builder(this)
                     .SetContentTitle(title)
                     .SetSmallIcon(Resource.Drawable.smallIcon)
                     .SetContentIntent(pendingIntent)
@@ -407,7 +407,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                     // Tapping opens the video URL in an external viewer instead of the app.
                     PendingIntent defaultOpenURLPendingIntent = PendingIntent.GetActivity(this, 0, openURLIntent, 0);
 
-                    builder = new Notification.Builder(this)
+                    notification = new Notification.Builder(this)
                     .SetContentTitle(title)
                     .SetSmallIcon(Resource.Drawable.smallIcon)
                     .SetContentIntent(defaultOpenURLPendingIntent)
@@ -436,7 +436,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                         intent.SetAction(QuestionService.ACTION2);
                         PendingIntent pendingRefuse = PendingIntent.GetService(this, 0, intent, PendingIntentFlags.UpdateCurrent);
 
-                        builder = new Notification.Builder(this)
+                        notification = new Notification.Builder(this)
                          .SetContentTitle(title)
                          .SetSmallIcon(Resource.Drawable.smallIcon)
                          .SetContentIntent(pendingIntent)
@@ -458,7 +458,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                         intent.SetAction(QuestionService.ACTION1);
                         PendingIntent pendingAccept = PendingIntent.GetService(this, 0, intent, PendingIntentFlags.UpdateCurrent);
 
-                        builder = new Notification.Builder(this)
+                        notification = new Notification.Builder(this)
                          .SetContentTitle(title)
                          .SetSmallIcon(Resource.Drawable.smallIcon)
                          .SetContentIntent(pendingIntent)
@@ -471,7 +471,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                     }
                     else
                     {
-                        builder = new Notification.Builder(this)
+                        notification = new Notification.Builder(this)
                            .SetContentTitle(title)
                            .SetSmallIcon(Resource.Drawable.smallIcon)
                            .SetContentIntent(pendingIntent)
@@ -485,7 +485,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
             }
             else
             {
-                builder = new Notification.Builder(this)
+                notification = new Notification.Builder(this)
                            .SetContentTitle(title)
                            .SetSmallIcon(Resource.Drawable.smallIcon)
                            .SetContentIntent(pendingIntent)
@@ -499,7 +499,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
             // A missing NotificationManager drops the notification silently.
             if (manager != null)
             {
-                manager.Notify(notificationID, builder);
+                manager.Notify(notificationID, notification);
             }
         }
 

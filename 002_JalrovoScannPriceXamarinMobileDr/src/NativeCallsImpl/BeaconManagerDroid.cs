@@ -44,7 +44,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.NativeCallsImpl
         {
         }
 
-        async Task<List<Model.BeaconRules>> BeaconsToshow(List<EstimoteSdk.Beacon> beacons)
+        async Task<List<Model.BeaconRules>> BeaconsToShow(List<EstimoteSdk.Beacon> beacons)
         {
             return new List<BeaconRules>();
         }

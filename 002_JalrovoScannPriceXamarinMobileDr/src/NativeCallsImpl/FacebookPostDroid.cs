@@ -50,7 +50,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.NativeCallsImpl
         /// <summary>
         /// Appended to YouTube links, so "…watch?v=x" becomes "…watch?v=x&amp;feature=share".
         /// </summary>
-        private string codetoPreview = "&feature=share";
+        private string codeToPreview = "&feature=share";
 
         /// <summary>
         /// Tries the web share dialog first; only if showing it throws does it ask the user and
@@ -68,7 +68,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.NativeCallsImpl
                 // links use the given description and image.
                 if (!string.IsNullOrEmpty(link) && link.ToLower().Contains("youtube"))
                 {
-                    link = string.Format(link + "{0}", codetoPreview);
+                    link = string.Format(link + "{0}", codeToPreview);
 
                     builderOpenGraph.PutString("og:title", "ScannPrice");
                     builderOpenGraph.PutString("og:description", link);

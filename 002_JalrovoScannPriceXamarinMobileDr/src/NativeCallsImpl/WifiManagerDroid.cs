@@ -78,11 +78,11 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.NativeCallsImpl
                     wifiManager.AddNetwork(wifiConfig);
                     var listWifi = new List<WifiConfiguration>(wifiManager.ConfiguredNetworks);
                     // Looks the entry up again by the quoted SSID because AddNetwork's returned id
-                    // is ignored; if nothing matches, wifiList is null and the catch starts a
+                    // is ignored; if nothing matches, savedWifiConfig is null and the catch starts a
                     // retry.
-                    WifiConfiguration wifiList = listWifi.Find(x => x.Ssid.Equals($"\"{networkSSID}\""));
+                    WifiConfiguration savedWifiConfig = listWifi.Find(x => x.Ssid.Equals($"\"{networkSSID}\""));
                     wifiManager.Disconnect();
-                    wifiManager.EnableNetwork(wifiList.NetworkId, true);
+                    wifiManager.EnableNetwork(savedWifiConfig.NetworkId, true);
                     wifiManager.Reconnect();
 
                     retryConnect = 0;

@@ -19,19 +19,19 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.Renderers
             if (Control == null)
                 return;
 
-            // Element must be a CustomDatePicker, otherwise nfButton is null.
-            var nfButton = (Element as CustomDatePicker);
-            if (!string.IsNullOrWhiteSpace(nfButton.Placeholder))
+            // Element must be a CustomDatePicker, otherwise customDatePicker is null.
+            var customDatePicker = (Element as CustomDatePicker);
+            if (!string.IsNullOrWhiteSpace(customDatePicker.Placeholder))
             {
-                Control.Text = nfButton.Placeholder;
+                Control.Text = customDatePicker.Placeholder;
                 // Grey marks the placeholder. SetValue turns the text black once a date is set.
-                nfButton.TextColor = Color.FromRgb(162, 162, 162);
+                customDatePicker.TextColor = Color.FromRgb(162, 162, 162);
             }
 
             // Subscribed after the placeholder is written, so the first placeholder stays. Any
             // later text equal to the placeholder becomes today's date.
             Control.TextChanged += (object sender, Android.Text.TextChangedEventArgs arg) => {
-                if (arg.Text.ToString() == nfButton.Placeholder)
+                if (arg.Text.ToString() == customDatePicker.Placeholder)
                 {
                     Control.Text = DateTime.Now.ToString("dd/MM/yyyy");
                 }

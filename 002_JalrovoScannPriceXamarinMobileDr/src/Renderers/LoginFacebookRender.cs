@@ -45,8 +45,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.Renderers
             // the flow.
             auth.Completed += async (sender, eventArgs) =>
             {
-                var creteUserModel = new CreateUserViewModel();
-                creteUserModel.AcceptsToReceiveNotifications = true;
+                var createUserModel = new CreateUserViewModel();
+                createUserModel.AcceptsToReceiveNotifications = true;
                 if (eventArgs.IsAuthenticated)
                 {
                     try
@@ -115,8 +115,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.Renderers
                         {
                             // Processing is switched off before Save so the view model can run the
                             // save for this user.
-                            creteUserModel.IsProcessingRegister = false;
-                            creteUserModel.Save(userTemp);
+                            createUserModel.IsProcessingRegister = false;
+                            createUserModel.Save(userTemp);
                             App.HideLoginView.Invoke();
                         }
                         catch (Exception e)
