@@ -129,7 +129,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.NativeCallsImpl
         {
             // Zero is the result when there is no active network or its type is neither MOBILE nor
             // WIFI.
-            NetworkStatus netStatus = 0;
+            NetworkStatus netStatus = NetworkStatus.NotReachable;
             ConnectivityManager connectivityManager = null;
             if (Forms.Context != null)
             {
