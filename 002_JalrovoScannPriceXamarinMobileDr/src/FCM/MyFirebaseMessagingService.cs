@@ -130,7 +130,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                     notificationValues = new Dictionary<string, string>
                     {
                         { "popupImageURL", popupImageURL },
-                        { "idPush", idPush.ToString() }
+                        { "idPush", idPush }
                     };
                 }
                 else if (!string.IsNullOrEmpty(popupImageURL) && !string.IsNullOrEmpty(popupImageURLPreview))
@@ -139,7 +139,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                     {
                         { "popupImageURL", popupImageURL },
                         { "popupImageURLPreview", popupImageURLPreview},
-                        { "idPush", idPush.ToString() }
+                        { "idPush", idPush }
                     };
                 }
                 else if (string.IsNullOrEmpty(popupImageURL) && !string.IsNullOrEmpty(popupImageURLPreview))
@@ -147,7 +147,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                     notificationValues = new Dictionary<string, string>
                     {
                         { "popupImageURLPreview", popupImageURLPreview},
-                        { "idPush", idPush.ToString() }
+                        { "idPush", idPush }
                     };
                 }
                 else if (!string.IsNullOrEmpty(answerA) && !string.IsNullOrEmpty(answerB))
@@ -157,7 +157,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                         { "RespostaA", answerA },
                         { "RespostaB", answerB },
                         { "IDPesquisa", idPesquisa },
-                        { "idPush", idPush.ToString() }
+                        { "idPush", idPush }
                     };
                 }
                 else if (!string.IsNullOrEmpty(popupVideoURL))
@@ -165,7 +165,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                     notificationValues = new Dictionary<string, string>
                     {
                         { "PopupVideoURL", popupVideoURL },
-                        { "idPush", idPush.ToString() }
+                        { "idPush", idPush }
                     };
                 }
                 else if (isRegisterNotification)
@@ -179,7 +179,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                 {
                     notificationValues = new Dictionary<string, string>
                     {
-                        { "idPush", idPush.ToString() }
+                        { "idPush", idPush }
                     };
                 }
 
@@ -216,7 +216,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                         notificationValues = new Dictionary<string, string>
                         {
                             { "popupImageURL", popupImageURL },
-                            { "idPush", idPush.ToString() }
+                            { "idPush", idPush }
                         };
                     }
                     else if (!string.IsNullOrEmpty(popupImageURL) && !string.IsNullOrEmpty(popupImageURLPreview))
@@ -225,7 +225,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                         {
                             { "popupImageURL", popupImageURL },
                             { "popupImageURLPreview", popupImageURLPreview },
-                            { "idPush", idPush.ToString() }
+                            { "idPush", idPush }
                         };
                     }
                     else if (string.IsNullOrEmpty(popupImageURL) && !string.IsNullOrEmpty(popupImageURLPreview))
@@ -233,7 +233,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                         notificationValues = new Dictionary<string, string>
                         {
                             { "popupImageURLPreview", popupImageURLPreview },
-                            { "idPush", idPush.ToString() }
+                            { "idPush", idPush }
                         };
                     }
                     else if (!string.IsNullOrEmpty(answerA) && !string.IsNullOrEmpty(answerB))
@@ -243,7 +243,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                             { "RespostaA", answerA },
                             { "RespostaB", answerB },
                             { "IDPesquisa", idPesquisa },
-                            { "idPush", idPush.ToString() }
+                            { "idPush", idPush }
                         };
                     }
                     else if (!string.IsNullOrEmpty(popupVideoURL))
@@ -251,7 +251,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                         notificationValues = new Dictionary<string, string>
                         {
                             { "PopupVideoURL", popupVideoURL },
-                            { "idPush", idPush.ToString() }
+                            { "idPush", idPush }
                         };
                     }
                     else if (isRegisterNotification)
@@ -265,7 +265,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.FCM
                     {
                         notificationValues = new Dictionary<string, string>
                         {
-                            { "idPush", idPush.ToString() }
+                            { "idPush", idPush }
                         };
                     }
 
