@@ -10,7 +10,6 @@ using Newtonsoft.Json.Linq;
 using System.Globalization;
 using Newtonsoft.Json;
 using Jalrovo.ScannPriceXamarin.Model;
-using System.Linq;
 using Xamarin.Auth;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;

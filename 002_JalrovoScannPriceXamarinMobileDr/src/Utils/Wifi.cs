@@ -33,7 +33,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Droid.Utils
 
             // Scan results arrive later through the broadcast, so WiFiNetworks is still empty when
             // this method returns.
-            Task tsk = Task.Run(() => wifi.StartScan());
+            Task.Run(() => wifi.StartScan());
         }
 
         private class WifiReceiver : BroadcastReceiver
