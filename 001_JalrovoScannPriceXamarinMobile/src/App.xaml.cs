@@ -220,7 +220,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
                 }
             }
 
-            DependencyService.Register<IMessegeService, MessageService>();
+            DependencyService.Register<IMessageService, MessageService>();
             DependencyService.Register<INavigationService, NavigationService>();
 
             DependencyService.Register<IUserApi, UserApi>();

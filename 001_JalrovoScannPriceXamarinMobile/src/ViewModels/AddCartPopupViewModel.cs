@@ -23,7 +23,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     {
         private int _quantity;
         private ICartApi _cartApi;
-        private IMessegeService _messageServices;
+        private IMessageService _messageServices;
         private int _idProduct;
         private decimal _priceCatalog;
         private string _product;
@@ -37,7 +37,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             _cartApi = cartApi;
             _idProduct = idProduct;
             _priceCatalog = priceCatalog;
-            _messageServices = DependencyService.Get<IMessegeService>();
+            _messageServices = DependencyService.Get<IMessageService>();
             _notificator = notificator;
             _saveAmount = saveAmount;
             Product = productName;

@@ -27,7 +27,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         private int _quantity;
         private IListShoppingApi _listShoppingApi;
         private ProductList _productList;
-        private IMessegeService _messageService;
+        private IMessageService _messageService;
         private IToastNotificator _notificator;
         private StatListShoppingItem _statListShoppingItem;
         private ListShopping _listShopping;
@@ -77,7 +77,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             _productList = productList;
             Quantity = 1;
             _listShoppingApi = DependencyService.Get<IListShoppingApi>();
-            _messageService = DependencyService.Get<IMessegeService>();
+            _messageService = DependencyService.Get<IMessageService>();
             _notificator = DependencyService.Get<IToastNotificator>();
             _listShopping = listShopping;
         }

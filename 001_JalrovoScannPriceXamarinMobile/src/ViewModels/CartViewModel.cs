@@ -24,7 +24,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     public class CartViewModel : INotifyPropertyChanged
     {
         
-        private IMessegeService _messageServices;
+        private IMessageService _messageServices;
 
         private ICartApi _cartApi;
         private ObservableCollection<CartProduct> _cartCollection;
@@ -177,7 +177,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         public CartViewModel()
         {
-            _messageServices = DependencyService.Get<IMessegeService>();
+            _messageServices = DependencyService.Get<IMessageService>();
             _cartApi = DependencyService.Get<ICartApi>();
             _notificator = DependencyService.Get<IToastNotificator>();
             _totalAmount = 0;

@@ -23,7 +23,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     {
         public event PropertyChangedEventHandler PropertyChanged;
         public INavigationService _navigation;
-        public readonly IMessegeService _messageServices;
+        public readonly IMessageService _messageServices;
         private IUserApi _userApi;
         private int _id;
         private string _name;
@@ -83,7 +83,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 {2, null}
             };
             _navigation = Xamarin.Forms.DependencyService.Get<INavigationService>();
-            _messageServices = Xamarin.Forms.DependencyService.Get<IMessegeService>();
+            _messageServices = Xamarin.Forms.DependencyService.Get<IMessageService>();
             _userApi = Xamarin.Forms.DependencyService.Get<IUserApi>();
             _notificator = Xamarin.Forms.DependencyService.Get<IToastNotificator>();
             AcceptsToReceiveNotifications = true;
@@ -108,7 +108,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             Email = string.Empty;
             BirthRegister = DateTime.Now;
             _navigation = Xamarin.Forms.DependencyService.Get<INavigationService>();
-            _messageServices = Xamarin.Forms.DependencyService.Get<IMessegeService>();
+            _messageServices = Xamarin.Forms.DependencyService.Get<IMessageService>();
             _userApi = Xamarin.Forms.DependencyService.Get<IUserApi>();
             _notificator = Xamarin.Forms.DependencyService.Get<IToastNotificator>();
             _cepApi = Xamarin.Forms.DependencyService.Get<ICepApi>();
@@ -134,7 +134,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 Senha = senha;
                 BirthRegister = DateTime.Now;
                 _navigation = Xamarin.Forms.DependencyService.Get<INavigationService>();
-                _messageServices = Xamarin.Forms.DependencyService.Get<IMessegeService>();
+                _messageServices = Xamarin.Forms.DependencyService.Get<IMessageService>();
                 _userApi = Xamarin.Forms.DependencyService.Get<IUserApi>();
                 _notificator = Xamarin.Forms.DependencyService.Get<IToastNotificator>();
                 _cepApi = Xamarin.Forms.DependencyService.Get<ICepApi>();
@@ -186,7 +186,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             Senha = senha;
             BirthRegister = DateTime.Now;
             _navigation = Xamarin.Forms.DependencyService.Get<INavigationService>();
-            _messageServices = Xamarin.Forms.DependencyService.Get<IMessegeService>();
+            _messageServices = Xamarin.Forms.DependencyService.Get<IMessageService>();
             _userApi = Xamarin.Forms.DependencyService.Get<IUserApi>();
             _notificator = Xamarin.Forms.DependencyService.Get<IToastNotificator>();
             _cepApi = Xamarin.Forms.DependencyService.Get<ICepApi>();
@@ -235,7 +235,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     {2, null}
                 };
             _navigation = Xamarin.Forms.DependencyService.Get<INavigationService>();
-            _messageServices = Xamarin.Forms.DependencyService.Get<IMessegeService>();
+            _messageServices = Xamarin.Forms.DependencyService.Get<IMessageService>();
             _userApi = Xamarin.Forms.DependencyService.Get<IUserApi>();
             _notificator = notificator;
             _cepApi = Xamarin.Forms.DependencyService.Get<ICepApi>();

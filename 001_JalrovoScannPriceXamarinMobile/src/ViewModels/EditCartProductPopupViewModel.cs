@@ -19,7 +19,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     public class EditCartProductPopupViewModel : INotifyPropertyChanged
     {
         private int _quantity;
-        private readonly IMessegeService _messageServices;
+        private readonly IMessageService _messageServices;
         private CartProduct _productList;
         private CartViewModel _vm;
         private IToastNotificator _notificator;
@@ -72,7 +72,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         public EditCartProductPopupViewModel(CartProduct _productList, CartViewModel _vm,IToastNotificator notificator)
         {           
             this._productList = _productList;
-            _messageServices = DependencyService.Get<IMessegeService>();
+            _messageServices = DependencyService.Get<IMessageService>();
             _notificator = notificator;
             this._vm = _vm;
             // Starts from the row's current amount; changes only reach the row on Save.

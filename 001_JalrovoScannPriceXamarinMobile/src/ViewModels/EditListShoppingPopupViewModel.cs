@@ -22,7 +22,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         private ListShoppingViewModel _vm;
         private ListShoppingProduct _product;
-        private IMessegeService _messageServices;
+        private IMessageService _messageServices;
         private IToastNotificator _notificator;
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -129,7 +129,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             _product = product;
             // Starts from the item's current amount, so Cancel leaves the item untouched.
             Quantity = product.Amount;
-            _messageServices = DependencyService.Get<IMessegeService>();
+            _messageServices = DependencyService.Get<IMessageService>();
             _notificator = DependencyService.Get<IToastNotificator>();
         }
 

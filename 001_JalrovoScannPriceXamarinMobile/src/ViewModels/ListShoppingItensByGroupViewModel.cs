@@ -30,7 +30,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         private IProductListApi _productListApi;
         private ObservableCollection<ProductList> _productLists;
         private IListShoppingApi _listShoppingApi;
-        private IMessegeService _messageServices;
+        private IMessageService _messageServices;
         private IEnumerable<ProductList> _productListBySector;
         private IEnumerable<ListShoppingProduct> _rawList;
         private ListSector _listSector;
@@ -54,7 +54,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             _listShopping = listShopping;
             _productListApi = DependencyService.Get<IProductListApi>();
             _listShoppingApi = DependencyService.Get<IListShoppingApi>();
-            _messageServices = DependencyService.Get<IMessegeService>();
+            _messageServices = DependencyService.Get<IMessageService>();
             _notificator = DependencyService.Get<IToastNotificator>();
             
             // Loading is queued on the main thread, where it updates the bindings and toasts, and

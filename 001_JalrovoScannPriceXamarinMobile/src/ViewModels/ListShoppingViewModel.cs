@@ -28,7 +28,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         private readonly SelectShoppingListViewModel _selectShoppingListViewModel;
         private IListShoppingApi _listShoppingApi;
         private ObservableCollection<Grouping<string, Model.ListShoppingProduct>> _listShoppingProductGrouped;
-        private IMessegeService _messageServices;
+        private IMessageService _messageServices;
         private IEnumerable<Model.ListShoppingProduct> _rawList;
         private IToastNotificator _notificator;
         private bool _isSharedVisible;
@@ -338,7 +338,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             _listShoppingView = listShoppingView;
             _selectShoppingListViewModel = selectShoppingListViewModel;
             _listShoppingApi = DependencyService.Get<IListShoppingApi>();
-            _messageServices = DependencyService.Get<IMessegeService>();
+            _messageServices = DependencyService.Get<IMessageService>();
             _notificator = DependencyService.Get<IToastNotificator>();
 
             var user = App.DatabaseUser.GetItems().FirstOrDefault();

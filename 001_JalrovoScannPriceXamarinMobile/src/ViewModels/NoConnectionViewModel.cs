@@ -30,7 +30,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         public NoConnectionViewModel()
         {
             _isBusy = false;
-            _message = DependencyService.Get<Services.IMessegeService>();
+            _message = DependencyService.Get<Services.IMessageService>();
             _notificator = DependencyService.Get<IToastNotificator>();
         }
 
@@ -84,7 +84,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         }
 
         #region Propertys, Evente, Commands
-        private Services.IMessegeService _message;
+        private Services.IMessageService _message;
 
         private IToastNotificator _notificator;
 

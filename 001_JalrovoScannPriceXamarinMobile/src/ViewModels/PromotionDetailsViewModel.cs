@@ -232,7 +232,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         ICatalogPriceApi _catalogPriceProductApi;
 
-        private IMessegeService _messageServices;
+        private IMessageService _messageServices;
 
         private IToastNotificator _notificator;
 
@@ -281,7 +281,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
             _cartApi = DependencyService.Get<ICartApi>(DependencyFetchTarget.GlobalInstance);
 
-            _messageServices = DependencyService.Get<IMessegeService>(DependencyFetchTarget.GlobalInstance);
+            _messageServices = DependencyService.Get<IMessageService>(DependencyFetchTarget.GlobalInstance);
 
             _navigation = DependencyService.Get<INavigationService>(DependencyFetchTarget.GlobalInstance);
 

@@ -30,7 +30,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         private string _adOfferUrl;
         
         private ObservableCollection<string> _catalogPriceGroup;
-        public readonly IMessegeService _messageServices;
+        public readonly IMessageService _messageServices;
         public readonly INavigationService _navigation;
         
     
@@ -67,7 +67,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         {
             _promotionsPage = promotionsPage;
             _promotionsPage.SearchBarPromotions.Focused += SearchBarPromotionsOnFocused;
-            _messageServices = DependencyService.Get<IMessegeService>();
+            _messageServices = DependencyService.Get<IMessageService>();
             _navigation = DependencyService.Get<INavigationService>();
             _adOfferApi = DependencyService.Get<IAdOfferApi>();
             _catalogPriceApi = DependencyService.Get<ICatalogPriceApi>();

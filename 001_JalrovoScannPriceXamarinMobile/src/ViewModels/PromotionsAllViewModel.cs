@@ -39,7 +39,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         private ICatalogPriceApi _catalogPriceApi;
         private IUserApi _userApi;
         private string _group;
-        public readonly IMessegeService _messageServices;
+        public readonly IMessageService _messageServices;
         public readonly INavigationService _navigation;
 
         private bool _canShowListView;
@@ -409,7 +409,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             _group = group;
             _promotionsAllPage = promotionsAllPage;
             _promotionsAllPage.SearchBarPromotions.Focused += SearchBarPromotionsOnFocused;
-            _messageServices = DependencyService.Get<IMessegeService>();
+            _messageServices = DependencyService.Get<IMessageService>();
             _navigation = DependencyService.Get<INavigationService>();
             _adOfferApi = DependencyService.Get<IAdOfferApi>();
             _catalogPriceApi = DependencyService.Get<ICatalogPriceApi>();

@@ -18,7 +18,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     /// </summary>
     public class PropertiesViewModel : INotifyPropertyChanged
     {
-        private readonly IMessegeService _message;
+        private readonly IMessageService _message;
         private int _id;
         private string _targetSSID;
         private string _passwordSSID;
@@ -160,7 +160,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             // only while every EncryptionSSID value fits in a byte.
             CriptyIndex = Encription.GetHashCode();
 
-            _message = DependencyService.Get<IMessegeService>();
+            _message = DependencyService.Get<IMessageService>();
             _notificator = DependencyService.Get<IToastNotificator>();
         }
 

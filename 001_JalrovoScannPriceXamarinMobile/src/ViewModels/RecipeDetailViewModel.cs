@@ -52,7 +52,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         private readonly IListShoppingApi _listShoppingApi;
         private string _image;
         private List<ListShopping> _list;
-        private IMessegeService _message;
+        private IMessageService _message;
         private IToastNotificator _notificator;
         private INavigationService _navigation;
         private string _itensToAddToCart;
@@ -228,7 +228,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             _listShoppingApi = DependencyService.Get<IListShoppingApi>();
             _recipeDetailsApi = DependencyService.Get<IRecipeDetailsApi>();
             _productListApi = DependencyService.Get<IProductListApi>();
-            _message = DependencyService.Get<IMessegeService>();
+            _message = DependencyService.Get<IMessageService>();
             _navigation =  DependencyService.Get<INavigationService>();
             _notificator = notificator;
             _pageRecipeDetails = page;

@@ -15,7 +15,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     /// </summary>
     public class RecipeViewModel : INotifyPropertyChanged
     {
-        private IMessegeService _message;
+        private IMessageService _message;
         private readonly IRecipeApi _recipeApi;
         private ObservableCollection<Recipes> _recipesCollection;
 
@@ -23,7 +23,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         public RecipeViewModel()
         {
-            _message = DependencyService.Get<IMessegeService>();
+            _message = DependencyService.Get<IMessageService>();
             _recipeApi = DependencyService.Get<IRecipeApi>();
 
         }

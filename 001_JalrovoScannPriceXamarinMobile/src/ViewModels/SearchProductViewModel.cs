@@ -29,7 +29,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         private StatPriceConsultation _productSearch;
         private string _imageProduct;
         private bool _showGridError;
-        private IMessegeService _message;
+        private IMessageService _message;
         private string _barcodeNotFound;
         private IToastNotificator _notificator;
         private string _phraseReferenceValue;
@@ -471,7 +471,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         public SearchProductViewModel()
         {
             _productApi = DependencyService.Get<IProductApi>();
-            _message = DependencyService.Get<IMessegeService>();
+            _message = DependencyService.Get<IMessageService>();
             _notificator = DependencyService.Get<IToastNotificator>();
             ShowGridError = false;
         }

@@ -20,7 +20,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     /// </summary>
     public class ServerDownViewModel : INotifyPropertyChanged
     {
-        private readonly IMessegeService _message;
+        private readonly IMessageService _message;
         private Color _backGroundColor;
         private readonly IToastNotificator _notificator;
         private readonly IAppVersionApi _appVersion;
@@ -72,7 +72,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         public ServerDownViewModel()
         {
             _isBusy = false;
-            _message = DependencyService.Get<IMessegeService>();
+            _message = DependencyService.Get<IMessageService>();
             _notificator = DependencyService.Get<IToastNotificator>();
             _appVersion = DependencyService.Get<IAppVersionApi>();
         }

@@ -22,7 +22,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     /// </summary>
     public class StarControlViewModel : INotifyPropertyChanged
     {
-        public readonly IMessegeService _messageServices;
+        public readonly IMessageService _messageServices;
         private IAvaliableApi _avaliableApi;
         public Avaliable _avaliable;
         /// <summary>
@@ -541,7 +541,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         /// </summary>
         public StarControlViewModel()
         {
-            _messageServices = DependencyService.Get<IMessegeService>();
+            _messageServices = DependencyService.Get<IMessageService>();
             _avaliableApi = DependencyService.Get<IAvaliableApi>();
 
             try

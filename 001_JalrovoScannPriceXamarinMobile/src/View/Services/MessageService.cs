@@ -7,7 +7,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View.Services
     /// <summary>
     /// Shows alerts and action sheets on whatever page is the application's current main page.
     /// </summary>
-    public class MessageService : IMessegeService
+    public class MessageService : IMessageService
     {
         public async Task ShowAsync(string title, string message, string ok)
         {
