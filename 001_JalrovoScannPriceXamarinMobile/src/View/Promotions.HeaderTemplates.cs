@@ -66,7 +66,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 			TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer ();
 			// The command comes from the view model of the page (MainPage), not from the header
 			// row, while the parameter is the header row's own binding context.
-			tapGestureRecognizer.SetBinding (TapGestureRecognizer.CommandProperty, new Binding ("BindingContext.HearderSelectedCommand", source: MainPage));
+			tapGestureRecognizer.SetBinding (TapGestureRecognizer.CommandProperty, new Binding ("BindingContext.HeaderSelectedCommand", source: MainPage));
 			tapGestureRecognizer.SetBinding (TapGestureRecognizer.CommandParameterProperty, ".");
 			return tapGestureRecognizer;
 		}

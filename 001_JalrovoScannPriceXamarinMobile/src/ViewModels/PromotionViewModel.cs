@@ -83,9 +83,9 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         private ObservableCollection<Model.CatalogPrice> _catalogPricesFiltered;
         private ObservableCollection<Grouping<string, Model.CatalogPrice>> _catalogPricesGrouped;
         public List<Model.CatalogPrice> CatalogPrices { get; set; }
-        public ICommand HearderSelectedCommand
+        public ICommand HeaderSelectedCommand
         {
-            get { return new Command(HearderSelected); }
+            get { return new Command(HeaderSelected); }
         }
 
         private string _filter;
@@ -123,7 +123,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         /// refilled with every loaded product of that sector, sorted by name. Any failure,
         /// including a non-Grouping argument, is swallowed.
         /// </summary>
-        private void HearderSelected(Object obj)
+        private void HeaderSelected(Object obj)
         {
             try
             {
@@ -374,7 +374,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         /// already stored with any value other than "NoQRCode", including the empty string written
         /// for the at-home case.
         /// </summary>
-        public async Task VerofySSIDValidation()
+        public async Task VerifySSIDValidation()
         {
             if (Application.Current.Properties.ContainsKey("Qrcode") && Application.Current.Properties["Qrcode"].ToString() != "NoQRCode")
             {
@@ -433,7 +433,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 {
                     IsBusy = true;
 
-                    await VerofySSIDValidation();
+                    await VerifySSIDValidation();
 
                     var resultAdOffer = await _adOfferApi.GetAll(App.CurrentConfiguration.WebApiAddress);
                     var offers = resultAdOffer as Model.AdOffer[] ?? resultAdOffer.ToArray();
@@ -442,7 +442,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     await AgroupOffersBySector();
                 }));
                 // Beacon initialisation runs after the background work, and only when
-                // VerofySSIDValidation created the page.
+                // VerifySSIDValidation created the page.
                 if (_adBeaconPage != null)
                 {
                     await _adBeaconPage.Init();
@@ -497,7 +497,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 sorted = OrderPromotionByOffersDay(sorted);
             }
             // Both collections hold the same Grouping instances. Clearing or refilling a group
-            // through HearderSelected shows in both.
+            // through HeaderSelected shows in both.
             CatalogPricesGrouped = new ObservableCollection<Grouping<string, Model.CatalogPrice>>(sorted);
             CatalogPricesGroupedAux = new ObservableCollection<Grouping<string, Model.CatalogPrice>>(sorted);
             CatalogPrices = catalogPrices;
@@ -577,7 +577,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
             string qrCode = App.StoredQrcode;
             // A null or empty stored code is reported as "NoQRCode", the same marker
-            // VerofySSIDValidation treats as "not yet resolved".
+            // VerifySSIDValidation treats as "not yet resolved".
             if (string.IsNullOrEmpty(qrCode))
             {
                 qrCode = "NoQRCode";

@@ -177,11 +177,11 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             }
         }
 
-        public ICommand HearderSelectedCommand
+        public ICommand HeaderSelectedCommand
         {
             get
             {
-                return new Command(HearderSelected);
+                return new Command(HeaderSelected);
             }
         }
 
@@ -191,7 +191,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         /// It edits the Grouping instance bound to the list, so the header row stays in place while
         /// its rows come and go.
         /// </summary>
-        private void HearderSelected(object obj)
+        private void HeaderSelected(object obj)
         {
             try
             {
@@ -358,7 +358,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         /// match marks the user as logged in and in the store, and enables Bluetooth for the beacon
         /// page. No match marks the user as logged in and at home, with an empty QR code.
         /// </summary>
-        public async Task VerofySSIDValidation()
+        public async Task VerifySSIDValidation()
         {
             if (Xamarin.Forms.Application.Current.Properties.ContainsKey("Qrcode") && Xamarin.Forms.Application.Current.Properties["Qrcode"].ToString() != "NoQRCode") return;
 
@@ -474,9 +474,9 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                             };
                         }
 
-                        // The "Qrcode" entry is normally written by VerofySSIDValidation; a
+                        // The "Qrcode" entry is normally written by VerifySSIDValidation; a
                         // missing or empty code is reported as "NoQRCode", the same placeholder
-                        // VerofySSIDValidation looks for.
+                        // VerifySSIDValidation looks for.
                         qrcode = App.StoredQrcode;
 
                         if (string.IsNullOrEmpty(qrcode))
