@@ -121,8 +121,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 CartCollection.Clear();
                 // Both totals are recomputed rather than set to zero, so they go through the same
                 // path as every other change; an empty cart sums to 0.
-                CalcAmountTotal();
                 CalcAmountSavedTotal();
+                CalcAmountTotal();
                 await _notificator.Notify(ToastNotificationType.Success, AppResources.apptitle_message, AppResources.shopping_cart_emptied, TimeSpan.FromSeconds(3.0));
             }
             catch (Exception)
@@ -209,8 +209,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 var cartProductUpdate = CartCollection.FirstOrDefault(x => x.IDCartProduct == cartProduct.IDCartProduct);
                 cartProductUpdate.Amount = cartProduct.Amount;
 
-                CalcAmountTotal();
                 CalcAmountSavedTotal();
+                CalcAmountTotal();
                 
                 // The description is rebuilt after the totals. With ValueUnitary 3.5 and Amount 2
                 // the format gives "3.50", followed by the quantity 2.
@@ -243,8 +243,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 // in CartCollection.
                 CartCollection.Remove(cartProduct);
 
-                CalcAmountTotal();
                 CalcAmountSavedTotal();
+                CalcAmountTotal();
             }
             catch (Exception ex)
             {
@@ -292,8 +292,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 // change notification instead of one per row.
                 CartCollection = new ObservableCollection<CartProduct>(copy);
                 
-                CalcAmountTotal();
                 CalcAmountSavedTotal();
+                CalcAmountTotal();
             }
             catch (Exception)
             {              
@@ -302,7 +302,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         }
 
         //Calcula o valor Total dos itens da lista de compras
-        private void CalcAmountSavedTotal()
+        private void CalcAmountTotal()
         {
             if (CartCollection == null) return;
             var totalSaved = CartCollection.Sum(x => x.TotalAmount);
@@ -310,7 +310,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         }
 
         //Calcula o valor Total dos itens economizados da lista de compras
-        private void CalcAmountTotal()
+        private void CalcAmountSavedTotal()
         {
             if (CartCollection == null)
             {
