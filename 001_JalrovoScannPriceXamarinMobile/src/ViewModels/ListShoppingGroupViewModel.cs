@@ -39,7 +39,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         private bool _canShowFilterListView;
         private IKeyboardInteractions _hidingKeyboard;
         private ListShoppingGroup _listshoppingGroup;
-        private ObservableCollection<ProductList> _lisShoppingFiltered;
+        private ObservableCollection<ProductList> _listShoppingFiltered;
         private IProductListApi _productListApi;
         private IEnumerable<ListShoppingProduct> _rawList;
         private IListShoppingApi _listShoppingApi;
@@ -102,10 +102,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         public ObservableCollection<ProductList> ListShoppingFiltered
         {
-            get { return _lisShoppingFiltered; }
+            get { return _listShoppingFiltered; }
             set
             {
-                _lisShoppingFiltered = value;
+                _listShoppingFiltered = value;
                 OnPropertyChanged();
             }
         }
@@ -177,7 +177,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             }
         }
 
-        public ListShoppingGroupViewModel(ListShoppingGroup listShoppingGroup, Model.ListShopping _listShopping)
+        public ListShoppingGroupViewModel(ListShoppingGroup listShoppingGroup, Model.ListShopping listShopping)
         {
             _listSectorApi = DependencyService.Get<IListSectorApi>();
             _notificator = DependencyService.Get<IToastNotificator>();
@@ -190,7 +190,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             ListShopping = new List<ProductList>();
             // Hooks focus so the search bar can be forced closed when it gains focus while hidden.
             _listshoppingGroup.SearchBarListShopping.Focused += SearchBarListShoppingsOnFocused;
-            this._listShopping = _listShopping;
+            this._listShopping = listShopping;
             CanShowListView = true;
             IsBusy = true;
 
