@@ -30,19 +30,19 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         #region MyPointsDischarge
       
-        private ObservableCollection<ParametersRecuePoints> _paremetersRescueList;
+        private ObservableCollection<ParametersRecuePoints> _parametersRescueList;
 
         /// <summary>
         /// Replaced as a whole list on each load, so the bound view gets a single property change.
         /// </summary>
         public ObservableCollection<ParametersRecuePoints> ParametersRescueList
         {
-            get { return _paremetersRescueList; }
+            get { return _parametersRescueList; }
             set
             {
-                if (Equals(value, _paremetersRescueList))
+                if (Equals(value, _parametersRescueList))
                     return;
-                _paremetersRescueList = value;
+                _parametersRescueList = value;
                 OnPropertyChanged();
             }
         }
@@ -96,8 +96,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 {
                
 
-                    var paremetersRescue = await _myPointsApi.GetAllParametersRescuePoints(App.CurrentConfiguration.WebApiAddress);
-                    if (paremetersRescue == null)
+                    var parametersRescue = await _myPointsApi.GetAllParametersRescuePoints(App.CurrentConfiguration.WebApiAddress);
+                    if (parametersRescue == null)
                     {
                         // Set to an empty list before leaving, so the bound view never holds a
                         // stale list.
@@ -123,7 +123,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
 
 
-                    foreach (var x in paremetersRescue)
+                    foreach (var x in parametersRescue)
                     {
 
                         // The display text is built here because the model only carries the raw
@@ -150,7 +150,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                     }
                     // The list is assigned only after every item has its state, so the view never
                     // shows items half prepared.
-                    ParametersRescueList = new ObservableCollection<ParametersRecuePoints>(paremetersRescue);
+                    ParametersRescueList = new ObservableCollection<ParametersRecuePoints>(parametersRescue);
 
                    
 

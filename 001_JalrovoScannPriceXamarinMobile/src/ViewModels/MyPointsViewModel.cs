@@ -35,7 +35,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         private IMyPointsApi _myPointsApi;
         private string _name;
         private string _saldo;
-        private ObservableCollection<ParametersRecuePoints> _paremetersRescueList;
+        private ObservableCollection<ParametersRecuePoints> _parametersRescueList;
         private bool _canShowCarouselParametersRescue;
         private string _msgPurchase;
 
@@ -111,12 +111,12 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         public ObservableCollection<ParametersRecuePoints> ParametersRescueList
         {
-            get { return _paremetersRescueList; }
+            get { return _parametersRescueList; }
             set
             {
-                if (Equals(value, _paremetersRescueList))
+                if (Equals(value, _parametersRescueList))
                     return;
-                _paremetersRescueList = value;
+                _parametersRescueList = value;
                 OnPropertyChanged();
             }
         }

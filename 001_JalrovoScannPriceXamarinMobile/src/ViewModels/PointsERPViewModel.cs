@@ -35,7 +35,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         private readonly IPointsERPApi _pointsERPApi;
         private string _name;
         private string _saldo;
-        private ObservableCollection<ParametersRecuePoints> _paremetersRescueList;
+        private ObservableCollection<ParametersRecuePoints> _parametersRescueList;
         private bool _canShowCarouselParametersRescue;
         private string _msgPurchase;
 
@@ -135,13 +135,13 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
         public ObservableCollection<ParametersRecuePoints> ParametersRescueList
         {
-            get { return _paremetersRescueList; }
+            get { return _parametersRescueList; }
             set
             {
                 // object.Equals on a collection compares references, so every new
                 // ObservableCollection raises PropertyChanged even if its items match.
-                if (object.Equals(value, _paremetersRescueList)) return;
-                _paremetersRescueList = value;
+                if (object.Equals(value, _parametersRescueList)) return;
+                _parametersRescueList = value;
                 OnPropertyChanged();
             }
         }
