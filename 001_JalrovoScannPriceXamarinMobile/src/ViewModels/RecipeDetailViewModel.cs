@@ -46,7 +46,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         private string _ingredients;
         private string _preparation;
         private string _yield;
-        private IEnumerable<string> _listRecipesingredients;
+        private IEnumerable<string> _listRecipesIngredients;
         private readonly IRecipeDetailsApi _recipeDetailsApi;
         private readonly IProductListApi _productListApi;
         private readonly IListShoppingApi _listShoppingApi;
@@ -153,14 +153,14 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             }
         }
 
-        public IEnumerable<string> ListRecipesingredients
+        public IEnumerable<string> ListRecipesIngredients
         {
-            get { return _listRecipesingredients; }
+            get { return _listRecipesIngredients; }
             set
             {
-                if (Equals(value, _listRecipesingredients)) return;
-                _listRecipesingredients = value;
-                OnPropertyChanged(nameof(ListRecipesingredients));
+                if (Equals(value, _listRecipesIngredients)) return;
+                _listRecipesIngredients = value;
+                OnPropertyChanged(nameof(ListRecipesIngredients));
             }
         }
 
@@ -326,12 +326,12 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
                 if (user != null)
                 {
-                    var ActionParametersList = new ActionParametersList();
+                    var actionParametersList = new ActionParametersList();
                     var points = new Model.MyPoints();
 
                     // Points are only generated for a stored user; the sixth entry of actionList
                     // is the action credited for this post.
-                    var action = ActionParametersList.actionList.ElementAt(5);
+                    var action = actionParametersList.actionList.ElementAt(5);
                     await points.GeneratePoints(App.CurrentConfiguration.WebApiAddress, action, user.IDClient);
                 }
             }
@@ -439,11 +439,11 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
                 await _notificator.Notify(ToastNotificationType.Success, AppResources.apptitle_message, AppResources.added_to_listshopping, TimeSpan.FromSeconds(2));
                 // The recipe is fetched a third time to read each ingredient's sector and amount.
-                var apiProduct = await _recipeDetailsApi.GetListRecipes(App.CurrentConfiguration.WebApiAddress, _idRecipe);
+                var recipeDetails = await _recipeDetailsApi.GetListRecipes(App.CurrentConfiguration.WebApiAddress, _idRecipe);
 
-                if (apiProduct != null && apiProduct.ListRecipesIngredients != null)
+                if (recipeDetails != null && recipeDetails.ListRecipesIngredients != null)
                 {
-                    foreach (var item in apiProduct.ListRecipesIngredients)
+                    foreach (var item in recipeDetails.ListRecipesIngredients)
                     {
                         if (user != null)
                         {
@@ -492,9 +492,9 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         /// </summary>
         public async Task LoadAsync()
         {
-            RecipeDetails apiProduct = await _recipeDetailsApi.GetListRecipes(App.CurrentConfiguration.WebApiAddress, _recipes.IDRecipe);
+            RecipeDetails recipeDetails = await _recipeDetailsApi.GetListRecipes(App.CurrentConfiguration.WebApiAddress, _recipes.IDRecipe);
 
-            if (apiProduct == null)
+            if (recipeDetails == null)
             {
                 await _notificator.Notify(ToastNotificationType.Info, ":(", AppResources.delete_recipe, TimeSpan.FromSeconds(3), null);
                 await _pageRecipeDetails.Navigation.PopAsync();
@@ -503,24 +503,24 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             }
 
 
-            Recipe = apiProduct.Recipe;
-            IDRecipe = apiProduct.IDRecipe;
-            Source =  apiProduct.Source;
-            Ingredients = apiProduct.Ingredients;
-            Preparation = apiProduct.Preparation;
-            Yield = apiProduct.Yield;
+            Recipe = recipeDetails.Recipe;
+            IDRecipe = recipeDetails.IDRecipe;
+            Source =  recipeDetails.Source;
+            Ingredients = recipeDetails.Ingredients;
+            Preparation = recipeDetails.Preparation;
+            Yield = recipeDetails.Yield;
 
             // Exactly one of video and image is shown: a non-empty URL selects the video.
-            IsToShowVideo = !string.IsNullOrEmpty(apiProduct.URL);
+            IsToShowVideo = !string.IsNullOrEmpty(recipeDetails.URL);
             IsToShowImage = !IsToShowVideo;
 
-            URL = apiProduct.URL;
+            URL = recipeDetails.URL;
             YoutubeSource = GetYoutubeSource(URL);
             var ingredientsSb = new StringBuilder();
 
             // Throws if the server returns a null ingredient list; the shopping-list path checks
             // for null but this one does not.
-            foreach (var itensIngredients in apiProduct.ListRecipesIngredients)
+            foreach (var itensIngredients in recipeDetails.ListRecipesIngredients)
             {
                 ingredientsSb.Append("* " + itensIngredients.Ingredients + "\n");
             }
