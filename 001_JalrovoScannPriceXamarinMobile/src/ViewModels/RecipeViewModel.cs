@@ -32,10 +32,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         {   
             // If the API returns null, the ObservableCollection constructor throws
             // ArgumentNullException, and that exception reaches the caller of LoadAsync.
-            var getProduct = await _recipeApi.GetListRecipes(App.CurrentConfiguration.WebApiAddress);
+            var recipes = await _recipeApi.GetListRecipes(App.CurrentConfiguration.WebApiAddress);
             // A new collection is assigned on each load, so the list binding is notified once
             // instead of once for every item.
-            RecipesCollection = new ObservableCollection<Recipes>(getProduct);
+            RecipesCollection = new ObservableCollection<Recipes>(recipes);
         }
 
         public ObservableCollection<Recipes> RecipesCollection
