@@ -73,7 +73,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
                 // When the image check failed, the fixed placeholder URL is shared instead of the
                 // product image.
-                var cp = await DependencyService.Get<IFacebookPost>(DependencyFetchTarget.GlobalInstance).PostToWall(
+                var isSuccess = await DependencyService.Get<IFacebookPost>(DependencyFetchTarget.GlobalInstance).PostToWall(
                   CanShowProductImage ? ImageProduct : _noImage,
                   "Ótimas ofertas todo dia!", ProductName, "https://www.facebook.com/ExampleStore/", $"{ProductName} por R${PriceCatalog:0.00}");
 
@@ -83,7 +83,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
                 // A failed post shows the toast but the method continues, so the share statistic
                 // is still sent and points are still awarded.
-                if (cp == false)
+                if (isSuccess == false)
                 {
                     await _notificator.Notify (ToastNotificationType.Error, ":(", "Ocorreu um erro. Por favor, tente mais tarde.", TimeSpan.FromSeconds(3));
                 }
