@@ -1557,11 +1557,11 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         /// <summary>
         /// Metodo responsável por habilitar o inicio da app starcontrol
         /// </summary>
-        private async void InitStar(int isClean)
+        private async void InitStar(int idUser)
         {
             // The constructor passes _avaliable.IDUser itself, so from there the reset branch is
             // always taken. The error toast is shown only when a different id is passed in.
-            if (isClean == _avaliable.IDUser)
+            if (idUser == _avaliable.IDUser)
             {
                 #region habilitar a primeira estrela de cada componente
                 // Each group starts with only its first star selected, which matches the starting
