@@ -399,15 +399,15 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         {
             try
             {
-                var userID = App.DatabaseUser.GetItems().FirstOrDefault();
+                var user = App.DatabaseUser.GetItems().FirstOrDefault();
 
                 // With no stored user nothing is fetched and the previous grouping stays as it is.
                 // That grouping is null if the list was never loaded.
-                if (userID != null)
+                if (user != null)
                 {
                     _rawList = await
                         _listShoppingApi.GetAllListShoppingProducts(App.CurrentConfiguration.WebApiAddress,
-                            userID.IDClient, _listShopping.IDListShopping);
+                            user.IDClient, _listShopping.IDListShopping);
 
                     // Products are grouped by Sector, groups are sorted by sector name, and items
                     // inside each group are sorted by Product. For example, sectors "Limpeza" and
