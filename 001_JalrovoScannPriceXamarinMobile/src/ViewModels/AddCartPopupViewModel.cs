@@ -158,12 +158,12 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 // Points are only generated for a stored user.
                 if (user != null)
                 {
-                    var by = new ActionParametersList();
-                    var o = new MyPoints();
+                    var actionParameters = new ActionParametersList();
+                    var myPoints = new MyPoints();
                     // Takes the entry at index 3 of actionList; reordering that list changes which
                     // action is credited.
-                    var actionPonto = by.actionList.ElementAt(3);
-                    await o.GeneratePoints(App.CurrentConfiguration.WebApiAddress, actionPonto, user.IDClient);
+                    var actionPonto = actionParameters.actionList.ElementAt(3);
+                    await myPoints.GeneratePoints(App.CurrentConfiguration.WebApiAddress, actionPonto, user.IDClient);
                 }
 
                 #region statistics
@@ -208,14 +208,14 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
                 // The "Qrcode" key must already be in Properties; an absent key throws and reaches
                 // the catch.
-                var uuidBeacon = App.Current.Properties["Qrcode"].ToString();
+                var qrCode = App.Current.Properties["Qrcode"].ToString();
                 // An empty value is sent as "NoQRCode" so the statistic always carries an
                 // identifier.
-                if (string.IsNullOrEmpty(uuidBeacon))
-                    uuidBeacon = "NoQRCode";
+                if (string.IsNullOrEmpty(qrCode))
+                    qrCode = "NoQRCode";
 
 
-                await _cartApi.SendCartProductStatistic(App.CurrentConfiguration.WebApiAddress, uuidBeacon, _statCartProduct);
+                await _cartApi.SendCartProductStatistic(App.CurrentConfiguration.WebApiAddress, qrCode, _statCartProduct);
 
                 #endregion
             }

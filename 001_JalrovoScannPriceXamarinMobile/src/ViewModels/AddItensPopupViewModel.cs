@@ -154,13 +154,13 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 }
 
                 // A "Qrcode" not yet stored counts as an empty code.
-                var uuidBeacon = App.StoredQrcode;
+                var qrCode = App.StoredQrcode;
                 // Empty is replaced by "NoQRCode" so the statistic always has a value.
-                if (string.IsNullOrEmpty(uuidBeacon))
-                    uuidBeacon = "NoQRCode";
+                if (string.IsNullOrEmpty(qrCode))
+                    qrCode = "NoQRCode";
 
 
-                await _listShoppingApi.SendProductItemStatistic(App.CurrentConfiguration.WebApiAddress, uuidBeacon,
+                await _listShoppingApi.SendProductItemStatistic(App.CurrentConfiguration.WebApiAddress, qrCode,
                     _statListShoppingItem);
 
 
@@ -173,12 +173,12 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 #endregion
                 if (user != null)
                 {
-                    var by = new ActionParametersList();
-                    var o = new Model.MyPoints();
+                    var actionParameters = new ActionParametersList();
+                    var myPoints = new Model.MyPoints();
                     // Uses the entry at index 1 of actionList; the list order decides which action
                     // earns the points.
-                    var actionPonto = by.actionList.ElementAt(1);
-                    await o.GeneratePoints(App.CurrentConfiguration.WebApiAddress, actionPonto, user.IDClient);
+                    var actionPonto = actionParameters.actionList.ElementAt(1);
+                    await myPoints.GeneratePoints(App.CurrentConfiguration.WebApiAddress, actionPonto, user.IDClient);
                 }
             }
             catch (Exception e)
