@@ -20,7 +20,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
     {
         private int _quantity;
         private readonly IMessageService _messageServices;
-        private CartProduct _productList;
+        private CartProduct _cartProduct;
         private CartViewModel _vm;
         private IToastNotificator _notificator;
 
@@ -57,11 +57,11 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
                 //Remove the item in the Shopping cart
                 //and update the list
-                _vm.Remove(_productList);
+                _vm.Remove(_cartProduct);
                 
                 await PopupNavigation.PopAsync(true);
 
-                await _notificator.Notify(ToastNotificationType.Success, AppResources.apptitle_message, _productList.Product + " " + AppResources.removed_editcartpopup, TimeSpan.FromSeconds(3.0));
+                await _notificator.Notify(ToastNotificationType.Success, AppResources.apptitle_message, _cartProduct.Product + " " + AppResources.removed_editcartpopup, TimeSpan.FromSeconds(3.0));
             }
             catch (Exception ex)
             {
@@ -69,14 +69,14 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             }
         }
 
-        public EditCartProductPopupViewModel(CartProduct _productList, CartViewModel _vm,IToastNotificator notificator)
+        public EditCartProductPopupViewModel(CartProduct cartProduct, CartViewModel vm,IToastNotificator notificator)
         {           
-            this._productList = _productList;
+            this._cartProduct = cartProduct;
             _messageServices = DependencyService.Get<IMessageService>();
             _notificator = notificator;
-            this._vm = _vm;
+            this._vm = vm;
             // Starts from the row's current amount; changes only reach the row on Save.
-            Quantity = _productList.Amount;
+            Quantity = cartProduct.Amount;
         }
 
         private async void Cancel(object obj)
@@ -104,10 +104,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             {
                 // Writes into the row object itself, before the server call, so the shown row
                 // keeps the new amount even if the server call fails.
-                _productList.Amount = Quantity;
+                _cartProduct.Amount = Quantity;
                 // Not awaited (async void); the popup closes at once and any server error is
                 // reported by CartViewModel.
-                _vm.Save(_productList);
+                _vm.Save(_cartProduct);
                 await PopupNavigation.PopAsync(true);
             }
             catch (Exception ex)
