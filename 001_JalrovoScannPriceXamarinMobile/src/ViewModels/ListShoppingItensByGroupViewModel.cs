@@ -141,14 +141,14 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                         NameSector = listSector.Sector
                     };
                     // A "Qrcode" key that was never stored counts as an empty code.
-                    var _qrCodeName = App.StoredQrcode;
-                    if (string.IsNullOrEmpty(_qrCodeName))
+                    var qrCodeName = App.StoredQrcode;
+                    if (string.IsNullOrEmpty(qrCodeName))
                     {
                         // An empty stored code is sent as the fixed name "NoQRCode" so the
                         // statistic always carries a value.
-                        _qrCodeName = "NoQRCode";
+                        qrCodeName = "NoQRCode";
                     }
-                    await _productListApi.SendProductSectorStatistic(App.CurrentConfiguration.WebApiAddress, _qrCodeName, _statProductSector);
+                    await _productListApi.SendProductSectorStatistic(App.CurrentConfiguration.WebApiAddress, qrCodeName, _statProductSector);
                 }
             }
             catch (Exception)
