@@ -344,21 +344,21 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
                     {
                         // Se for a primeira vez que entrou no app, mantem a tela de home.
                         // Se for a primeira vez que entrou no app (acabou de se registrar, precisa mostrar a tela que estava selecionada antes do registro do usuario)
-                        bool firtRegistrationAction = false;
+                        bool firstRegistrationAction = false;
                         if (Current.Properties.ContainsKey("firtRegistrationAction") && Current.Properties["firtRegistrationAction"] != null)
                         {
-                            firtRegistrationAction = Convert.ToBoolean(Current.Properties["firtRegistrationAction"].ToString());
+                            firstRegistrationAction = Convert.ToBoolean(Current.Properties["firtRegistrationAction"].ToString());
                         }
                         else
                         {
                             Current.Properties["firtRegistrationAction"] = true;
-                            firtRegistrationAction = Convert.ToBoolean(Current.Properties["firtRegistrationAction"].ToString());
+                            firstRegistrationAction = Convert.ToBoolean(Current.Properties["firtRegistrationAction"].ToString());
                         }
 
                         var menuItem = menuItems.FirstOrDefault(x => x.TargetType == selectedPageBeforeUserRegistration);
                         if (menuItem != null)
                         {
-                            if (firtRegistrationAction)
+                            if (firstRegistrationAction)
                             {
                                 Current.Properties["firtRegistrationAction"] = false;
                                 // Vai para a tela de promocoes (ou qq outra que estava selecionada antes de ser chamada a tela de login).
