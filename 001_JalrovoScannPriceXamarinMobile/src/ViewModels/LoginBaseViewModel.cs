@@ -53,12 +53,12 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
             _page = page;
         }
 
-        public ICommand LoginAlredyExistCommand
+        public ICommand LoginAlreadyExistCommand
         {
-            get { return new Command(LoginAlredyExist); }
+            get { return new Command(LoginAlreadyExist); }
         }
 
-        private void LoginAlredyExist(object obj)
+        private void LoginAlreadyExist(object obj)
         {
             _page.Navigation.PushAsync(new LoginAlreadyRegistered(false));
         }
