@@ -26,8 +26,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
         public static string BarBackgroundColorEditListShoppingPopup = "#aa1f3b";
         public static string BarBackgroundColorListShopping = "#b2b2b2";
         public static string BarBackgroundColorListShoppingItensGroup = "#e6e6e6";
-        public static string BarBackgroundColorPromotionDeteils = "#e6e6e6";
-        public static string BarBackgroundColorSerachProduct = "#F5F5F5";
+        public static string BarBackgroundColorPromotionDetails = "#e6e6e6";
+        public static string BarBackgroundColorSearchProduct = "#F5F5F5";
         public static string BarBackgroundColorSearchProductDetails = "#e6e6e6";
         public static string BarBackgroundColorShowMyIDPopup = "#D4DBD8";
 
