@@ -76,13 +76,13 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.Pages
                 // fresh instance on each selection.
                 if (menu.TargetType == typeof(Mobile.View.Promotions))
                 {
-                    _listShoppingPage = _listShoppingPage ?? (Page)Activator.CreateInstance(menu.TargetType);
-                    displayPage = _listShoppingPage;
+                    _promotionsPage = _promotionsPage ?? (Page)Activator.CreateInstance(menu.TargetType);
+                    displayPage = _promotionsPage;
                 }
                 else if (menu.TargetType == typeof(Mobile.View.ListShopping))
                 {
-                    _promotionsPage = _promotionsPage ?? (Page)Activator.CreateInstance(menu.TargetType);
-                    displayPage = _promotionsPage;
+                    _listShoppingPage = _listShoppingPage ?? (Page)Activator.CreateInstance(menu.TargetType);
+                    displayPage = _listShoppingPage;
                 }
                 else
                 {
