@@ -9,41 +9,41 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
     {
         private static readonly Color FrameColor = Color.FromHex("#B7B7B7");
 
-        private Image start_1;
-        private Image start_2;
-        private Image start_3;
-        private Image start_4;
-        private Image start_5;
-        private Image start_6;
-        private Image start_7;
-        private Image start_8;
-        private Image start_9;
-        private Image start_10;
-        private Image start_11;
-        private Image start_12;
-        private Image start_13;
-        private Image start_14;
-        private Image start_15;
-        private Image start_16;
-        private Image start_17;
-        private Image start_18;
-        private Image start_19;
-        private Image start_20;
-        private Image start_21;
-        private Image start_22;
-        private Image start_23;
-        private Image start_24;
-        private Image start_25;
-        private Image start_26;
-        private Image start_27;
-        private Image start_28;
-        private Image start_29;
-        private Image start_30;
-        private Switch switch_OnToggled;
+        private Image star_1;
+        private Image star_2;
+        private Image star_3;
+        private Image star_4;
+        private Image star_5;
+        private Image star_6;
+        private Image star_7;
+        private Image star_8;
+        private Image star_9;
+        private Image star_10;
+        private Image star_11;
+        private Image star_12;
+        private Image star_13;
+        private Image star_14;
+        private Image star_15;
+        private Image star_16;
+        private Image star_17;
+        private Image star_18;
+        private Image star_19;
+        private Image star_20;
+        private Image star_21;
+        private Image star_22;
+        private Image star_23;
+        private Image star_24;
+        private Image star_25;
+        private Image star_26;
+        private Image star_27;
+        private Image star_28;
+        private Image star_29;
+        private Image star_30;
+        private Switch foundEverythingSwitch;
         private StackLayout targetStack;
         private Editor txbComments;
         private Button btnConfirm;
-        private ScrollView Scroolx;
+        private ScrollView scrollView;
 
         private readonly StarControlViewModel _vm;
 
@@ -119,57 +119,57 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
             grid.Children.Add(header);
 
             // Star rows with their category titles
-            start_1 = CreateStar(1);
-            start_2 = CreateStar(2);
-            start_3 = CreateStar(3);
-            start_4 = CreateStar(4);
-            start_5 = CreateStar(5);
-            grid.Children.Add(CreateStarRow(1, start_1, start_2, start_3, start_4, start_5));
+            star_1 = CreateStar(1);
+            star_2 = CreateStar(2);
+            star_3 = CreateStar(3);
+            star_4 = CreateStar(4);
+            star_5 = CreateStar(5);
+            grid.Children.Add(CreateStarRow(1, star_1, star_2, star_3, star_4, star_5));
 
             grid.Children.Add(CreateTitleRow(2, "customer_service_in_bakery_searchpage"));
 
-            start_6 = CreateStar(6);
-            start_7 = CreateStar(7);
-            start_8 = CreateStar(8);
-            start_9 = CreateStar(9);
-            start_10 = CreateStar(10);
-            grid.Children.Add(CreateStarRow(3, start_6, start_7, start_8, start_9, start_10));
+            star_6 = CreateStar(6);
+            star_7 = CreateStar(7);
+            star_8 = CreateStar(8);
+            star_9 = CreateStar(9);
+            star_10 = CreateStar(10);
+            grid.Children.Add(CreateStarRow(3, star_6, star_7, star_8, star_9, star_10));
 
             grid.Children.Add(CreateTitleRow(4, "customer_service_at_butchery_searchpage"));
 
-            start_11 = CreateStar(11);
-            start_12 = CreateStar(12);
-            start_13 = CreateStar(13);
-            start_14 = CreateStar(14);
-            start_15 = CreateStar(15);
-            grid.Children.Add(CreateStarRow(5, start_11, start_12, start_13, start_14, start_15));
+            star_11 = CreateStar(11);
+            star_12 = CreateStar(12);
+            star_13 = CreateStar(13);
+            star_14 = CreateStar(14);
+            star_15 = CreateStar(15);
+            grid.Children.Add(CreateStarRow(5, star_11, star_12, star_13, star_14, star_15));
 
             grid.Children.Add(CreateTitleRow(6, "cleaning_and_organization_searchpage"));
 
-            start_16 = CreateStar(16);
-            start_17 = CreateStar(17);
-            start_18 = CreateStar(18);
-            start_19 = CreateStar(19);
-            start_20 = CreateStar(20);
-            grid.Children.Add(CreateStarRow(7, start_16, start_17, start_18, start_19, start_20));
+            star_16 = CreateStar(16);
+            star_17 = CreateStar(17);
+            star_18 = CreateStar(18);
+            star_19 = CreateStar(19);
+            star_20 = CreateStar(20);
+            grid.Children.Add(CreateStarRow(7, star_16, star_17, star_18, star_19, star_20));
 
             grid.Children.Add(CreateTitleRow(8, "structure_shop_searchpage"));
 
-            start_21 = CreateStar(21);
-            start_22 = CreateStar(22);
-            start_23 = CreateStar(23);
-            start_24 = CreateStar(24);
-            start_25 = CreateStar(25);
-            grid.Children.Add(CreateStarRow(9, start_21, start_22, start_23, start_24, start_25));
+            star_21 = CreateStar(21);
+            star_22 = CreateStar(22);
+            star_23 = CreateStar(23);
+            star_24 = CreateStar(24);
+            star_25 = CreateStar(25);
+            grid.Children.Add(CreateStarRow(9, star_21, star_22, star_23, star_24, star_25));
 
             grid.Children.Add(CreateTitleRow(10, "general_evaluation_searchpage"));
 
-            start_26 = CreateStar(26);
-            start_27 = CreateStar(27);
-            start_28 = CreateStar(28);
-            start_29 = CreateStar(29);
-            start_30 = CreateStar(30);
-            grid.Children.Add(CreateStarRow(11, start_26, start_27, start_28, start_29, start_30));
+            star_26 = CreateStar(26);
+            star_27 = CreateStar(27);
+            star_28 = CreateStar(28);
+            star_29 = CreateStar(29);
+            star_30 = CreateStar(30);
+            grid.Children.Add(CreateStarRow(11, star_26, star_27, star_28, star_29, star_30));
 
             grid.Children.Add(CreateTitleRow(12, "additional_comments_searchpage"));
 
@@ -208,10 +208,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
                 Text = "Sim",
                 VerticalOptions = LayoutOptions.Center
             });
-            switch_OnToggled = new Switch { VerticalOptions = LayoutOptions.Center };
-            switch_OnToggled.SetBinding(Switch.IsToggledProperty, new Binding("IsVisibleEncontrouProduto", BindingMode.TwoWay));
-            switch_OnToggled.Toggled += Switch_OnToggled;
-            foundStack.Children.Add(switch_OnToggled);
+            foundEverythingSwitch = new Switch { VerticalOptions = LayoutOptions.Center };
+            foundEverythingSwitch.SetBinding(Switch.IsToggledProperty, new Binding("IsVisibleEncontrouProduto", BindingMode.TwoWay));
+            foundEverythingSwitch.Toggled += Switch_OnToggled;
+            foundStack.Children.Add(foundEverythingSwitch);
             foundStack.Children.Add(new Label
             {
                 FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
@@ -273,10 +273,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
             Grid.SetRow(buttonStack, 18);
             grid.Children.Add(buttonStack);
 
-            Scroolx = new ScrollView { Content = grid };
+            scrollView = new ScrollView { Content = grid };
 
             var main = new StackLayout();
-            main.Children.Add(Scroolx);
+            main.Children.Add(scrollView);
             MainContent = main;
         }
 
