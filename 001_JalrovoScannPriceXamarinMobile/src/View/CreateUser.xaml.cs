@@ -10,7 +10,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
     public partial class CreateUser : ContentPage
     {
         IToastNotificator _notificator;
-        CreateUserViewModel creteViewModel;
+        CreateUserViewModel createViewModel;
 
         /// <summary>
         /// This overload passes the login manager to the view model but not the notificator, which
@@ -21,7 +21,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
             InitializeComponent();
             this.Title = AppResources.register_createuserpage;
 
-            creteViewModel = new CreateUserViewModel(ilm);
+            createViewModel = new CreateUserViewModel(ilm);
 
             _notificator = DependencyService.Get<IToastNotificator>(DependencyFetchTarget.GlobalInstance);
 
@@ -35,7 +35,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 
             // BindingContext is set only after the picker has its items, so the bound SexIndex
             // lands on an existing entry.
-            this.BindingContext = creteViewModel;
+            this.BindingContext = createViewModel;
         }
         public CreateUser()
         {
@@ -46,13 +46,13 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
                 _notificator = DependencyService.Get<IToastNotificator>(DependencyFetchTarget.GlobalInstance);
                 // Here the view model gets the shared notificator, so toasts it raises are the
                 // ones HideAll clears.
-                creteViewModel = new CreateUserViewModel(_notificator);
+                createViewModel = new CreateUserViewModel(_notificator);
 
                 sexPicker.Items.Add(AppResources.male_createuserpage);
                 sexPicker.Items.Add(AppResources.female_createuserpage);
                 sexPicker.Items.Add(string.Empty);
 
-                this.BindingContext = creteViewModel;
+                this.BindingContext = createViewModel;
             }
             catch (Exception)
             {
@@ -67,13 +67,13 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
                 InitializeComponent();
                 this.Title = AppResources.register_createuserpage;
                 _notificator = DependencyService.Get<IToastNotificator>(DependencyFetchTarget.GlobalInstance);
-                creteViewModel = new CreateUserViewModel(login, senha, fromFB);
+                createViewModel = new CreateUserViewModel(login, senha, fromFB);
 
                 sexPicker.Items.Add(AppResources.male_createuserpage);
                 sexPicker.Items.Add(AppResources.female_createuserpage);
                 sexPicker.Items.Add(string.Empty);
 
-                this.BindingContext = creteViewModel;
+                this.BindingContext = createViewModel;
             }
             catch (Exception)
             {
@@ -89,12 +89,12 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
                 this.Title = AppResources.register_createuserpage;
                 _notificator = DependencyService.Get<IToastNotificator>(DependencyFetchTarget.GlobalInstance);
                 // The social-login user lets the view model pre-fill the bound fields.
-                creteViewModel = new CreateUserViewModel(login, senha, fromFB, userFb);
+                createViewModel = new CreateUserViewModel(login, senha, fromFB, userFb);
 
                 sexPicker.Items.Add(AppResources.male_createuserpage);
                 sexPicker.Items.Add(AppResources.female_createuserpage);
                 sexPicker.Items.Add(string.Empty);
-                this.BindingContext = creteViewModel;
+                this.BindingContext = createViewModel;
             }
             catch (Exception)
             {
