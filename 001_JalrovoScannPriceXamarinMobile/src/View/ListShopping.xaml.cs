@@ -111,8 +111,8 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
         private void OnItemSelected(object sender, ItemTappedEventArgs e)
         {
             // Taps on anything other than a ListShoppingProduct row are ignored.
-            if (!(e.Item is ListShoppingProduct selectedExam)) return;
-            PopupNavigation.PushAsync(new EditListShoppingPopup(selectedExam, _vm));
+            if (!(e.Item is ListShoppingProduct selectedProduct)) return;
+            PopupNavigation.PushAsync(new EditListShoppingPopup(selectedProduct, _vm));
             // Clearing the selection removes the row highlight while the popup is open.
             list.SelectedItem = null;
         }
