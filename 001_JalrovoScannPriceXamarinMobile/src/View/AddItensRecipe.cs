@@ -14,14 +14,14 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
         /// Code-behind for the popup; the picker's items, the selected list id and the save and
         /// cancel commands all live in the view model passed as BindingContext.
         /// </summary>
-        public AddItensRecipe(List<Model.ListShopping> listShooping, RecipeDetailViewModel recipe)
+        public AddItensRecipe(List<Model.ListShopping> listShopping, RecipeDetailViewModel recipe)
         {
             InitializeComponent();
-            _vm = new AddItensRecipeViewModel(listShooping, recipe, this);
+            _vm = new AddItensRecipeViewModel(listShopping, recipe, this);
             BindingContext = _vm;
         }
 
-        void OnSelectdIndexChanged(object sender, System.EventArgs e)
+        void OnSelectedIndexChanged(object sender, System.EventArgs e)
         {
             // The cast throws if SelectedItem is null or isn't a ListShopping.
             var value = (Model.ListShopping)pickerList.SelectedItem;
