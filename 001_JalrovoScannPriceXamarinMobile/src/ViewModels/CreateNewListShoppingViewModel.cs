@@ -5,6 +5,7 @@ using Jalrovo.ScannPriceXamarin.Service.WebAPI.ListShopping;
 using System;
 using System.ComponentModel;
 using System.Linq;
+using System.Net;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -56,7 +57,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
             // 409 means the name already exists. The popup stays open so the user can change the
             // name.
-            if ((int)result.HttpStatusCode == 409)
+            if (result.HttpStatusCode == HttpStatusCode.Conflict)
             {
                 _toastNotificator.HideAll();
                 await _toastNotificator.Notify(ToastNotificationType.Warning, "ScannPrice", "Essa lista de compras já existe!", TimeSpan.FromSeconds(3.0));

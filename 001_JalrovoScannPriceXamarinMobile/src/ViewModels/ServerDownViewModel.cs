@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Net;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -92,7 +93,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                         App.CurrentConfiguration.DataBaseMatrix);
 
                 // Only an HTTP 200 from the version endpoint counts as the server being back.
-                if ((int) response.HttpStatusCode == 200)
+                if (response.HttpStatusCode == HttpStatusCode.OK)
                 {
                     App.Current.ShowMainPage();
                     return;

@@ -1,3 +1,4 @@
+using System.Net;
 using System.Threading.Tasks;
 using Jalrovo.ScannPriceXamarin.Mobile.View;
 using Jalrovo.ScannPriceXamarin.Service.AppVersion;
@@ -26,7 +27,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
             // Only 500 and 503 lead to the server-down page; other failures, or an exception from
             // the call, leave navigation unchanged.
-            if ((int) response.HttpStatusCode == 503 || (int) response.HttpStatusCode == 500)
+            if (response.HttpStatusCode == HttpStatusCode.ServiceUnavailable || response.HttpStatusCode == HttpStatusCode.InternalServerError)
             {
                 await page.Navigation.PushAsync(new ServerDown());
             }
