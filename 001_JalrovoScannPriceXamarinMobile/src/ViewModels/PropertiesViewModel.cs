@@ -3,7 +3,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using Plugin.Toasts;
 using Jalrovo.ScannPriceXamarin.Mobile.ViewModels.Services;
 using Jalrovo.ScannPriceXamarin.Model;
