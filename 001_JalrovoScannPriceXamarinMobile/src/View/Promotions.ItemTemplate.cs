@@ -33,7 +33,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 					// The format text is looked up once, when the template runs, and every card
 					// uses it for the offer end date.
 					validUntil.SetBinding(Label.TextProperty, new Binding("OfferShelfValid",
-						stringFormat: (string) ((IMarkupExtension) new TranslateExtension { Text = "offer_valid_until_promgroup" }).ProvideValue(null)));
+						stringFormat: (string) new TranslateExtension { Text = "offer_valid_until_promgroup" }.ProvideValue(null)));
 
 					var infoLayout = new StackLayout
 					{
@@ -123,7 +123,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 						BorderWidth = 0,
 						BackgroundColor = Color.White,
 						BorderColor = Color.White,
-						Text = (string) ((IMarkupExtension) new TranslateExtension { Text = "see_more_products_promotion" }).ProvideValue(null)
+						Text = (string) new TranslateExtension { Text = "see_more_products_promotion" }.ProvideValue(null)
 					};
 
 					// Each created cell subscribes its own button to SeeAll.

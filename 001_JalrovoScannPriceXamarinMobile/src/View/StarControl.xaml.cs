@@ -338,7 +338,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
         /// </summary>
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         #endregion

@@ -104,7 +104,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
                 // posted.
                 var result = await _listShoppingApi.PostListShoppings(App.CurrentConfiguration.WebApiAddress,
                     App.DatabaseUser.GetItems().First().IDClient
-                    , this._productList.IDProductList, (decimal)Quantity, this._listShopping.IDListShopping);
+                    , this._productList.IDProductList, Quantity, this._listShopping.IDListShopping);
 
                 if (!result)
                 {

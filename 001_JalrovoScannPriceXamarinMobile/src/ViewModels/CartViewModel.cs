@@ -323,7 +323,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
 
             foreach (var item in totalAmountSaved)
             {
-                totalSavedAmount += (decimal)item.Amount * item.SaveMoneyKG.Value;
+                totalSavedAmount += item.Amount * item.SaveMoneyKG.Value;
             }
 
             TotalSavedAmount = totalSavedAmount;
