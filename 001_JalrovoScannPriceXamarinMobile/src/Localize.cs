@@ -16,8 +16,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
         /// </summary>
         static Localize()
         {
-            var netLanguage = DependencyService.Get<ILocalize>().GetCurrentCultureInfo();
-            Ci = netLanguage;
+            Ci = DependencyService.Get<ILocalize>().GetCurrentCultureInfo();
         }
 
         
@@ -25,9 +24,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
         {
             // Builds a new ResourceManager on every call; returns null when the key is missing,
             // and the comment argument is ignored.
-            string ret = new ResourceManager("Jalrovo.ScannPriceXamarin.Mobile.Resx.AppResources", typeof(Localize).GetTypeInfo().Assembly).GetString(key, Ci);
-
-            return ret;
+            return new ResourceManager("Jalrovo.ScannPriceXamarin.Mobile.Resx.AppResources", typeof(Localize).GetTypeInfo().Assembly).GetString(key, Ci);
         }
   
 

@@ -24,9 +24,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
         /// </summary>
         public TranslateExtension()
         {
-            var netLanguage = DependencyService.Get<ILocalize>().GetCurrentCultureInfo();
-
-            ci = netLanguage;
+            ci = DependencyService.Get<ILocalize>().GetCurrentCultureInfo();
         }
 
         public string Text { get; set; }
