@@ -519,8 +519,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile
         {
             if (args.IsConnected)
             {
-                bool test = await CrossConnectivity.Current.IsRemoteReachable(ReachableHost.Host, ReachableHost.Port, 5000);
-                if (test)
+                if (await CrossConnectivity.Current.IsRemoteReachable(ReachableHost.Host, ReachableHost.Port, 5000))
                 {
                     if (_noConnectionPage != null)
                     {

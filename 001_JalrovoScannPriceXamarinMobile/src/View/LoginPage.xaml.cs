@@ -13,8 +13,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
         public LoginPage(ILoginManager ilm)
         {
             InitializeComponent();
-            string pageTitle = AppResources.be_welcome_loginpage;
-            this.Title = pageTitle;
+            this.Title = AppResources.be_welcome_loginpage;
             // The view model receives this page as well as the login manager.
             this._viewModel = new LoginViewModel(ilm,this);
             this.BindingContext = this._viewModel;

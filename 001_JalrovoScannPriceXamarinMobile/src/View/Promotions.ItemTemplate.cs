@@ -173,12 +173,10 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 					layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CardPadding");
 					layout.SetDynamicResource(StackLayout.SpacingProperty, "CardSpacing");
 
-					var cellLayout = new ViewCell
+					return new ViewCell
 					{
 						View = layout
 					};
-
-					return cellLayout;
 				});
 			}
 		}

@@ -305,8 +305,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.ViewModels
         private void CalcAmountTotal()
         {
             if (CartCollection == null) return;
-            var totalSaved = CartCollection.Sum(x => x.TotalAmount);
-            TotalAmount = totalSaved;
+            TotalAmount = CartCollection.Sum(x => x.TotalAmount);
         }
 
         //Calcula o valor Total dos itens economizados da lista de compras
