@@ -225,13 +225,11 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
                 Gender = gender
             };
 
-            int pushId;
             if (isPush)
             {
                 // The stored value must be an integer string; anything else throws and the login
                 // is not sent.
-                pushId = Convert.ToInt32(Application.Current.Properties["idPush"].ToString());
-                statLogin.IDPush = pushId;
+                statLogin.IDPush = Convert.ToInt32(Application.Current.Properties["idPush"].ToString());
             }            
 
             string qrcode = "";

@@ -48,8 +48,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
             if (item == null)
                 return;
             // Only taps on a Model.Recipes open details; other items are ignored.
-            var recipePage = new RecipeDetail(item);
-            Navigation.PushAsync(recipePage);
+            Navigation.PushAsync(new RecipeDetail(item));
 
             //nao manter selected
             ListSectorListView.SelectedItem = null;

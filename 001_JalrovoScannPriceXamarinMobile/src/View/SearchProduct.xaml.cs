@@ -302,8 +302,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 
 					timer.Stop();
 
-					var barcode = string.Empty;
-					barcode = this.ResultScanner;
+					var barcode = this.ResultScanner;
 
 					_vm.ShowGridError = false;
 

@@ -47,8 +47,7 @@ namespace Jalrovo.ScannPriceXamarin.Mobile.View
 
             _selectShoppingListViewModel.SetSelectedListShopping(selectedListShopping);
 
-            ListShopping listShopping = null;
-            listShopping = new ListShopping(selectedListShopping, _selectShoppingListViewModel);
+            ListShopping listShopping = new ListShopping(selectedListShopping, _selectShoppingListViewModel);
 
             listShopping.State = listShopping;
             listShopping._ListShopping = selectedListShopping;
