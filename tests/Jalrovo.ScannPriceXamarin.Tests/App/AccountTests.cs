@@ -195,7 +195,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
                 Ui.WaitForPage<LoginModalPage>();
                 Assert.Empty(Phone.Run(() => Mobile.App.DatabaseUser.GetItems().ToList()));
                 // The logout is sent to the server without waiting for it.
-                Phone.WaitUntil(() => _app.Store.Logouts.Count > logouts, AppFixture.Timeout);
+                _app.WaitForServer(store => store.Logouts.Count > logouts);
                 Assert.Equal(logouts + 1, _app.Store.Logouts.Count);
             }
             finally

@@ -90,6 +90,21 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
         }
 
         /// <summary>
+        /// Waits until what the server holds meets the condition, for what the app sends without
+        /// waiting for it. False on timeout.
+        /// </summary>
+        public bool WaitForServer(Func<ScannPriceServer.Store, bool> condition)
+        {
+            return Phone.WaitUntil(() =>
+            {
+                lock (Store)
+                {
+                    return condition(Store);
+                }
+            }, Timeout);
+        }
+
+        /// <summary>
         /// A new client of the store, registered on the server, and the app's user as a login
         /// leaves it (stored locally, registered and logged in); any earlier user goes first.
         /// </summary>

@@ -127,13 +127,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
 
             Ui.TapImage("list_shopping_item_delete.png");
             // The page deletes the item without waiting for it.
-            Phone.WaitUntil(() =>
-            {
-                lock (_app.Store)
-                {
-                    return _app.Store.ListItems.Count(i => i.IDListShopping == list.IDListShopping) == 1;
-                }
-            }, AppFixture.Timeout);
+            _app.WaitForServer(store => store.ListItems.Count(i => i.IDListShopping == list.IDListShopping) == 1);
             Assert.Equal("Arroz", Items(user.IDClient, list).Single().Product);
             Assert.DoesNotContain("Tomate", _app.ScreenText());
 
@@ -159,15 +153,12 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Assert.Empty(Items(user.IDClient, list));
             Assert.DoesNotContain("Arroz", _app.ScreenText());
             // One for each change, and Limpar's own (the deletion's is not waited for).
-            Func<int> changes = () =>
+            Func<ScannPriceServer.Store, int> changes = store => store.Notifications.Count(n => n.Kind == "change" && n.IDClient == guest.IDClient && n.IDListShopping == list.IDListShopping);
+            _app.WaitForServer(store => changes(store) >= 6);
+            lock (_app.Store)
             {
-                lock (_app.Store)
-                {
-                    return _app.Store.Notifications.Count(n => n.Kind == "change" && n.IDClient == guest.IDClient && n.IDListShopping == list.IDListShopping);
-                }
-            };
-            Phone.WaitUntil(() => changes() >= 6, AppFixture.Timeout);
-            Assert.Equal(6, changes());
+                Assert.Equal(6, changes(_app.Store));
+            }
         }
 
         [Fact]

@@ -191,13 +191,7 @@ namespace Jalrovo.ScannPriceXamarin.Tests.App
             Push.RefreshToken(token);
             Phone.WaitIdle(AppFixture.Timeout);
             // The service sends the user's new token without waiting for it.
-            Phone.WaitUntil(() =>
-            {
-                lock (_app.Store)
-                {
-                    return _app.Store.Clients.Single(c => c.IDClient == user.IDClient).NotificationToken == token;
-                }
-            }, AppFixture.Timeout);
+            _app.WaitForServer(store => store.Clients.Single(c => c.IDClient == user.IDClient).NotificationToken == token);
             lock (_app.Store)
             {
                 var client = _app.Store.Clients.Single(c => c.IDClient == user.IDClient);
